@@ -1,0 +1,43 @@
+using UnityEngine;
+using SaveLoadEngine;
+using System.Collections.Generic;
+
+namespace BuildingsEngine
+{
+    [AddComponentMenu("Buildings/Wall")]
+    public class Wall : Building, ISaveable
+    {
+        protected override void Start()
+        {
+            base.Start();
+        }
+
+        protected override void Update()
+        {
+            base.Update();
+        }
+
+        public string GetUniqueID()
+        {
+            return "wall";
+        }
+
+        public Dictionary<string, object> GetData()
+        {
+            Dictionary<string, object> d = new Dictionary<string, object>();
+
+            d.Add("armor", Health);
+            return d;
+        }
+
+        public void SetupLoadedData(DataContainer dataContainer)
+        {
+            Health = (float)dataContainer.GetData("armor", Health);
+        }
+
+        public void SetupDefaultData()
+        {
+        }
+    }
+
+}

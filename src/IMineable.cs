@@ -1,0 +1,11 @@
+/*
+ * Contract for objects with an adjustable strength and a MineTool.MineType.
+ */
+using ToolEngine;
+using World.Objects;
+
+public interface IMineable
+{
+    float Strength { get; set; }
+    MineTool.MineType MineType { get; }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Contract for notifications driven through Update that report completion through IsFinished.
+/// </summary>
+public interface INotification
+{
+    void NotificFollowUp();
+    void Update();
+    bool IsFinished { get; }
+}

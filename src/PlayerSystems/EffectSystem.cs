@@ -1,0 +1,16 @@
+using EffectsEngine;
+using UnityEngine;
+
+namespace PlayerSystems
+{
+    public class EffectSystem : PlayerSystem
+    {
+        [SerializeField]
+        private EffectApplySystem effectApplySystem;
+
+        public EffectApplySystem EffectApplySystem
+        {
+            get { return effectApplySystem; }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PlayerSystems
+{
+    public class PlayerSystem : MonoBehaviour
+    {
+        
+    }
+}

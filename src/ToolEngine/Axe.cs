@@ -1,0 +1,12 @@
+using PlayerSystems;
+
+namespace ToolEngine
+{
+    public class Axe : MineTool
+    {
+        private void Start()
+        {
+            mineType = MineType.Axe;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using PlayerSystems;
+
+namespace ToolEngine
+{
+    public class Pick : MineTool
+    {
+        private void Start()
+        {
+            mineType = MineType.Pick;
+        }
+
+        private void Update()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using PlayerSystems;
+
+namespace ToolEngine
+{
+    public class Shovel : MineTool
+    {
+        private void Start()
+        {
+            mineType = MineType.Shovel;
+        }
+
+        private void Update()
+        {
+
+        }
+    }
+}

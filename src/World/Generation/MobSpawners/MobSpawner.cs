@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace World.Generation.MobSpawners
+{
+    public class MobSpawner : MonoBehaviour
+    {
+    }
+}

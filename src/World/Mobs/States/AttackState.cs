@@ -1,0 +1,10 @@
+using CustomEngine;
+using UnityEngine;
+namespace World.Mobs.States
+{
+    public abstract class AttackState : World.Mobs.States.State
+    {
+        public abstract void Attack(Transform target);
+        public abstract void Attack(Transform[] targets);
+    }
+}
