@@ -2,7 +2,6 @@
  * Contract for objects with an adjustable strength and a MineTool.MineType.
  */
 using ToolEngine;
-using World.Objects;
 
 public interface IMineable
 {

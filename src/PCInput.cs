@@ -5,7 +5,6 @@
  * saves the initial HideCursor, FreezeCursor and FreezeInput values so that
  * ReturntoDefaultInputState can put them back later.
  */
-using Common;
 using PlayerSystems;
 using UnityEngine;
 using UnityEngine.UI;

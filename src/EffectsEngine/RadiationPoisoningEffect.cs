@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using VitalStatsEngine;
-using Locatable;
 using PlayerSystems.Coroutines;
 
 namespace EffectsEngine

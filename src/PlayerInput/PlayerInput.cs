@@ -1,4 +1,3 @@
-using DialogueEngine;
 using GameGUI;
 using SaveLoadEngine;
 using UnityEngine;

@@ -32,7 +32,7 @@ namespace PlayerSystems
         [ExpandGroup("Player")]
         private PlayerAnimator playerAnimator;
         [SerializeField]
-        private SaveSystem saveSystem;
+        private SaveLoadEngine.SaveSystem saveSystem;
         [SerializeField]
         private MenuController menuController;
         [SerializeField] 

@@ -7,14 +7,13 @@ using UnityEngine;
 using PlayerSystems;
 using World;
 using World.Nature;
-using PlayerSystems.Threwing;
 
 namespace SaveLoadEngine
 {
 	public class DefaultGeneralData : MonoBehaviour
 	{
 		[SerializeField]
-		private SaveSystem saveSystem;
+		private PlayerSystems.SaveSystem saveSystem;
 		[SerializeField]
 		private SectorController sectorController;
 		[SerializeField]

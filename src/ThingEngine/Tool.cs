@@ -4,7 +4,6 @@
  * progress, wears down the thing's Strength on each hit, and on destruction plays a sound and
  * clears the hand.
  */
-using EditorExtension.DirectoryAssetPicker;
 using PlayerSystems;
 using UnityEngine;
 namespace ThingEngine

@@ -14,6 +14,17 @@ namespace ToolEngine
             Shovel
         }
 
+        /// <summary>
+        /// Values of the animator's "state" parameter.
+        /// </summary>
+        public enum Direction
+        {
+            DownIdle,
+            UpInle,
+            DownUsing,
+            UpUsing
+        }
+
         [SerializeField]
         protected Transform toolTransform;
 

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using InventoryEngine;
-using Inventory;
 using Database;
 using GameGUI.Inventory;
 using Recipes;

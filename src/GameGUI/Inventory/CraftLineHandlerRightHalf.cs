@@ -100,7 +100,7 @@ namespace GameGUI.Inventory
         public override void OnSloteContentExchanging(InventoryEngine.Slote anotherslote, Slote.ClickType clickType)
         {
             int transferable = 0; //сколько перемещаем
-            if (clickType == Slote.ClickType.Main) //по умолчанию вместе стаки для обычной сортировки
+            if (clickType == Slote.ClickType.Default) //по умолчанию вместе стаки для обычной сортировки
             {
                 transferable = anotherslote.Amount;
             }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using World;
 using World.Mobs;
 using Database;
 using CuriousAttributes;

@@ -187,15 +187,15 @@ namespace PlayerSystems.InventorySystem
         {
             CreateInventories();
 
-            inventory.SetSerializedData(dataContainer.GetData("maininv"));
-            headwearinventory.SetSerializedData(dataContainer.GetData("headinv"));
-            bodywearinventory.SetSerializedData(dataContainer.GetData("bodyinv"));
-            legswearinventory.SetSerializedData(dataContainer.GetData("legsinv"));
-            bootswearinventory.SetSerializedData(dataContainer.GetData("bootsinv"));
-            useslotesinventory.SetSerializedData(dataContainer.GetData("useinv"));
-            pocketinventory.SetSerializedData(dataContainer.GetData("pockinv"));
-            gadgetinventory.SetSerializedData(dataContainer.GetData("gadinv"));
-            bulletinventory.SetSerializedData(dataContainer.GetData("bulinv"));
+            inventory.SetSerializedData(dataContainer.GetData("maininv", null));
+            headwearinventory.SetSerializedData(dataContainer.GetData("headinv", null));
+            bodywearinventory.SetSerializedData(dataContainer.GetData("bodyinv", null));
+            legswearinventory.SetSerializedData(dataContainer.GetData("legsinv", null));
+            bootswearinventory.SetSerializedData(dataContainer.GetData("bootsinv", null));
+            useslotesinventory.SetSerializedData(dataContainer.GetData("useinv", null));
+            pocketinventory.SetSerializedData(dataContainer.GetData("pockinv", null));
+            gadgetinventory.SetSerializedData(dataContainer.GetData("gadinv", null));
+            bulletinventory.SetSerializedData(dataContainer.GetData("bulinv", null));
         }
         /// <summary>
         /// Starting state when there is nothing to load. The main, use, pocket, gadget and bullet

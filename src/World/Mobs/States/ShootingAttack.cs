@@ -37,7 +37,7 @@ namespace World.Mobs.States
         public override void Attack(Transform target)
         {
             attacker.Attack(target.gameObject, mob.MobTransform.gameObject);
-            mob.PlaySound(attackSound, looping: false);
+            mob.PlaySound(attackSound, loop: false);
         }
 
         public override void Attack(Transform[] targets)

@@ -38,12 +38,12 @@ namespace World.Mobs.States
                 attacker.Attack(target.gameObject, mob.MobTransform.gameObject);
                 if(soundOnlyIfDamaged)
                 {
-                    mob.PlaySound(attackSound, looping: false); 
+                    mob.PlaySound(attackSound, loop: false); 
                 }
             }
             if (!soundOnlyIfDamaged)
             {
-                mob.PlaySound(attackSound, looping: false);
+                mob.PlaySound(attackSound, loop: false);
             }
         }
 
@@ -56,7 +56,7 @@ namespace World.Mobs.States
                     attacker.Attack(targets[i].gameObject, mob.MobTransform.gameObject);
                 }
             }
-            mob.PlaySound(attackSound, looping: false);
+            mob.PlaySound(attackSound, loop: false);
         }
     }
 }

@@ -103,7 +103,7 @@ namespace World.Mobs.States
                 SetRandomPoint();
                 moving.StartMoving();
                 mob.PlayAnimation(walkStateValue);
-                mob.PlaySound(walkSound, looping: true);
+                mob.PlaySound(walkSound, loop: true);
             }
             StartCoroutine(Timer());
             isPause = false;
@@ -123,13 +123,13 @@ namespace World.Mobs.States
         {
             moving.StopMoving();
             mob.PlayAnimation(idleStateValue);
-            mob.PlaySound(idleSound, looping: true);
+            mob.PlaySound(idleSound, loop: true);
             yield return new WaitForSecondsRealtime(Random.Range(minIdleTime, maxIdleTime));
             if (IsWorking)
             {
                 // Дальше идем
                 mob.PlayAnimation(walkStateValue);
-                mob.PlaySound(walkSound, looping: true);
+                mob.PlaySound(walkSound, loop: true);
                 SetRandomPoint();
                 moving.StartMoving();
                 StartCoroutine(Timer());   
