@@ -63,7 +63,7 @@ namespace PlayerSystems
             pcInput.FreezeInput = true;
             pcInput.HideCursor = false;
         }
-        private void Respawn()
+        public void Respawn()
         {
             playerStats.ReturnToDefaultValues();
             playerStats.stats.GetIndicator("health").Value = 70;

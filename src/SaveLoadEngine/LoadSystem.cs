@@ -105,7 +105,7 @@ namespace SaveLoadEngine
 					worldDataDict = (Dictionary<string,object>)entitiesData[i];
 
 					GameObject newelement = objectSpawner.GetGameObject((string)worldDataDict["_prefpath"]);
-					if (newelement != null)
+					if (newelement != null && newelement.GetComponent<SaveableEntity>() != null)
 					{
                         newelement.GetComponent<SaveableEntity>().SetupLoadedData(new DataContainer(worldDataDict));
 					}
@@ -137,7 +137,7 @@ namespace SaveLoadEngine
 					for (int j = 0; j < entitiesData.Length; j++)
 					{
 						Dictionary<string, object> objecsContainer = (Dictionary<string, object>)entitiesData[j];
-						if (generalEntities[i].gameObject.name == (string)objecsContainer["_prefpath"])
+						if (generalEntities[i].ID == (string)objecsContainer["_prefpath"])
 						{
 							isdataloaded =true;
 							generalEntities[i].SetupLoadedData(new DataContainer(objecsContainer));

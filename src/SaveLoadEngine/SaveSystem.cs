@@ -131,12 +131,12 @@ namespace SaveLoadEngine
 		{
 			Debug.Log("<color=yellow>Saving general data...</color>");
 			datapath = saveLocationInfo.GetGeneralDataPath();
-			System.Object[] saveEntityData = new System.Object[generalentities.Count];
+			List<System.Object> saveEntityData = new List<System.Object>();
 			for (int i = 0; i <generalentities.Count; i++)
 			{
 				if (generalentities[i] !=null)
 				{
-					saveEntityData[i] = generalentities[i].GetData();
+					saveEntityData.Add(generalentities[i].GetData());
 				}
 				else
 				{
@@ -145,7 +145,7 @@ namespace SaveLoadEngine
 				}
 			}
 			FileStream filestream = File.Create(datapath);
-			new BinaryFormatter().Serialize(filestream, saveEntityData);
+			new BinaryFormatter().Serialize(filestream, saveEntityData.ToArray());
 			filestream.Close();
 			Debug.Log("<color=green>Saving completed</color>");
 		}

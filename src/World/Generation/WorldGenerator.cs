@@ -95,8 +95,9 @@ namespace World.Generation
                     {
                         int ind = Random.Range(0, lakesSpawnPositions.Count);
 
-                        int lakeXPos = (int)(lakesSpawnPositions[ind].x / locationData.FloorObjectSize) + trueTilesCount / 2;
-                        int lakeYPos = (int)(lakesSpawnPositions[ind].y / locationData.FloorObjectSize) + trueTilesCount / 2;
+                        var lakeMapPos = CalculateLakesMapPosition(lakesSpawnPositions[ind]);
+                        int lakeXPos = lakeMapPos.x;
+                        int lakeYPos = lakeMapPos.y;
 
                         lakesMap.SetElement(lakeXPos,
                                             lakeYPos,
@@ -274,37 +275,21 @@ namespace World.Generation
 
             int trueTilesCount = (int)(WorldSize.Size / location.FloorObjectSize);
             tileCount = trueTilesCount;
-            int x = 0;
-            if (entityPosition.x > 0)
-            {
-                x = (int)((entityPosition.x + location.FloorObjectSize * 0.5f) / location.FloorObjectSize) + trueTilesCount / 2;
-            }
-            else
-            {
-                x = (int)((entityPosition.x - location.FloorObjectSize * 0.5f) / location.FloorObjectSize) + trueTilesCount / 2;
-            }
-
-            int y = 0;
-            if (entityPosition.y > 0)
-            {
-                y = (int)((entityPosition.y + location.FloorObjectSize * 0.5f) / location.FloorObjectSize) + trueTilesCount / 2;
-            }
-            else
-            {
-                y = (int)((entityPosition.y - location.FloorObjectSize * 0.5f) / location.FloorObjectSize) + trueTilesCount / 2;
-            }
+            // The floor grid starts at the world's left down corner, one tile per FloorObjectSize.
+            int x = Mathf.FloorToInt((entityPosition.x - WorldSize.LeftDownCorner.x) / location.FloorObjectSize);
+            int y = Mathf.FloorToInt((entityPosition.y - WorldSize.LeftDownCorner.y) / location.FloorObjectSize);
 
             return new Vector2Int(x, y);
         }
 
         public void PlaceEntityConsideringLakes(Transform entity, int spawnEngine, bool destroyIfNoSuccess)
         {
-            if (spawnEngine == 1)
+            if (spawnEngine == 1 && lakes.Count > 0)
             {
                 lakes[Random.Range(0, lakes.Count)].PutObject(entity);
                 return;
             }
-            if (spawnEngine == 0)
+            if (!worldData.LoadedLocationData.LakesMap.IsEmpty)
             {
                 var index = CalculateLakesMapPosition(entity.position);
 

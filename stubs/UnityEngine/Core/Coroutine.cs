@@ -126,7 +126,8 @@ namespace UnityEngine
                         stack.RemoveAt(stack.Count - 1);
                         continue;
                     }
-                    yieldFrame = Time.frameCount;
+                    // A yield between frames (the host's code) counts as one of the frame before.
+                    yieldFrame = EngineLoop.InFrame ? Time.frameCount : Time.frameCount - 1;
                     yieldCount++;
                     switch (top.Current)
                     {

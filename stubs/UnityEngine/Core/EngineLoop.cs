@@ -27,6 +27,8 @@ namespace UnityEngine
         private static double fixedTimeOwed;
         private static bool inFrame;
 
+        internal static bool InFrame => inFrame;
+
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested { get; internal set; }
 

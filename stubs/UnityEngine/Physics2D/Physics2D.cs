@@ -76,9 +76,9 @@ namespace UnityEngine
             foreach (GameObject go in EngineLoop.SceneObjects)
             {
                 if (go == null || !go.activeInHierarchy) continue;
-                foreach (Collider2D c in go.GetComponents<Collider2D>())
+                foreach (Component component in go.components)
                 {
-                    if (c != null && c.enabled) result.Add(c);
+                    if (component is Collider2D c && c != null && c.enabled) result.Add(c);
                 }
             }
             return result;
@@ -96,9 +96,9 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 if (go == null || !go.activeInHierarchy) continue;
-                foreach (Rigidbody2D body in go.GetComponents<Rigidbody2D>())
+                foreach (Component component in go.components.ToArray())
                 {
-                    if (body != null) body.Simulate(dt);
+                    if (component is Rigidbody2D body && body != null) body.Simulate(dt);
                 }
             }
 
