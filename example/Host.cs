@@ -1,0 +1,386 @@
+// The host's part of the game that Unity's editor and player would play: it makes the assets,
+// registers the scenes "Menu" and "Game", points Application.dataPath at the save folder, loads
+// the menu and runs frames; Execute plays one command of the keyboard, the mouse or the screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Example.Scenes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static class Host
+    {
+        private static GameObject hovered;
+
+        /// <summary>The save folder (full path) of the last Start.</summary>
+        public static string SaveFolder { get; private set; }
+
+        /// <summary>
+        /// Starts the game as entering play mode does: resets the engine and the scripts' statics,
+        /// makes the assets, registers the scenes, loads "Menu" and runs one frame.
+        /// </summary>
+        public static void Start(string saveFolder)
+        {
+            EngineLoop.Reset();
+            DomainReload.ResetStatics();
+            hovered = null;
+
+            SaveFolder = Path.GetFullPath(string.IsNullOrEmpty(saveFolder) ? "./save" : saveFolder);
+            Directory.CreateDirectory(SaveFolder);
+            Application.dataPath = SaveFolder;
+
+            Layers.Register();
+            Assets.Create();
+            SceneManager.RegisterScene(MenuScene.Name, MenuScene.Build);
+            SceneManager.RegisterScene(GameScene.Name, GameScene.Build);
+
+            Input.mousePosition = new Vector3(960, 540, 0);
+            SceneManager.LoadScene(MenuScene.Name);
+            EngineLoop.Frame();
+        }
+
+        /// <summary>
+        /// Runs one command line (see README): wait S, hold KEY S, press KEY, click NAME [right],
+        /// hover NAME, type NAME TEXT, button OBJECT METHOD, screen, quit. Prints and returns what
+        /// the command shows ("" for most; the screen for `screen`; a message for a bad command).
+        /// </summary>
+        public static string Execute(string line)
+        {
+            line = (line ?? "").Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return "";
+            string command = line.Split(' ')[0].ToLowerInvariant();
+            string rest = line.Substring(command.Length).Trim();
+            string result;
+            try
+            {
+                result = command switch
+                {
+                    "wait" => Wait(rest),
+                    "hold" => Hold(rest),
+                    "press" => Press(rest),
+                    "click" => Click(rest),
+                    "hover" => Hover(rest),
+                    "type" => TypeText(rest),
+                    "button" => InspectorButton(rest),
+                    "screen" => Screen(),
+                    "quit" => Quit(),
+                    _ => "unknown command: " + command,
+                };
+            }
+            catch (FormatException e)
+            {
+                result = "bad command '" + line + "': " + e.Message;
+            }
+            if (result.Length > 0) Console.WriteLine(result);
+            return result;
+        }
+
+        // ------------------------------------------------------------ time and keys
+
+        private static string Wait(string rest)
+        {
+            EngineLoop.Run(Seconds(rest));
+            return "";
+        }
+
+        private static string Hold(string rest)
+        {
+            string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 2) throw new FormatException("hold KEY SECONDS");
+            KeyCode key = Key(parts[0]);
+            Input.SetKey(key, true);
+            EngineLoop.Run(Seconds(parts[1]));
+            Input.SetKey(key, false);
+            EngineLoop.Frame();
+            return "";
+        }
+
+        private static string Press(string rest)
+        {
+            KeyCode key = Key(rest);
+            Input.SetKey(key, true);
+            EngineLoop.Frame();
+            Input.SetKey(key, false);
+            EngineLoop.Frame();
+            return "";
+        }
+
+        private static float Seconds(string s)
+        {
+            if (!float.TryParse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) || seconds < 0)
+                throw new FormatException("'" + s + "' is not a number of seconds");
+            return seconds;
+        }
+
+        private static KeyCode Key(string s)
+        {
+            s = s.Trim();
+            if (s.Length == 1 && char.IsDigit(s[0])) s = "Alpha" + s;
+            if (!Enum.TryParse(s, true, out KeyCode key) || int.TryParse(s, out _))
+                throw new FormatException("'" + s + "' is not a KeyCode name");
+            return key;
+        }
+
+        // ------------------------------------------------------------ the mouse on the UI
+
+        private static string Click(string rest)
+        {
+            var button = PointerEventData.InputButton.Left;
+            if (rest.EndsWith(" right", StringComparison.OrdinalIgnoreCase))
+            {
+                button = PointerEventData.InputButton.Right;
+                rest = rest.Substring(0, rest.Length - " right".Length).Trim();
+            }
+            GameObject target = FindUi(rest);
+            if (target == null) return "no active UI object named '" + rest + "'";
+
+            var data = new PointerEventData { button = button };
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+            if (button == PointerEventData.InputButton.Left)
+            {
+                foreach (Button b in target.GetComponents<Button>())
+                {
+                    if (b != null && b.enabled) b.onClick.Invoke();
+                }
+            }
+            EngineLoop.Frame();
+            return "";
+        }
+
+        private static string Hover(string rest)
+        {
+            GameObject target = FindUi(rest);
+            if (target == null) return "no active UI object named '" + rest + "'";
+            var data = new PointerEventData();
+            if (hovered != null && hovered != target)
+            {
+                foreach (IPointerExitHandler h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
+            }
+            if (hovered != target)
+            {
+                foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
+            }
+            hovered = target;
+            EngineLoop.Frame();
+            return "";
+        }
+
+        private static string TypeText(string rest)
+        {
+            // the longest leading run of words that names an active InputField
+            string[] words = rest.Split(' ');
+            for (int n = words.Length; n >= 1; n--)
+            {
+                string name = string.Join(" ", words.Take(n));
+                GameObject target = FindUi(name, go => go.GetComponent<InputField>() != null);
+                if (target == null) continue;
+                string text = string.Join(" ", words.Skip(n));
+                InputField field = target.GetComponent<InputField>();
+                field.text = text;
+                field.onEndEdit.Invoke(field.text);
+                EngineLoop.Frame();
+                return "";
+            }
+            return "no active input field in '" + rest + "'";
+        }
+
+        /// <summary>The active UI object of that name (exact first, then ignoring case).</summary>
+        public static GameObject FindUi(string name, Func<GameObject, bool> filter = null)
+        {
+            name = name.Trim();
+            List<GameObject> ui = EngineLoop.SceneObjects
+                .Where(go => go != null && go.activeInHierarchy && go.transform is RectTransform && (filter == null || filter(go)))
+                .ToList();
+            return ui.FirstOrDefault(go => go.name == name)
+                ?? ui.FirstOrDefault(go => string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        // ------------------------------------------------------------ the inspector
+
+        private static string InspectorButton(string rest)
+        {
+            // OBJECT may have spaces: try the longest object name first
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            for (int n = words.Length - 1; n >= 1; n--)
+            {
+                string objectName = string.Join(" ", words.Take(n));
+                string method = string.Join(" ", words.Skip(n));
+                GameObject go = EngineLoop.SceneObjects.FirstOrDefault(o => o != null && o.name == objectName && o.activeInHierarchy)
+                    ?? EngineLoop.SceneObjects.FirstOrDefault(o => o != null && o.name == objectName);
+                if (go == null) continue;
+                foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                {
+                    MethodInfo m = FindInspectorButton(mb.GetType(), method);
+                    if (m == null) continue;
+                    m.Invoke(mb, null);
+                    EngineLoop.Frame();
+                    return "";
+                }
+                return "'" + objectName + "' has no inspector button '" + method + "'";
+            }
+            return "no object in '" + rest + "'";
+        }
+
+        /// <summary>A parameterless method with the project's [Button] attribute, by method name or label.</summary>
+        private static MethodInfo FindInspectorButton(System.Type type, string name)
+        {
+            for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.GetParameters().Length != 0) continue;
+                    Attribute attribute = m.GetCustomAttributes().FirstOrDefault(a => a.GetType().FullName == "CuriousAttributes.Button");
+                    if (attribute == null) continue;
+                    string label = attribute.GetType().GetField("name")?.GetValue(attribute) as string;
+                    if (string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(label, name, StringComparison.OrdinalIgnoreCase))
+                        return m;
+                }
+            }
+            return null;
+        }
+
+        private static string Quit()
+        {
+            Application.Quit();
+            return "";
+        }
+
+        // ------------------------------------------------------------ the screen
+
+        /// <summary>
+        /// What a screenshot would show: the camera's place, the active UI objects (texts, slider
+        /// values, image sprites), and the world objects in the camera's view with their sprites.
+        /// </summary>
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            Camera camera = Camera.main;
+            if (camera == null)
+            {
+                sb.Append("camera: none\n");
+            }
+            else
+            {
+                Vector3 p = camera.transform.position;
+                sb.Append("camera: ").Append(Pos(p.x, p.y)).Append('\n');
+            }
+
+            sb.Append("ui:\n");
+            foreach (GameObject root in EngineLoop.SceneObjects.Where(go => go != null && go.transform.parent == null))
+            {
+                if (root.transform is RectTransform) AppendUi(sb, root.transform, 1);
+            }
+
+            sb.Append("world:\n");
+            if (camera != null)
+            {
+                Vector3 c = camera.transform.position;
+                float halfHeight = camera.orthographicSize;
+                float halfWidth = halfHeight * camera.aspect;
+                var seen = new List<(SpriteRenderer r, Vector3 pos)>();
+                foreach (GameObject go in EngineLoop.SceneObjects)
+                {
+                    if (go == null || !go.activeInHierarchy) continue;
+                    SpriteRenderer r = go.GetComponent<SpriteRenderer>();
+                    if (r == null || !r.enabled || r.sprite == null) continue;
+                    Vector3 pos = go.transform.position;
+                    Vector3 scale = go.transform.lossyScale;
+                    float w = Math.Abs(r.sprite.rect.width / r.sprite.pixelsPerUnit * scale.x) / 2f;
+                    float h = Math.Abs(r.sprite.rect.height / r.sprite.pixelsPerUnit * scale.y) / 2f;
+                    if (pos.x + w < c.x - halfWidth || pos.x - w > c.x + halfWidth) continue;
+                    if (pos.y + h < c.y - halfHeight || pos.y - h > c.y + halfHeight) continue;
+                    seen.Add((r, pos));
+                }
+                foreach (var (r, pos) in seen.OrderBy(s => s.r.sortingOrder).ThenByDescending(s => s.pos.y).ThenBy(s => s.pos.x))
+                {
+                    sb.Append("  ").Append(r.gameObject.name).Append(' ').Append(Pos(pos.x, pos.y))
+                      .Append(" sprite=").Append(r.sprite.name);
+                    if (r.color.a < 1f) sb.Append(" alpha=").Append(F(r.color.a));
+                    sb.Append('\n');
+                }
+
+                // world-space canvases (hints above objects) in view
+                foreach (GameObject go in EngineLoop.SceneObjects)
+                {
+                    if (go == null || !(go.transform is RectTransform) || go.transform.parent == null) continue;
+                    if (go.transform.parent is RectTransform || !go.activeInHierarchy) continue;
+                    Vector3 pos = go.transform.position;
+                    if (Math.Abs(pos.x - c.x) > halfWidth || Math.Abs(pos.y - c.y) > halfHeight) continue;
+                    if (!ShowsText(go.transform)) continue;
+                    sb.Append("  ").Append(go.transform.parent.name).Append(" ui:\n");
+                    AppendUi(sb, go.transform, 2);
+                }
+            }
+            return sb.ToString().TrimEnd('\n');
+        }
+
+        private static void AppendUi(StringBuilder sb, Transform t, int depth)
+        {
+            GameObject go = t.gameObject;
+            if (!go.activeSelf) return;
+            sb.Append(new string(' ', depth * 2)).Append(go.name);
+            foreach (Component comp in go.GetComponents<Component>())
+            {
+                switch (comp)
+                {
+                    case Text text:
+                        sb.Append(" text=\"").Append((text.text ?? "").Replace("\n", "\\n")).Append('"');
+                        AppendColor(sb, text.color);
+                        break;
+                    case Slider slider:
+                        sb.Append(" slider=").Append(F(slider.value)).Append('/').Append(F(slider.maxValue));
+                        break;
+                    case Image image:
+                        sb.Append(" image=").Append(image.sprite != null ? image.sprite.name : "none");
+                        AppendColor(sb, image.color);
+                        break;
+                    case InputField field:
+                        sb.Append(" input=\"").Append(field.text).Append('"');
+                        break;
+                    case Button _:
+                        sb.Append(" [button]");
+                        break;
+                }
+            }
+            sb.Append('\n');
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform child = t.GetChild(i);
+                if (child is RectTransform) AppendUi(sb, child, depth + 1);
+            }
+        }
+
+        /// <summary>A color other than white (tints: can craft, cannot, armor kinds, fading).</summary>
+        private static void AppendColor(StringBuilder sb, Color color)
+        {
+            if (color.r == 1f && color.g == 1f && color.b == 1f && color.a == 1f) return;
+            sb.Append(" color=(").Append(F(color.r)).Append(", ").Append(F(color.g)).Append(", ")
+              .Append(F(color.b)).Append(", ").Append(F(color.a)).Append(')');
+        }
+
+        private static bool ShowsText(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) return false;
+            Text text = t.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text)) return true;
+            for (int i = 0; i < t.childCount; i++)
+            {
+                if (ShowsText(t.GetChild(i))) return true;
+            }
+            return false;
+        }
+
+        private static string Pos(float x, float y) => "(" + F(x) + ", " + F(y) + ")";
+
+        private static string F(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
+    }
+}
