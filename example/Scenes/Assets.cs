@@ -28,6 +28,7 @@ namespace Example.Scenes
             WorldContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
+            MobsContent.Create,
         };
 
         // ------------------------------------------------------------ the single assets

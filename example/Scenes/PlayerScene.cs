@@ -73,10 +73,11 @@ namespace Example.Scenes
             Transform leftBuild = SceneKit.NewObject("Left build point", t, -1.5f, 0).transform;
             Transform viewPoint = SceneKit.NewObject("View point", t, 0, -0.5f).transform;
 
-            // what mobs' enemy detectors notice (layer "detectable enemy")
+            // what mobs' enemy detectors notice (layer "detectable enemy"); it covers the body, so
+            // a mob's line of sight (MobVision) meets it before the body's box
             GameObject detection = SceneKit.NewObject("Detection", t);
             detection.layer = Layers.DetectableEnemy;
-            SceneKit.NewCircle(detection, 0.5f, true);
+            SceneKit.NewCircle(detection, 0.6f, true);
             SceneKit.Set(detection.AddComponent<DetectableEnemy>(), "mytransform", t);
 
             AudioSource soundsAudio = SceneKit.NewAudio("Sounds", t);

@@ -141,6 +141,7 @@ namespace World.Mobs
                     moving.SecondPoint = moveSecond;
                     moving.ThirdPoint = moveThird;
                     moving.FourthPoint = moveFourth;
+                    moving.TargetPoint = moveFourth;
 
                     moving.StartMoving(MovingEngine.CurveMoving.CurveTypes.Qubic);
                     State = FlyState.Fly;
@@ -160,6 +161,7 @@ namespace World.Mobs
                     moving.SecondPoint = moveSecond;
                     moving.ThirdPoint = moveThird;
                     moving.FourthPoint = moveFourth;
+                    moving.TargetPoint = moveFourth;
 
                     moving.StartMoving(MovingEngine.CurveMoving.CurveTypes.Qubic);
                 }

@@ -47,6 +47,7 @@ namespace World.Mobs
             enemyDetector.AddOnEnemyDetectedListener(OnNewEnemyDetected);
             enemyDetector.AddOnEnemyDisappearedListener(OnEnemyDisappeared);
             damageApplySystem.AddOnPhysicsDamageAppliedListener(OnPhysicsDamage);
+            damageApplySystem.AddOnChemicalDamageAppliedListener(OnChemicalDamage);
 
             SetBehaviourState(walkState);
         }

@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using EffectsEngine;
+using Example;
+using Example.Scenes;
+using UnityEngine;
+using World;
+using World.DamageEngine;
+using World.Generation.MobSpawners;
+using World.Mobs;
+using World.Mobs.MovingEngine;
+using World.Mobs.States;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    public class MobsTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "mobs-" + Guid.NewGuid().ToString("N"));
+        private GameContext ctx;
+
+        public void Dispose()
+        {
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+
+        /// <summary>A new game whose only mob is a T from its prefab at (x, y).</summary>
+        private T NewGameWith<T>(float x, float y) where T : Mob
+        {
+            Host.Start(folder);
+            Host.Execute("click Play");
+            ctx = GameScene.Current;
+            foreach (Mob other in Object.FindObjectsOfType<Mob>()) Object.Destroy(other.gameObject);
+            T mob = Spawn<T>(x, y);
+            EngineLoop.Frame();
+            return mob;
+        }
+
+        private static T Spawn<T>(float x, float y) where T : MonoBehaviour
+        {
+            return Object.Instantiate(Assets.Prefab(typeof(T).Name), new Vector3(x, y, 0), Quaternion.identity).GetComponent<T>();
+        }
+
+        [Fact]
+        public void WalkingMobNearThePlayerChasesItAndItsBiteLowersHealth()
+        {
+            SimpleWalkingMob dog = NewGameWith<SimpleWalkingMob>(3.5f, 0);
+
+            EngineLoop.Run(0.5f);
+            Assert.IsType<Chase>(dog.CurrentState);
+            Assert.True(dog.transform.position.x < 3.4f);
+
+            EngineLoop.Run(2f);
+            Assert.True(Vector2.Distance(dog.transform.position, ctx.PlayerTransform.position) < 1f);
+            Assert.True(ctx.Stats.Health.Value < 100);
+        }
+
+        [Fact]
+        public void AWallHidesThePlayerFromAMob()
+        {
+            SimpleWalkingMob dog = NewGameWith<SimpleWalkingMob>(20, 20);
+            GameObject wall = SceneKit.NewObject("Wall", null, 1.5f, 0);
+            SceneKit.NewBox(wall, 0.4f, 3f);
+            dog.transform.position = new Vector3(3, 0.5f, 0);
+
+            EngineLoop.Run(1f);
+            Assert.IsType<Walk>(dog.CurrentState);
+
+            Object.Destroy(wall);
+            EngineLoop.Run(0.5f);
+            Assert.IsType<Chase>(dog.CurrentState);
+        }
+
+        [Fact]
+        public void AMobAtZeroHealthDropsItsLootIsRemovedAndRespawns()
+        {
+            SimpleWalkingMob dog = NewGameWith<SimpleWalkingMob>(6, 6);
+            SceneKit.Set(ctx.MobSpawner, "XplayersDeadZone", 0f);
+            LoadedMobData count = ctx.WorldData.LoadedLocationData.LoadedMobsData.First(m => m.MobID == dog.GetComponent<SaveLoadEngine.SaveableEntity>().ID);
+
+            dog.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            EngineLoop.Frame();
+            Assert.IsType<Death>(dog.CurrentState);
+            WorldItem meat = Object.FindObjectsOfType<WorldItem>().Single(i => i.Item.thing.name == "Raw meat");
+            Assert.Equal(new Vector3(6, 6, 0), meat.transform.position);
+            Assert.InRange(meat.Amount, 1, 2);
+
+            EngineLoop.Run(2.1f);
+            Assert.True(dog == null);
+            Assert.Equal(0, count.Amount);
+
+            // respawned (also by the day's start) up to its MobData's maxAmount
+            EngineLoop.Run(61f);
+            Assert.InRange(count.Amount, 1, 2);
+            Assert.Equal(count.Amount, Object.FindObjectsOfType<SimpleWalkingMob>().Length);
+        }
+
+        [Fact]
+        public void ChemicalDamageMakesASnakeFleeAndStunsAWalkingMob()
+        {
+            Snake snake = NewGameWith<Snake>(8, 8);
+            SimpleWalkingMob dog = Spawn<SimpleWalkingMob>(-8, -8);
+            EngineLoop.Run(0.5f);
+
+            snake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            dog.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            EngineLoop.Frame();
+            Assert.Equal("EscapingThreat", SceneKit.Get(snake, "state").ToString());
+            Vector2 goal = ((GoToPoint)snake.CurrentState).targetPoint;
+            Assert.True(Mathf.Abs(goal.x - snake.transform.position.x) >= 10 && Mathf.Abs(goal.y - snake.transform.position.y) >= 10);
+            Assert.IsType<Damaged>(dog.CurrentState);
+
+            Vector3 from = snake.transform.position;
+            EngineLoop.Run(2f);
+            Assert.True(Vector2.Distance(from, snake.transform.position) > 3);
+            Assert.True(Vector2.Distance(goal, snake.transform.position) < Vector2.Distance(goal, from));
+            Assert.IsType<Walk>(dog.CurrentState);
+        }
+
+        [Fact]
+        public void AMutabatSleepsByDayAndRisesAtNight()
+        {
+            Mutabat bat = NewGameWith<Mutabat>(5, 5);
+            Flyable flyable = bat.GetComponent<Flyable>();
+            EngineLoop.Run(1f);
+            Assert.IsType<Idle>(bat.CurrentState);
+            Assert.Equal(0, flyable.FlyingHeight);
+
+            // the day has passed: the evening (30 s) begins, then the night
+            World.Nature.DayNightSwitcher time = ctx.DayNightSwitcher;
+            time.StopAllCoroutines();
+            SceneKit.Set(time, "passedTime", time.DayDuration);
+            SceneKit.Set(time, "wasStarted", false);
+            EngineLoop.Run(29f);
+            Assert.False(time.IsDay);
+            Assert.IsType<Idle>(bat.CurrentState);
+
+            EngineLoop.Run(4f);
+            Assert.True(flyable.FlyingHeight >= 3);
+            Assert.IsNotType<Idle>(bat.CurrentState);
+        }
+
+        [Fact]
+        public void TheWormSpitsPoisoningAcid()
+        {
+            NewGameWith<Worm>(-3, 0);
+
+            EngineLoop.Run(3f);
+            Assert.NotNull(ctx.Effects.GetEffect<PoisoningEffect>());
+            Assert.True(ctx.Stats.Health.Value < 100);
+        }
+
+        [Fact]
+        public void AFlyHeadsForItsOwnPoint()
+        {
+            Host.Start(folder);
+            Host.Execute("click Play");
+            Fly fly = Spawn<Fly>(8, 8);
+            EngineLoop.Run(0.1f);
+            Assert.NotEqual(Vector2.zero, fly.GetComponent<CurveMoving>().TargetPoint);
+        }
+    }
+}
