@@ -120,13 +120,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMutabatSleepsByDayAndRisesAtNight()
+        public void ByDayAMutabatSleepsAndARakeLeavesAtNightTheMutabatRises()
         {
             Mutabat bat = NewGameWith<Mutabat>(5, 5);
+            RakeCyclope rake = Spawn<RakeCyclope>(-10, -10);
             Flyable flyable = bat.GetComponent<Flyable>();
             EngineLoop.Run(1f);
             Assert.IsType<Idle>(bat.CurrentState);
             Assert.Equal(0, flyable.FlyingHeight);
+            Vector2 away = ((GoToPoint)rake.CurrentState).targetPoint;
+            Assert.True(Mathf.Max(Mathf.Abs(away.x), Mathf.Abs(away.y)) > WorldContent.WorldSize / 2);
 
             // the day has passed: the evening (30 s) begins, then the night
             World.Nature.DayNightSwitcher time = ctx.DayNightSwitcher;

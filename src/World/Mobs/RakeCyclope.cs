@@ -53,8 +53,7 @@ namespace World.Mobs
 
             if (Nature.DayNightSwitcher.Instance.IsDay) // если день
             {
-                state = RakeState.EscapeLocation;
-                SetBehaviourState(move);
+                OnDayStarted();
             }
             else // если ночь
             {
