@@ -26,8 +26,6 @@ namespace UnityEngine
 
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly bool isInvoke;
-        internal readonly string invokeName;
         private readonly List<IEnumerator> stack = new List<IEnumerator>();
         private readonly List<Coroutine> waiters = new List<Coroutine>();
         private Wait wait;
@@ -38,18 +36,16 @@ namespace UnityEngine
         private bool running;
         internal bool finished;
 
-        private Coroutine(MonoBehaviour owner, IEnumerator routine, string invokeName)
+        private Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            isInvoke = invokeName != null;
-            this.invokeName = invokeName;
             stack.Add(routine);
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string invokeName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine(owner, routine, invokeName);
+            var co = new Coroutine(owner, routine);
             owner.coroutines.Add(co);
             all.Add(co);
             co.Advance();

@@ -50,7 +50,7 @@ namespace UnityEngine
                 b.Messages.OnDisable?.Call(b);
             }
 
-            if (!go.IsLive && b is MonoBehaviour mb) mb.StopCoroutinesOnDeactivation();
+            if (!go.IsLive && b is MonoBehaviour mb) mb.StopAllCoroutines();
         }
 
         /// <summary>OnDisable and OnDestroy as the behaviour goes away; its coroutines end.</summary>
@@ -61,7 +61,7 @@ namespace UnityEngine
                 b.enabledCalled = false;
                 b.Messages.OnDisable?.Call(b);
             }
-            if (b is MonoBehaviour mb) mb.StopEverything();
+            if (b is MonoBehaviour mb) mb.StopAllCoroutines();
         }
 
         internal static void SendDestroy(Behaviour b)
