@@ -258,7 +258,8 @@ namespace Example
 
         /// <summary>
         /// What a screenshot would show: the camera's place, the active UI objects (texts, slider
-        /// values, image sprites), and the world objects in the camera's view with their sprites.
+        /// values, image sprites), and the world objects in the camera's view with their sprites;
+        /// and the sounds playing.
         /// </summary>
         public static string Screen()
         {
@@ -318,6 +319,17 @@ namespace Example
                     if (!ShowsText(go.transform)) continue;
                     sb.Append("  ").Append(go.transform.parent.name).Append(" ui:\n");
                     AppendUi(sb, go.transform, 2);
+                }
+            }
+
+            // what the speakers play
+            sb.Append("sounds:\n");
+            foreach (GameObject go in EngineLoop.SceneObjects)
+            {
+                if (go == null) continue;
+                foreach (AudioSource a in go.GetComponents<AudioSource>())
+                {
+                    if (a.isPlaying) sb.Append("  ").Append(go.name).Append(' ').Append(a.clip.name).Append(a.loop ? " (loop)\n" : "\n");
                 }
             }
             return sb.ToString().TrimEnd('\n');

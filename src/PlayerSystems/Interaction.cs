@@ -25,7 +25,7 @@ namespace PlayerSystems
 
         void Update()
         {
-            if (interactable != null)
+            if (interactable as Object != null)
             {
                 if (vision.Distance <= InteractionDistance)
                 {
