@@ -267,7 +267,7 @@ namespace Example.Scenes
         {
             MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
             if (m == null) return false;
-            button.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, m));
+            button.onClick.AddPersistentListener((UnityEngine.Object)target, method);
             return true;
         }
 
