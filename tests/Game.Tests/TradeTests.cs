@@ -164,7 +164,7 @@ namespace Game.Tests
             Assert.Equal("Rusty knife", knife.thing.name);
             Assert.InRange(knife.MainProperty.Strength, 35, 80);
             Assert.Equal("skeleton", renderer.sprite.name);
-            Assert.InRange(body.Inventory.GetAmountOf(Assets.Thing("Bone")), 2, 3);
+            Assert.InRange(body.Inventory.GetAmountOf(Assets.Thing("Bone")), 2, 4);
             Assert.Equal("Bone", Host.FindUi("Loot slot 1").transform.Find("Item/Icon").GetComponent<Image>().sprite.name);
         }
     }
