@@ -27,6 +27,7 @@ namespace Example.Scenes
         {
             WorldContent.Create,
             PlayerContent.Create,
+            TradeContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
         };
