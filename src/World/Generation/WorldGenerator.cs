@@ -89,10 +89,10 @@ namespace World.Generation
             {
                 if(Random.Range(1,101) <= locationData.LakesData[i].SpawnChance)
                 {
-                    lakesExist = true;
                     int spawnAmount = Random.Range(locationData.LakesData[i].MinAmount, locationData.LakesData[i].MaxAmount + 1) * locationData.ObjectsAmountMultiplier;
                     for(int j = 0; j < spawnAmount; j++)
                     {
+                        lakesExist = true;
                         int ind = Random.Range(0, lakesSpawnPositions.Count);
 
                         var lakeMapPos = CalculateLakesMapPosition(lakesSpawnPositions[ind]);
