@@ -145,6 +145,7 @@ namespace World
             if (item != null)
             {
                 data.Add("itemData", item.GetSerializedData());
+                data.Add("amount", amount);
             }
 
             return data;
@@ -160,6 +161,7 @@ namespace World
             if (itemData != null)
             {
                 Item = InventoryEngine.Item.Create(itemData);
+                Amount = (int)dataContainer.GetData("amount", 1);
             }
             else
             {

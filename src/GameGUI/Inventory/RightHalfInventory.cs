@@ -47,7 +47,7 @@ namespace GameGUI.Inventory
                 {
                     if (inventory != null)
                     {
-                        inventory.AddListener(OnInventoryChanged);
+                        inventory.RemoveListener(OnInventoryChanged);
                     }
                     inventory = value;
                     if(inventory != null)
