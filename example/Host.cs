@@ -258,7 +258,8 @@ namespace Example
 
         /// <summary>
         /// What a screenshot would show: the camera's place, the active UI objects (texts, slider
-        /// values, image sprites), and the world objects in the camera's view with their sprites.
+        /// values, image sprites), the world objects in the camera's view with their sprites, the
+        /// lights' intensities, the sounds playing and the particle systems playing.
         /// </summary>
         public static string Screen()
         {
@@ -320,6 +321,15 @@ namespace Example
                     AppendUi(sb, go.transform, 2);
                 }
             }
+
+            // what lights the picture, and what is heard
+            List<GameObject> live = EngineLoop.SceneObjects.Where(go => go != null && go.activeInHierarchy).ToList();
+            sb.Append("lights:").Append(string.Concat(live.SelectMany(go => go.GetComponents<Light>())
+                .Where(l => l.enabled).Select(l => " " + l.name + "=" + F(l.intensity)))).Append('\n');
+            sb.Append("sounds:").Append(string.Concat(live.SelectMany(go => go.GetComponents<AudioSource>())
+                .Where(a => a.isPlaying).Select(a => " " + a.name + "(" + a.clip.name + " " + F(a.volume) + ")"))).Append('\n');
+            sb.Append("particles:").Append(string.Concat(live.SelectMany(go => go.GetComponents<ParticleSystem>())
+                .Where(p => p.isPlaying).Select(p => " " + p.name))).Append('\n');
             return sb.ToString().TrimEnd('\n');
         }
 

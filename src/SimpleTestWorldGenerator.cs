@@ -42,6 +42,7 @@ using System;
         /// Each call instantiates a new batch on top of whatever earlier calls made; nothing is
         /// cleared first.
         /// </summary>
+        [Button("Generate")]
         public void Generate()
         {
 

@@ -28,6 +28,8 @@ namespace Example.Scenes
             WorldContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
+            NatureContent.Create,
+            DebugContent.Create,
         };
 
         // ------------------------------------------------------------ the single assets

@@ -98,6 +98,8 @@ namespace Example.Scenes
             PlayerScene.Build,
             GameSystemsScene.Build,
             GuiScene.Build,
+            NatureContent.Build,
+            DebugContent.Build,
         };
 
         /// <summary>The parts' links to objects of the other parts, in order.</summary>

@@ -60,6 +60,8 @@ namespace Example.Scenes
             GameObject lightningObject = SceneKit.NewObject("Lightning", nature.transform);
             GameObject bolt = SceneKit.NewObject("Bolt", lightningObject.transform);
             ParticleSystem boltParticles = bolt.AddComponent<ParticleSystem>();
+            SceneKit.Set(boltParticles, "m_Loop", false); // one short flash
+            SceneKit.Set(boltParticles, "m_Duration", 0.5f);
             AudioSource thunder = SceneKit.NewAudio("Thunder", lightningObject.transform, Assets.Clip("thunder", 3f));
             ctx.Lightning = lightningObject.AddComponent<World.Events.Nature.Lightning>();
             SceneKit.Set(ctx.Lightning, "relatedPoint", camera.transform);

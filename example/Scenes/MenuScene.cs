@@ -35,6 +35,7 @@ namespace Example.Scenes
                 new Page { Name = "Main Menu", PageObject = mainMenu, transitions = new Transition[0] },
             });
             SceneKit.Set(menu, "StartPageName", "Main Menu");
+            NatureContent.BuildMenu();
         }
     }
 }

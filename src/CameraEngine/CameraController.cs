@@ -65,6 +65,7 @@ namespace CameraEngine
         public void StopShacking()
         {
             isShacking = false;
+            XDelta = 0;
         }
     }
 }

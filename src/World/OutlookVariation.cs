@@ -85,6 +85,7 @@ namespace World
         public void SetupLoadedData(DataContainer dataContainer)
         {
             id = (int)dataContainer.GetData("id", Random.Range(0, variations.Length));
+            SetOutlook(id);
         }
 
         public void SetupDefaultData()
