@@ -306,6 +306,8 @@ namespace Example
                     sb.Append("  ").Append(r.gameObject.name).Append(' ').Append(Pos(pos.x, pos.y))
                       .Append(" sprite=").Append(r.sprite.name);
                     if (r.color.a < 1f) sb.Append(" alpha=").Append(F(r.color.a));
+                    if (r.flipX) sb.Append(" flipX");
+                    if (r.flipY) sb.Append(" flipY");
                     sb.Append('\n');
                 }
 

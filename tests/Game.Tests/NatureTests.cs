@@ -108,5 +108,33 @@ namespace Game.Tests
                 .GetComponent<SpriteRenderer>();
             Assert.Equal("tree 2", loaded.sprite.name);
         }
+        [Fact]
+        public void AFlyableTellsEachLandingAndTakeOffOnceAndAnEliminatorRemovesItsObjectInTime()
+        {
+            Play();
+            GameObject bat = new GameObject("Bat");
+            RigidObject rigid = bat.AddComponent<RigidObject>();
+            Flyable flyable = bat.AddComponent<Flyable>();
+            SceneKit.Set(flyable, "objectTransform", bat.transform);
+            SceneKit.Set(flyable, "rigidObject", rigid);
+            string told = "";
+            flyable.Add_OnObjectLanded_Listener(f => told += "landed ");
+            flyable.Add_OnObjectFlyed_Listener(f => told += "flew ");
+            Host.Execute("wait 0.1");
+            flyable.FlyingHeight = 5;
+            Host.Execute("wait 0.1");
+            Assert.False(rigid.IsGrounded);
+            flyable.FlyingHeight = 1;
+            Host.Execute("wait 0.1");
+            Assert.Equal("landed flew landed ", told);
+            Assert.True(rigid.IsGrounded);
+
+            GameObject splash = new GameObject("Splash");
+            SceneKit.Set(splash.AddComponent<AutoSelfEliminator>(), "Elimination_Time", 1f);
+            Host.Execute("wait 0.9");
+            Assert.True(splash != null);
+            Host.Execute("wait 0.2");
+            Assert.True(splash == null);
+        }
     }
 }
