@@ -258,8 +258,8 @@ namespace Example
 
         /// <summary>
         /// What a screenshot would show: the camera's place, the active UI objects (texts, slider
-        /// values, image sprites), and the world objects in the camera's view with their sprites;
-        /// and the sounds playing.
+        /// values, image sprites), the world objects in the camera's view with their sprites, the
+        /// lights' intensities, the sounds playing and the particle systems playing.
         /// </summary>
         public static string Screen()
         {
@@ -305,8 +305,9 @@ namespace Example
                 {
                     sb.Append("  ").Append(r.gameObject.name).Append(' ').Append(Pos(pos.x, pos.y))
                       .Append(" sprite=").Append(r.sprite.name);
-                    if (r.flipX) sb.Append(" flipX");
                     if (r.color.a < 1f) sb.Append(" alpha=").Append(F(r.color.a));
+                    if (r.flipX) sb.Append(" flipX");
+                    if (r.flipY) sb.Append(" flipY");
                     sb.Append('\n');
                 }
 
@@ -323,16 +324,14 @@ namespace Example
                 }
             }
 
-            // what the speakers play
-            sb.Append("sounds:\n");
-            foreach (GameObject go in EngineLoop.SceneObjects)
-            {
-                if (go == null) continue;
-                foreach (AudioSource a in go.GetComponents<AudioSource>())
-                {
-                    if (a.isPlaying) sb.Append("  ").Append(go.name).Append(' ').Append(a.clip.name).Append(a.loop ? " (loop)\n" : "\n");
-                }
-            }
+            // what lights the picture, and what is heard
+            List<GameObject> live = EngineLoop.SceneObjects.Where(go => go != null && go.activeInHierarchy).ToList();
+            sb.Append("lights:").Append(string.Concat(live.SelectMany(go => go.GetComponents<Light>())
+                .Where(l => l.enabled).Select(l => " " + l.name + "=" + F(l.intensity)))).Append('\n');
+            sb.Append("sounds:").Append(string.Concat(live.SelectMany(go => go.GetComponents<AudioSource>())
+                .Where(a => a.isPlaying).Select(a => " " + a.name + "(" + a.clip.name + " " + F(a.volume) + ")"))).Append('\n');
+            sb.Append("particles:").Append(string.Concat(live.SelectMany(go => go.GetComponents<ParticleSystem>())
+                .Where(p => p.isPlaying).Select(p => " " + p.name))).Append('\n');
             return sb.ToString().TrimEnd('\n');
         }
 

@@ -30,6 +30,8 @@ namespace Example.Scenes
             TradeContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
+            NatureContent.Create,
+            DebugContent.Create,
         };
 
         // ------------------------------------------------------------ the single assets
