@@ -26,8 +26,12 @@ namespace Example.Scenes
         private static readonly Action[] Contents =
         {
             WorldContent.Create,
+            PlayerContent.Create,
+            TradeContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
+            NatureContent.Create,
+            DebugContent.Create,
             MobsContent.Create,
         };
 
