@@ -26,13 +26,19 @@ namespace Game.Tests
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
-        /// <summary>A new game whose only mob is a T from its prefab at (x, y).</summary>
+        /// <summary>
+        /// A new game whose only mob is a T from its prefab at (x, y); the sector's random mobs and
+        /// solid things (what would block a line of sight) are taken away.
+        /// </summary>
         private T NewGameWith<T>(float x, float y) where T : Mob
         {
             Host.Start(folder);
             Host.Execute("click Play");
             ctx = GameScene.Current;
-            foreach (Mob other in Object.FindObjectsOfType<Mob>()) Object.Destroy(other.gameObject);
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.isTrigger && c.transform.root != ctx.PlayerTransform) Object.Destroy(c.transform.root.gameObject);
+            }
             T mob = Spawn<T>(x, y);
             EngineLoop.Frame();
             return mob;
