@@ -154,7 +154,9 @@ namespace Game.Tests
         [Fact]
         public void TheWormSpitsPoisoningAcid()
         {
-            NewGameWith<Worm>(-3, 0);
+            // away from the origin, where the spit's particle system is made at the first spit
+            NewGameWith<Worm>(7, 20);
+            ctx.PlayerTransform.position = new Vector3(10, 20, 0);
 
             EngineLoop.Run(3f);
             Assert.NotNull(ctx.Effects.GetEffect<PoisoningEffect>());

@@ -44,14 +44,6 @@ namespace World.Mobs.States
                 blowingTransform = blowing.gameObject.transform;
             }
 
-            if (rotateBlowingTowardsTarget)
-            {
-                Vector2 diff = (Vector2)target.position - (Vector2)blowingTransform.position;
-                float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-                Quaternion rotation = Quaternion.Euler(new Vector3(0, 0, angle + 180f));
-                blowingTransform.rotation = rotation;
-            }
-
             if (target.position.x - mob.transform.position.x > 0)
             {
                 blowingTransform.position = rightBlowingPoint.position;
@@ -63,6 +55,13 @@ namespace World.Mobs.States
                 blowingTransform.position = leftBlowingPoint.position;
                 if (!rotateBlowingTowardsTarget)
                     blowingTransform.rotation = leftBlowingPoint.rotation;
+            }
+            if (rotateBlowingTowardsTarget)
+            {
+                Vector2 diff = (Vector2)target.position - (Vector2)blowingTransform.position;
+                float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
+                Quaternion rotation = Quaternion.Euler(new Vector3(0, 0, angle + 180f));
+                blowingTransform.rotation = rotation;
             }
             mob.PlaySound(blowingSound, false);
             blowing.StartWork();
