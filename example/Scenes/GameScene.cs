@@ -98,6 +98,7 @@ namespace Example.Scenes
             PlayerScene.Build,
             GameSystemsScene.Build,
             GuiScene.Build,
+            InventoryContent.Build,
         };
 
         /// <summary>The parts' links to objects of the other parts, in order.</summary>

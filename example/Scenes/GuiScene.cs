@@ -1,8 +1,8 @@
 // The host's stand-in for the Unity editor's Game scene, the GUI's part: a canvas with the
 // MenuController and its pages "Game" (the HUD: stats, effects, the use slot, bullets, the info
-// panel, blood), "Inventory" (the main slots and the equipment half), "Craft", "Map" and
+// panel), "Inventory" (the main slots and the equipment half), "Craft", "Map" and
 // "You died"; the displays that work on every page (inventory, craft, map, info) sit on the canvas,
-// the messages and the error display beside the pages.
+// the blood, the messages and the error display beside the pages.
 using System.Collections.Generic;
 using ErrorHandling;
 using GameGUI;
@@ -159,7 +159,8 @@ namespace Example.Scenes
             SceneKit.Set(showing, "objectHealthT", SceneKit.NewText("Info health value", info.transform));
             SceneKit.Set(showing, "showingInfoDistance", 3f);
 
-            GameObject bloodObject = SceneKit.NewUi("Blood", page);
+            // beside the pages: a splash fades on while the "You died" page hides the HUD
+            GameObject bloodObject = SceneKit.NewUi("Blood", ctx.Canvas.transform);
             ScreenBloodDisplay blood = bloodObject.AddComponent<ScreenBloodDisplay>();
             SceneKit.Set(blood, "bloodParentObject", (RectTransform)bloodObject.transform);
             SceneKit.Set(blood, "bloodObjects", new[] { Assets.Prefab("Blood 1"), Assets.Prefab("Blood 2") });
@@ -172,7 +173,8 @@ namespace Example.Scenes
         private static void BuildInventory(GameContext ctx, Transform page)
         {
             GameObject slotsObject = SceneKit.NewUi("Slots", page);
-            var slots = new Slote[PlayerSystems.InventorySystem.PlayerInventory.MAX_SLOTES_AMOUNT_WITHOUT_POCKETS];
+            // the main slots and the 5 that a pocket adds (dim while there is no pocket)
+            var slots = new Slote[PlayerSystems.InventorySystem.PlayerInventory.MAX_SLOTES_AMOUNT_WITHOUT_POCKETS + 5];
             for (int i = 0; i < slots.Length; i++) slots[i] = SloteView("Slot " + (i + 1), slotsObject.transform);
             Text throwOut = SceneKit.NewText("Throw out", page, "|X| - throw out");
 
@@ -285,8 +287,7 @@ namespace Example.Scenes
         private static void BuildDeath(GameContext ctx, Transform page)
         {
             SceneKit.NewText("You died text", page, "You died");
-            // The way back: wired to DeathHandler.Respawn when that method is public (the
-            // inspector's OnClick list offers public methods only).
+            // The way back: wired to DeathHandler.Respawn.
             Button respawn = SceneKit.NewButton("Respawn", page, "Respawn");
             SceneKit.OnClick(respawn, ctx.DeathHandler, "Respawn");
         }

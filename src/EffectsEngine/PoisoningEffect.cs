@@ -46,7 +46,8 @@ namespace EffectsEngine
 			// starting with 0 still gives one.
 			stepsCount--;
 			
-			if (target == null)
+			// A destroyed target or an effect removed from its apply system ends the chain.
+			if ((target as Object) == null || EffectApplySystem.GetEffect<PoisoningEffect> () != this)
 				return;
 
 			target.AddChemicalDamage (valuePerStep);

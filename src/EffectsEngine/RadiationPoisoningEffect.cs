@@ -45,7 +45,8 @@ namespace EffectsEngine
 			// before deletion.
 			stepsCount--;
 			
-			if (target == null)
+			// A destroyed target or an effect removed from its apply system ends the chain.
+			if ((target as Object) == null || EffectApplySystem.GetEffect<RadiationPoisoningEffect> () != this)
 				return;
 			
 			target.AddRadiationDamage (valuePerStep);

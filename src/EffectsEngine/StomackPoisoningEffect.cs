@@ -55,7 +55,8 @@ namespace EffectsEngine
 			// Steps count down before the indicators change, so N steps lower them N times.
 			stepsCount--;
 
-			if (entityStats == null)
+			// A destroyed target or an effect removed from its apply system ends the chain.
+			if (entityStats == null || EffectApplySystem.GetEffect<StomackPoisoningEffect> () != this)
 				return;
 
 			entityStats.stats.GetIndicator ("hungary").Value -= hungaryValuePerStep;

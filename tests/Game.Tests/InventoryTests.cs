@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using Example;
+using Example.Scenes;
+using InventoryEngine;
+using PlayerSystems.InventorySystem;
+using ThingEngine;
+using UnityEngine;
+using UnityEngine.UI;
+using VitalStatsEngine;
+using World;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class InventoryTests : System.IDisposable
+    {
+        private readonly string save = Path.Combine(Path.GetTempPath(), "inventory-" + Path.GetRandomFileName());
+
+        public void Dispose()
+        {
+            if (Directory.Exists(save)) Directory.Delete(save, true);
+        }
+
+        internal static GameContext Play(string save)
+        {
+            Host.Start(save);
+            Host.Execute("click Play");
+            Host.Execute("wait 1");
+            return GameScene.Current;
+        }
+
+        internal static void Give(GameContext ctx, string thing, int amount)
+        {
+            ctx.Inventory.inventory.Add(Item.Create(Assets.Thing(thing)), amount);
+        }
+
+        internal static string Text(string name) => Host.FindUi(name).GetComponent<Text>().text;
+
+        [Fact]
+        public void EatWearThrowOutAndGetHungryAndThirsty()
+        {
+            GameContext ctx = Play(save);
+            PlayerInventory inventory = ctx.Inventory;
+            EntityStats stats = ctx.Stats;
+            float hunger = stats.Hungary.Value, thirst = stats.Thirst.Value;
+            Host.Execute("wait 60");
+            Assert.Equal(hunger - 2, stats.Hungary.Value);
+            Assert.Equal(thirst - 3, stats.Thirst.Value);
+
+            Give(ctx, "Apple", 3);
+            Give(ctx, "Jacket", 1);
+            stats.Hungary.Value = 50;
+            Host.Execute("press Tab");
+            Assert.Equal("Inventory", ctx.Menu.CurrentPage);
+            Host.Execute("click Slot 1");
+            Slote use = inventory.useslotesinventory.SloteAt(0);
+            Assert.Equal(3, use.Amount);
+            Host.Execute("press Mouse0");
+            Assert.Equal(65, stats.Hungary.Value);
+            Assert.Equal(2, use.Amount);
+            Assert.Equal("65", Text("Hunger value"));
+
+            Host.Execute("click Slot 2");
+            Assert.Equal("20", Text("Armor"));
+            Assert.Equal("Shirt", inventory.inventory.SloteAt(1).item.thing.name);
+            Host.Execute("click Body slot");
+            Assert.Equal("0", Text("Armor"));
+            Assert.Equal(0, stats.Armor.Value);
+
+            Host.Execute("hover Slot 1");
+            Host.Execute("press X");
+            Assert.True(inventory.inventory.SloteAt(0).IsEmpty);
+            WorldItem thrown = Object.FindObjectsOfType<WorldItem>().Single(w => w.GetItem()?.thing.name == "Jacket");
+            Assert.Equal(new Vector3(0, -2, 0), thrown.transform.position);
+        }
+
+        [Fact]
+        public void APocketAddsSlotsAndStaysOnWhileTheyHoldItems()
+        {
+            GameContext ctx = Play(save);
+            Inventory<ThingProperty> main = ctx.Inventory.inventory;
+            Give(ctx, "Helmet", 8);
+            Give(ctx, "Backpack", 1);
+            Host.Execute("press Tab");
+            Host.Execute("click Slot 9");
+            Assert.Equal(15, main.Size);
+            Give(ctx, "Helmet", 3);
+            Host.Execute("click Pocket slot");
+            Assert.Equal("Your pocket is not empty!", Text("Message 1"));
+            Assert.Equal(15, main.Size);
+
+            main.Remove(Assets.Thing("Helmet"), 2);
+            Host.Execute("click Pocket slot");
+            Assert.Equal(10, main.Size);
+            Assert.Equal(1, main.GetAmountOf(Assets.Thing("Backpack")));
+        }
+
+        [Fact]
+        public void AddStacksUpToTheSlotSizeAndTheCountsFollow()
+        {
+            Host.Start(save);
+            Thing apple = Assets.Thing("Apple"), stone = Assets.Thing("Stone");
+            var inventory = new Inventory<ThingProperty>(2);
+            Assert.Equal(0, inventory.Add(Item.Create(apple), 4));
+            Assert.Equal(5, inventory.Add(Item.Create(apple), 21));
+            Assert.Equal(10, inventory.SloteAt(0).Amount);
+            Assert.Equal(10, inventory.SloteAt(1).Amount);
+            Assert.Equal(1, new Inventory<Usable>(1).Add(Item.Create(stone), 1));
+
+            inventory.Remove(apple, 13);
+            Assert.Equal(7, inventory.GetAmountOf(apple));
+            Assert.True(inventory.SloteAt(1).IsEmpty);
+            Assert.True(inventory.Contains(apple, 7));
+            Assert.False(inventory.Contains(apple, 8));
+            Assert.True(inventory.CanAdd(new Dictionary<Thing, int> { { apple, 3 }, { stone, 20 } }));
+            Assert.False(inventory.CanAdd(new Dictionary<Thing, int> { { apple, 4 }, { stone, 20 } }));
+        }
+
+        [Fact]
+        public void SaveDataReadsBackAndDestroyItemKeepsTheRestOfTheStack()
+        {
+            Host.Start(save);
+            var inventory = new Inventory<ThingProperty>(3);
+            Item apple = Item.Create(Assets.Thing("Apple"));
+            inventory.Add(apple, 3);
+            inventory.Add(Item.Create(Assets.Thing("Jacket")), 1);
+            apple.DestroyItem();
+            Assert.Same(apple, inventory.SloteAt(0).item);
+            Assert.Equal(2, inventory.SloteAt(0).Amount);
+
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, inventory.GetSerializedData());
+            stream.Position = 0;
+            var loaded = new Inventory<ThingProperty>(1);
+            loaded.SetSerializedData(new BinaryFormatter().Deserialize(stream));
+            Assert.Equal(3, loaded.Size);
+            Assert.Equal(2, loaded.GetAmountOf(Assets.Thing("Apple")));
+            Assert.Same(Assets.Thing("Jacket"), loaded.SloteAt(1).item.thing);
+            Assert.True(loaded.SloteAt(2).IsEmpty);
+        }
+
+        [Fact]
+        public void IndicatorsClampTellRealChangesAndFollowTheirRules()
+        {
+            var indicator = new Indicator("x", 10);
+            var told = new List<float>();
+            indicator.OnValueChangedEvent += (i, value) => told.Add(value);
+            indicator.Value = 15;
+            indicator.Value = -3;
+            indicator.Value = 0;
+            indicator.Value = 9;
+            Assert.Equal(new[] { 0f, 9f }, told);
+
+            Play(save);
+            var rule = new SimpleStatRule(1, -2f);
+            indicator.AddStatRule(rule);
+            Host.Execute("wait 3.1");
+            Assert.Equal(3, indicator.Value);
+            indicator.RemoveStatRule(rule);
+            Host.Execute("wait 2");
+            Assert.Equal(3, indicator.Value);
+        }
+    }
+}
