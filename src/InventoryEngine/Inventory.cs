@@ -366,6 +366,7 @@ namespace InventoryEngine
                     size++;
                     slote.SetItem(null, 0);
                     slote.ownerChanged = OnSloteChanged;
+                    slote.isTyped = typeof(T) != typeof(ThingProperty);
                 }
                 hasChanged = true;
             }

@@ -1,9 +1,10 @@
 /*
  * One item: a Thing with its own MainProperty and its own copies of the Thing's properties. A
- * stack in a slot is one Item and an amount, and the item knows the slot it was last put in, so
- * DestroyItem takes one unit from there and the rest of the stack keeps this same Item. The save
- * data is a small [Serializable] record of the thing's asset name and the strength; Create(object)
- * finds the Thing again by that name through ThingCollection.
+ * stack in a slot is one Item and an amount, and the item knows the slot it was last put in (see
+ * Slote for a stack split between two slots), so DestroyItem takes one unit from there and the
+ * rest of the stack keeps this same Item. The save data is a small [Serializable] record of the
+ * thing's asset name and the strength; Create(object) finds the Thing again by that name through
+ * ThingCollection.
  */
 using System;
 using System.Collections.Generic;

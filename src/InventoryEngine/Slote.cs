@@ -2,7 +2,9 @@
  * One inventory slot: an item and its amount. An empty slot holds no item and amount 0, and an
  * amount of 0 or less empties it. Every real change raises OnSloteChangedEvent and then tells the
  * inventory that owns the slot. The slot also tells the item where it lies, so that
- * Item.DestroyItem can take one unit from here. GameGUI.Inventory.Slote is the view of this class.
+ * Item.DestroyItem can take one unit from here; when a stack is split between a slot of a typed
+ * inventory (use slot, wear, bullets) and another one, the typed slot keeps the item, since that is
+ * where it is used up. GameGUI.Inventory.Slote is the view of this class.
  */
 namespace InventoryEngine
 {
@@ -15,6 +17,11 @@ namespace InventoryEngine
         /// Set by the inventory that owns this slot; null for a free slot.
         /// </summary>
         internal ObservingData.OnChangedDelegate ownerChanged;
+
+        /// <summary>
+        /// Set by an inventory that takes only one property type.
+        /// </summary>
+        internal bool isTyped;
 
         private Item sloteItem;
         private int amount;
@@ -64,7 +71,7 @@ namespace InventoryEngine
             {
                 olditem.slote = null;
             }
-            if (newitem != null)
+            if (newitem != null && (isTyped || !newitem.IsInSlote || !newitem.slote.isTyped))
             {
                 newitem.slote = this;
             }

@@ -131,13 +131,27 @@ namespace Game.Tests
             Assert.Same(apple, inventory.SloteAt(0).item);
             Assert.Equal(2, inventory.SloteAt(0).Amount);
 
+            // a stack split with the use slot, either way, is used up from the use slot
+            var use = new Inventory<Usable>(1);
+            use.Add(apple, 1);
+            inventory.SloteAt(0).Amount = 1;
+            apple.DestroyItem();
+            Assert.True(use.SloteAt(0).IsEmpty);
+            use.SloteAt(0).SetItem(apple, 2);
+            inventory.SloteAt(0).SetItem(null, 0);
+            inventory.Add(apple, 1);
+            use.SloteAt(0).Amount = 1;
+            apple.DestroyItem();
+            Assert.True(use.SloteAt(0).IsEmpty);
+            Assert.Equal(1, inventory.SloteAt(0).Amount);
+
             var stream = new MemoryStream();
             new BinaryFormatter().Serialize(stream, inventory.GetSerializedData());
             stream.Position = 0;
             var loaded = new Inventory<ThingProperty>(1);
             loaded.SetSerializedData(new BinaryFormatter().Deserialize(stream));
             Assert.Equal(3, loaded.Size);
-            Assert.Equal(2, loaded.GetAmountOf(Assets.Thing("Apple")));
+            Assert.Equal(1, loaded.GetAmountOf(Assets.Thing("Apple")));
             Assert.Same(Assets.Thing("Jacket"), loaded.SloteAt(1).item.thing);
             Assert.True(loaded.SloteAt(2).IsEmpty);
         }
