@@ -65,6 +65,8 @@ namespace Game.Tests
             Host.Execute("click Slot 2");
             Host.Execute("press Mouse0");
             Assert.Empty(ctx.Effects.Effects);
+            AudioSource sounds = ctx.Player.transform.Find("Sounds").GetComponent<AudioSource>();
+            Assert.Equal("gulp", sounds.clip.name);
             Host.Execute("wait 10");
             Assert.Equal(98, stats.Health.Value);
             Assert.True(stats.Hungary.Value >= 55);
