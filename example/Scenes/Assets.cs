@@ -26,9 +26,13 @@ namespace Example.Scenes
         private static readonly Action[] Contents =
         {
             WorldContent.Create,
+            PlayerContent.Create,
+            TradeContent.Create,
             InventoryContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
+            NatureContent.Create,
+            DebugContent.Create,
         };
 
         // ------------------------------------------------------------ the single assets

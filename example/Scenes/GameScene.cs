@@ -98,6 +98,8 @@ namespace Example.Scenes
             PlayerScene.Build,
             GameSystemsScene.Build,
             GuiScene.Build,
+            NatureContent.Build,
+            DebugContent.Build,
             InventoryContent.Build,
         };
 

@@ -29,6 +29,8 @@ namespace Game.Tests
             Host.Start(save);
             Host.Execute("click Play");
             Host.Execute("wait 1");
+            // without what a start adds (the debug tools' test kit)
+            GameScene.Current.Inventory.inventory.ClearAll();
             return GameScene.Current;
         }
 
