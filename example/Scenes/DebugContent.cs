@@ -48,7 +48,10 @@ namespace Example.Scenes
             SceneKit.Set(t, "RightHalf", Assets.Prefab("Test inventory"));
             SceneKit.Set(t, "inventoryDisplay", ctx.InventoryDisplay);
 
-            StartResourcesAdder adder = tester.AddComponent<StartResourcesAdder>();
+            // a developer's switch, off in the scene: on, it gives the start items at its Start
+            GameObject startResources = SceneKit.NewObject("Start resources", tester.transform);
+            startResources.SetActive(false);
+            StartResourcesAdder adder = startResources.AddComponent<StartResourcesAdder>();
             SceneKit.SetList(adder, "startresources", new { thing = Assets.Thing("Test kit"), amount = 1 });
             SceneKit.Set(adder, "playerInventory", ctx.Inventory);
             tester.AddComponent<TestingScript>();

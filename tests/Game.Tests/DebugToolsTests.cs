@@ -74,6 +74,8 @@ namespace Game.Tests
         public void TheDebugToolsOpenTheTestInventoryAddStartItemsDealDamageAndGenerate()
         {
             GameContext ctx = Play();
+            EngineLoop.SceneObjects.First(o => o.name == "Start resources").SetActive(true);
+            Host.Execute("wait 0.1");
             Assert.Equal(1, ctx.Inventory.inventory.GetAmountOf(Assets.Thing("Test kit")));
 
             Host.Execute("press T");
