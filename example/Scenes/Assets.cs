@@ -26,6 +26,7 @@ namespace Example.Scenes
         private static readonly Action[] Contents =
         {
             WorldContent.Create,
+            ToolsContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
         };

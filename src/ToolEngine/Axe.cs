@@ -4,7 +4,7 @@ namespace ToolEngine
 {
     public class Axe : MineTool
     {
-        private void Start()
+        private void Awake()
         {
             mineType = MineType.Axe;
         }

@@ -4,14 +4,9 @@ namespace ToolEngine
 {
     public class Pick : MineTool
     {
-        private void Start()
+        private void Awake()
         {
             mineType = MineType.Pick;
-        }
-
-        private void Update()
-        {
-
         }
     }
 }

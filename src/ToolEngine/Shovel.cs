@@ -5,14 +5,9 @@ namespace ToolEngine
 {
     public class Shovel : MineTool
     {
-        private void Start()
+        private void Awake()
         {
             mineType = MineType.Shovel;
-        }
-
-        private void Update()
-        {
-
         }
     }
 }
