@@ -258,7 +258,8 @@ namespace Example
 
         /// <summary>
         /// What a screenshot would show: the camera's place, the active UI objects (texts, slider
-        /// values, image sprites), and the world objects in the camera's view with their sprites.
+        /// values, image sprites), and the world objects in the camera's view with their sprites
+        /// (and the intensity of a light on them).
         /// </summary>
         public static string Screen()
         {
@@ -305,6 +306,8 @@ namespace Example
                     sb.Append("  ").Append(r.gameObject.name).Append(' ').Append(Pos(pos.x, pos.y))
                       .Append(" sprite=").Append(r.sprite.name);
                     if (r.color.a < 1f) sb.Append(" alpha=").Append(F(r.color.a));
+                    Light light = r.GetComponent<Light>();
+                    if (light != null) sb.Append(" light=").Append(F(light.intensity));
                     sb.Append('\n');
                 }
 

@@ -123,13 +123,17 @@ namespace ToolEngine
                 if (cylinderProp != null)
                 {
                     this.cylinderProp = cylinderProp;
-                    // A new smoke system is instantiated and parented to blowingPoint, so it
+                    // A new smoke system is instantiated, unless one is there already (the slot
+                    // changed within a stack of cylinders), and parented to blowingPoint, so it
                     // follows the muzzle's position and rotation.
-                    smokeSystem = Instantiate(cylinderProp.SmokeSystemPrefab).GetComponent<CustomParticleSystem>();
-                    Transform systemTransform = smokeSystem.gameObject.transform;
-                    systemTransform.position = blowingPoint.position;
-                    systemTransform.rotation = blowingPoint.rotation;
-                    systemTransform.SetParent(blowingPoint);
+                    if (smokeSystem == null)
+                    {
+                        smokeSystem = Instantiate(cylinderProp.SmokeSystemPrefab).GetComponent<CustomParticleSystem>();
+                        Transform systemTransform = smokeSystem.gameObject.transform;
+                        systemTransform.position = blowingPoint.position;
+                        systemTransform.rotation = blowingPoint.rotation;
+                        systemTransform.SetParent(blowingPoint);
+                    }
                 }
                 else
                 {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the base of the 2D colliders. Shapes are axis-aligned, placed at
-// the transform's position plus the offset, and scaled by the transform's lossyScale.
+// the offset in the transform's space (so a turning transform carries it round), and scaled by the
+// transform's lossyScale.
 namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour
@@ -41,15 +42,7 @@ namespace UnityEngine
         }
 
         /// <summary>The shape's centre in the world.</summary>
-        internal Vector2 WorldCenter
-        {
-            get
-            {
-                Vector3 scale = transform.lossyScale;
-                Vector3 pos = transform.position;
-                return new Vector2(pos.x + m_Offset.x * scale.x, pos.y + m_Offset.y * scale.y);
-            }
-        }
+        internal Vector2 WorldCenter => transform.TransformPoint(m_Offset);
 
         /// <summary>Enabled and on a GameObject that is active in the hierarchy.</summary>
         internal bool IsLive => this != null && enabled && gameObject.activeInHierarchy;
