@@ -112,7 +112,6 @@ namespace Example.Scenes
             SimpleKickWeapon weapon = p.AddComponent<SimpleKickWeapon>();
             SceneKit.Set(weapon, "audioSource", SceneKit.NewAudio(p, Assets.Clip("knife hit", 0.3f)));
             SceneKit.Set(weapon, "putToolInHand", true);
-            SceneKit.Set(weapon, "Damage", 15);
             SceneKit.Set(weapon, "weaponRenderer", r);
             SceneKit.Set(weapon, "kickingDetector", detector);
             SceneKit.Set(weapon, "attacker", attacker);
@@ -170,7 +169,6 @@ namespace Example.Scenes
             SceneKit.NewRenderer(p, Assets.Sprite("arrow flying"), 6);
             Rigidbody2D body = p.AddComponent<Rigidbody2D>();
             body.bodyType = RigidbodyType2D.Kinematic;
-            body.gravityScale = 0f;
             SceneKit.NewCircle(p, 0.15f, true);
             StandartAttacker attacker = p.AddComponent<StandartAttacker>();
             attacker.PhysicsDamage = 20f;
