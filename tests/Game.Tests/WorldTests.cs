@@ -75,7 +75,9 @@ namespace Game.Tests
             List<GameObject> nature = Named("Tree").Concat(Named("Berry bush")).Concat(Named("Stone pile")).ToList();
             List<GameObject> items = Named("WorldItem");
             Assert.InRange(nature.Count, 8, 13);
-            Assert.InRange(items.Count, 6, 11);
+            LocationData plain = Assets.Locations[WorldContent.PlainLocation];
+            Assert.InRange(items.Count, plain.ItemsData.Where(d => d.SpawnChance == 100).Sum(d => d.MinAmount) * plain.ObjectsAmountMultiplier,
+                plain.ItemsData.Sum(d => d.MaxAmount) * plain.ObjectsAmountMultiplier);
             Assert.Contains(items, i => i.GetComponent<WorldItem>().GetItem().thing.Name == "Water bottle");
             List<GameObject> mobs = Named("Test mob Grounded"); // a place in the player's dead zone is skipped
             Assert.InRange(mobs.Count, 1, 3);
