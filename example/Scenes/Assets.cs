@@ -28,6 +28,7 @@ namespace Example.Scenes
             WorldContent.Create,
             PlayerContent.Create,
             TradeContent.Create,
+            ToolsContent.Create,
             InventoryContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
