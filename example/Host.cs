@@ -139,7 +139,7 @@ namespace Example
                 button = PointerEventData.InputButton.Right;
                 rest = rest.Substring(0, rest.Length - " right".Length).Trim();
             }
-            GameObject target = FindUi(rest);
+            GameObject target = FindUi(rest) ?? ShowingText(rest);
             if (target == null) return "no active UI object named '" + rest + "'";
 
             var data = new PointerEventData { button = button };
@@ -154,6 +154,20 @@ namespace Example
             }
             EngineLoop.Frame();
             return "";
+        }
+
+        /// <summary>
+        /// What the mouse hits on an active Text that shows exactly this text: the nearest object,
+        /// from the Text up, that takes clicks (Unity passes a click up the hierarchy).
+        /// </summary>
+        private static GameObject ShowingText(string text)
+        {
+            GameObject label = EngineLoop.SceneObjects.FirstOrDefault(go => go != null && go.activeInHierarchy && go.GetComponent<Text>()?.text == text);
+            for (Transform t = label?.transform; t != null; t = t.parent)
+            {
+                if (t.GetComponent<IPointerDownHandler>() != null || t.GetComponent<Button>() != null) return t.gameObject;
+            }
+            return label;
         }
 
         private static string Hover(string rest)
@@ -176,12 +190,12 @@ namespace Example
 
         private static string TypeText(string rest)
         {
-            // the longest leading run of words that names an active InputField
+            // the longest leading run of words that names an active InputField (not read-only)
             string[] words = rest.Split(' ');
             for (int n = words.Length; n >= 1; n--)
             {
                 string name = string.Join(" ", words.Take(n));
-                GameObject target = FindUi(name, go => go.GetComponent<InputField>() != null);
+                GameObject target = FindUi(name, go => go.GetComponent<InputField>() != null && !go.GetComponent<InputField>().readOnly);
                 if (target == null) continue;
                 string text = string.Join(" ", words.Skip(n));
                 InputField field = target.GetComponent<InputField>();
@@ -190,7 +204,7 @@ namespace Example
                 EngineLoop.Frame();
                 return "";
             }
-            return "no active input field in '" + rest + "'";
+            return "no active editable input field in '" + rest + "'";
         }
 
         /// <summary>The active UI object of that name (exact first, then ignoring case).</summary>
@@ -308,6 +322,18 @@ namespace Example
                     sb.Append('\n');
                 }
 
+                // tile maps (roofs) in view, with their tint's alpha
+                foreach (GameObject go in EngineLoop.SceneObjects)
+                {
+                    UnityEngine.Tilemaps.Tilemap map = go != null && go.activeInHierarchy ? go.GetComponent<UnityEngine.Tilemaps.Tilemap>() : null;
+                    if (map == null || !map.enabled) continue;
+                    Vector3 pos = go.transform.position;
+                    if (Math.Abs(pos.x - c.x) > halfWidth || Math.Abs(pos.y - c.y) > halfHeight) continue;
+                    sb.Append("  ").Append(go.name).Append(' ').Append(Pos(pos.x, pos.y)).Append(" tilemap");
+                    if (map.color.a < 1f) sb.Append(" alpha=").Append(F(map.color.a));
+                    sb.Append('\n');
+                }
+
                 // world-space canvases (hints above objects) in view
                 foreach (GameObject go in EngineLoop.SceneObjects)
                 {
@@ -372,6 +398,8 @@ namespace Example
             if (!t.gameObject.activeInHierarchy) return false;
             Text text = t.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text)) return true;
+            InputField field = t.GetComponent<InputField>();
+            if (field != null && !string.IsNullOrEmpty(field.text)) return true;
             for (int i = 0; i < t.childCount; i++)
             {
                 if (ShowsText(t.GetChild(i))) return true;

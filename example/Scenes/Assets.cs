@@ -26,6 +26,7 @@ namespace Example.Scenes
         private static readonly Action[] Contents =
         {
             WorldContent.Create,
+            CraftContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
         };

@@ -262,21 +262,22 @@ namespace Example.Scenes
         /// <summary>
         /// Wires a button to a public method of a component by name, as the inspector's OnClick list
         /// does (it offers public methods only). Returns false, and wires nothing, if there is none.
+        /// The call is persistent: in a prefab, a clone calls the cloned target.
         /// </summary>
-        public static bool OnClick(Button button, object target, string method)
+        public static bool OnClick(Button button, UnityEngine.Object target, string method)
         {
             MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
             if (m == null) return false;
-            button.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, m));
+            button.onClick.AddPersistentListener(target, method);
             return true;
         }
 
         /// <summary>Wires an InputField's end of edit to a public method taking a string.</summary>
-        public static bool OnEndEdit(InputField field, object target, string method)
+        public static bool OnEndEdit(InputField field, UnityEngine.Object target, string method)
         {
             MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, new[] { typeof(string) }, null);
             if (m == null) return false;
-            field.onEndEdit.AddListener((UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), target, m));
+            field.onEndEdit.AddPersistentListener(target, method);
             return true;
         }
 

@@ -219,6 +219,7 @@ namespace GameGUI.Crafting
                     if (playerCraft.openedrecipes[selectedRecipeID].isBuilding)
                     {
                         CloseCraftWindow();
+                        isopened = false;
                     }
                     DisplayCraftInfo(selectedRecipeID);
                 }

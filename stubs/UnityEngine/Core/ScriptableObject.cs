@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: a data asset made in code.
+// Stand-in for the Unity engine: a data asset made in code. As in Unity, a new instance gets
+// Awake and OnEnable at once.
 using System;
 
 namespace UnityEngine
@@ -17,7 +18,10 @@ namespace UnityEngine
             }
             try
             {
-                return (ScriptableObject)Activator.CreateInstance(type, true);
+                var so = (ScriptableObject)Activator.CreateInstance(type, true);
+                Message.Find(type, "Awake", false)?.Call(so);
+                Message.Find(type, "OnEnable", false)?.Call(so);
+                return so;
             }
             catch (System.Reflection.TargetInvocationException e) when (e.InnerException != null)
             {

@@ -5,12 +5,13 @@ namespace UnityEngine.UI
 {
     public class Button : Selectable
     {
+        [System.Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        // Not serialized: listeners are added at run time, so a clone starts with none.
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        // Serialized: a clone keeps the persistent calls (run-time listeners are not copied).
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick
         {

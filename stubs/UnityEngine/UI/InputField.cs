@@ -9,9 +9,9 @@ namespace UnityEngine.UI
         [SerializeField] private string m_Text = "";
         [SerializeField] private bool m_ReadOnly;
 
-        // Not serialized: listeners are added at run time, so a clone starts with none.
-        private UnityEvent<string> m_OnEndEdit = new UnityEvent<string>();
-        private UnityEvent<string> m_OnValueChanged = new UnityEvent<string>();
+        // Serialized: a clone keeps the persistent calls (run-time listeners are not copied).
+        [SerializeField] private UnityEvent<string> m_OnEndEdit = new UnityEvent<string>();
+        [SerializeField] private UnityEvent<string> m_OnValueChanged = new UnityEvent<string>();
 
         public string text
         {

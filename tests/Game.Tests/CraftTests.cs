@@ -1,0 +1,191 @@
+using System;
+using System.IO;
+using System.Linq;
+using BuildingsEngine;
+using Crafting;
+using Example;
+using Example.Scenes;
+using InventoryEngine;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CraftTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "craft-tests-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+
+        private static GameContext Ctx => GameScene.Current;
+
+        /// <summary>The game, with the player at the origin; a new one without what the world generated but the floor.</summary>
+        private void Play(bool newGame = true)
+        {
+            Host.Start(folder);
+            Host.Execute("click Play");
+            if (newGame)
+            {
+                foreach (GameObject go in EngineLoop.SceneObjects.ToArray())
+                {
+                    if (go.transform.parent == null && go.name.EndsWith("(Clone)") && go.name != "Grass floor(Clone)") UnityEngine.Object.Destroy(go);
+                }
+            }
+            Host.Execute("wait 0.5");
+            Ctx.Inventory.inventory.ClearAll();
+        }
+
+        private static void Give(string thing, int amount) => Ctx.Inventory.inventory.Add(Item.Create(Assets.Thing(thing)), amount);
+
+        private static int Held(string thing) => Ctx.Inventory.inventory.GetAmountOf(Assets.Thing(thing));
+
+        /// <summary>C, the recipe, the craft button; for a building, Q places it where the player faces.</summary>
+        private static void Craft(string recipe, bool build = false)
+        {
+            Host.Execute("press C");
+            Host.Execute("click " + recipe);
+            Host.Execute("click Craft button");
+            if (build)
+            {
+                Host.Execute("wait 0.1");
+                Host.Execute("press Q");
+            }
+        }
+
+        private static T Placed<T>(string name) where T : Component =>
+            EngineLoop.SceneObjects.Single(go => go != null && go.name == name + "(Clone)").GetComponent<T>();
+
+        private static string Screen() => Host.Execute("screen");
+
+        [Fact]
+        public void CraftingTakesTheIngredientsAndGivesTheProductOrSaysWhatIsMissing()
+        {
+            Play();
+            Give("Stone", 1);
+            Craft("Stone brick");
+            Assert.Contains("text=\"Not enough resources!\"", Screen());
+            Assert.Equal(1, Held("Stone"));
+
+            Give("Stone", 2);
+            Host.Execute("click Craft button");
+            Assert.Equal(1, Held("Stone"));
+            Assert.Equal(1, Held("Stone brick"));
+            Assert.Contains("text=\"1/2\"", Screen());
+
+            // a full inventory keeps the ingredients
+            for (int i = 0; i < Ctx.Inventory.inventory.Size; i++) Ctx.Inventory.inventory.SloteAt(i).SetItem(Item.Create(Assets.Thing("Stone")), 10);
+            Host.Execute("click Craft button");
+            Assert.Contains("text=\"Your inventory is full!\"", Screen());
+            Assert.Equal(10 * Ctx.Inventory.inventory.Size, Held("Stone"));
+        }
+
+        [Fact]
+        public void QPlacesAWallWhereItsGhostIsGreenAndTakesTheResources()
+        {
+            Play();
+            Give("Stone", 3);
+            Craft("Wall");
+            Host.Execute("wait 0.1");
+            Assert.Contains("Wall layout(Clone) (0.5, 0) sprite=wall horizontal alpha=0.4", Screen());
+            Assert.Contains("text=\"[Q] - place\"", Screen());
+            Host.Execute("press Q");
+            Wall wall = Placed<Wall>("Wall");
+            Assert.Equal(new Vector3(0.5f, 0, 0), wall.transform.position);
+            Assert.Equal(1, Held("Stone"));
+            Assert.DoesNotContain("Wall layout", Screen());
+
+            // C opens the craft page again at once; a ghost on the wall is red and Q builds nothing
+            Give("Stone", 1);
+            Craft("Wall", true);
+            Assert.Equal(1f, Placed<SpriteRenderer>("Wall layout").color.r);
+            Assert.DoesNotContain("[Q] - place", Screen());
+            Assert.Equal(2, Held("Stone"));
+            Assert.Single(EngineLoop.SceneObjects, go => go.name == "Wall(Clone)");
+
+            // Escape cancels the build; walls lose armor and vanish at 0
+            Host.Execute("press Escape");
+            Assert.DoesNotContain("Wall layout", Screen());
+            wall.AddEartquakeDamage(60);
+            Host.Execute("wait 0.1");
+            Assert.True(wall == null);
+        }
+
+        [Fact]
+        public void ACraftLineWithFuelAndAResourceGivesItsProductAfterTheCraftTime()
+        {
+            Play();
+            Give("Stone", 2);
+            Craft("Bonfire", true);
+            Bonfire bonfire = Placed<Bonfire>("Bonfire");
+            Give("Stick", 1);
+            Give("Apple", 2);
+            Host.Execute("hold E 0.1");
+            Host.Execute("click Slot 1");
+            Host.Execute("click Slot 2");
+            Assert.Equal(0, Held("Stick") + Held("Apple"));
+            Host.Execute("wait 1.5");
+            string screen = Screen();
+            Assert.Contains("Progress 3 slider=1/3", screen);
+            Assert.Contains("Fuel slider=4/5", screen);
+            Assert.Equal(1, bonfire.GetComponent<Animator>().GetInteger("state"));
+            Assert.True(bonfire.GetComponent<AudioSource>().isPlaying);
+
+            Host.Execute("wait 2");
+            Host.Execute("click Result slot 3");
+            Assert.Equal(1, Held("Baked apple"));
+
+            // the fuel burns out: the second apple waits, and the fire goes out
+            Host.Execute("wait 3");
+            Assert.Equal(0, bonfire.GetComponent<Animator>().GetInteger("state"));
+            Assert.Equal(0, bonfire.GetComponent<CraftLinesHandler>().ResultInventory.SloteAt(0).Amount);
+            Assert.Equal(1, bonfire.GetComponent<CraftLinesHandler>().ResourceInventory.SloteAt(0).Amount);
+        }
+
+        [Fact]
+        public void ASignKeepsTheTextTypedIntoItAcrossSaves()
+        {
+            Play();
+            Give("Stick", 1);
+            Craft("Sign", true);
+            Assert.Contains("no active editable input field", Host.Execute("type Sign text Hello"));
+            Host.Execute("hold E 0.1");
+            Host.Execute("type Sign text Hello there");
+            Host.Execute("click Sign close");
+            Assert.False(Ctx.PCInput.FreezeInput);
+            Assert.Contains("Sign text input=\"Hello there\"", Screen());
+
+            Ctx.SaveSystem.SaveAll();
+            Play(false);
+            Assert.Equal("Hello there", ((InputField)SceneKit.Get(Placed<Sign>("Sign"), "contentField")).text);
+        }
+
+        [Fact]
+        public void ABlueprintOpensItsRecipeAndTheChestKeepsItsContentAcrossSaves()
+        {
+            Play();
+            Give("Chest blueprint", 1);
+            Host.Execute("press Tab");
+            Host.Execute("click Slot 1");
+            Host.Execute("press Tab");
+            Host.Execute("press Mouse0");
+            Assert.Contains(Assets.Recipes["Chest"], Ctx.Craft.openedrecipes);
+            Assert.True(Ctx.Inventory.useslotesinventory.SloteAt(0).IsEmpty);
+
+            Give("Stone", 3);
+            Give("Stick", 1);
+            Craft("Chest", true);
+            Host.Execute("hold E 0.1");
+            Host.Execute("click Slot 1");
+            Assert.Equal(1, Placed<Chest>("Chest").inventory.GetAmountOf(Assets.Thing("Stone")));
+
+            Ctx.SaveSystem.SaveAll();
+            Play(false);
+            Assert.Contains(Assets.Recipes["Chest"], Ctx.Craft.openedrecipes);
+            Assert.Equal(1, Placed<Chest>("Chest").inventory.GetAmountOf(Assets.Thing("Stone")));
+        }
+    }
+}
