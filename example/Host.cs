@@ -318,7 +318,10 @@ namespace Example
                 {
                     sb.Append("  ").Append(r.gameObject.name).Append(' ').Append(Pos(pos.x, pos.y))
                       .Append(" sprite=").Append(r.sprite.name);
+                    if (r.color.r < 1f || r.color.g < 1f || r.color.b < 1f) sb.Append(" tint=(").Append(F(r.color.r)).Append(", ").Append(F(r.color.g)).Append(", ").Append(F(r.color.b)).Append(')');
                     if (r.color.a < 1f) sb.Append(" alpha=").Append(F(r.color.a));
+                    Animator animator = r.GetComponent<Animator>();
+                    if (animator != null && animator.CurrentClip.Length > 0) sb.Append(" clip=").Append(animator.CurrentClip);
                     sb.Append('\n');
                 }
 

@@ -31,9 +31,12 @@ namespace Example.Scenes
             Assets.NewThing("Stone knife", 1, true);
             Assets.NewThing("Plank", 20, true);
             Assets.NewThing("Baked apple", 10, true, Assets.Property<Food>(new { hungaryvalue = 25 }));
+            Assets.NewThing("Herbal bandage", 5, true, Assets.Property<Healthing>(new { healthvalue = 15 }));
 
             // the player's recipes
             Assets.NewRecipe<Recipe>("Stone brick", new { elements = Elements(("Stone", 2)), products = Elements(("Stone brick", 1)) }, true);
+            // put straight into the use slot while it is free
+            Assets.NewRecipe<Recipe>("Herbal bandage", new { elements = Elements(("Berries", 2)), products = Elements(("Herbal bandage", 1)), putTag = Recipe.PutTags.Use }, true);
             Recipe knife = Assets.NewRecipe<Recipe>("Stone knife", new { elements = Elements(("Stick", 1), ("Stone", 1)), products = Elements(("Stone knife", 1)), sortTag = Recipe.SortTags.Tool }, false);
             // the craft lines' recipes (only the first element and product count)
             Recipe plank = Assets.NewRecipe<Recipe>("Plank", new { Crafttime = 3, elements = Elements(("Log", 1)), products = Elements(("Plank", 2)) }, false);

@@ -235,9 +235,9 @@ namespace Crafting
             CreateInventories();
             resourceInventory.SetSerializedData(dataContainer.GetData("resinv", null));
             resultInventory.SetSerializedData(dataContainer.GetData("resultinv", null));
-            fuelInventory.SetSerializedData(dataContainer.GetData("fuelinv", null));
             currentFuelValue = (int)dataContainer.GetData("currfuel", 0);
             maxFuelValue = (int)dataContainer.GetData("maxfuel", 0);
+            fuelInventory.SetSerializedData(dataContainer.GetData("fuelinv", null));
             SetupFuel();
             // Lines are built after the inventories are restored, so each line's constructor sees
             // the loaded resource and selects its recipe.

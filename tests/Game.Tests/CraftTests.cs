@@ -76,8 +76,16 @@ namespace Game.Tests
             Assert.Equal(1, Held("Stone brick"));
             Assert.Contains("text=\"1/2\"", Screen());
 
+            // a product for the equipment goes into its slot
+            Give("Berries", 2);
+            Host.Execute("click Herbal bandage");
+            Host.Execute("click Craft button");
+            Assert.Equal(0, Held("Berries"));
+            Assert.Equal(Assets.Thing("Herbal bandage"), Ctx.Inventory.useslotesinventory.SloteAt(0).item.thing);
+
             // a full inventory keeps the ingredients
             for (int i = 0; i < Ctx.Inventory.inventory.Size; i++) Ctx.Inventory.inventory.SloteAt(i).SetItem(Item.Create(Assets.Thing("Stone")), 10);
+            Host.Execute("click Stone brick");
             Host.Execute("click Craft button");
             Assert.Contains("text=\"Your inventory is full!\"", Screen());
             Assert.Equal(10 * Ctx.Inventory.inventory.Size, Held("Stone"));
@@ -90,7 +98,7 @@ namespace Game.Tests
             Give("Stone", 3);
             Craft("Wall");
             Host.Execute("wait 0.1");
-            Assert.Contains("Wall layout(Clone) (0.5, 0) sprite=wall horizontal alpha=0.4", Screen());
+            Assert.Contains("Wall layout(Clone) (0.5, 0) sprite=wall horizontal tint=(0.1, 1, 0.1) alpha=0.4", Screen());
             Assert.Contains("text=\"[Q] - place\"", Screen());
             Host.Execute("press Q");
             Wall wall = Placed<Wall>("Wall");
@@ -101,7 +109,7 @@ namespace Game.Tests
             // C opens the craft page again at once; a ghost on the wall is red and Q builds nothing
             Give("Stone", 1);
             Craft("Wall", true);
-            Assert.Equal(1f, Placed<SpriteRenderer>("Wall layout").color.r);
+            Assert.Contains("Wall layout(Clone) (0.5, 0) sprite=wall horizontal tint=(1, 0.1, 0.1) alpha=0.4", Screen());
             Assert.DoesNotContain("[Q] - place", Screen());
             Assert.Equal(2, Held("Stone"));
             Assert.Single(EngineLoop.SceneObjects, go => go.name == "Wall(Clone)");
@@ -143,6 +151,54 @@ namespace Game.Tests
             Assert.Equal(0, bonfire.GetComponent<Animator>().GetInteger("state"));
             Assert.Equal(0, bonfire.GetComponent<CraftLinesHandler>().ResultInventory.SloteAt(0).Amount);
             Assert.Equal(1, bonfire.GetComponent<CraftLinesHandler>().ResourceInventory.SloteAt(0).Amount);
+        }
+
+        [Fact]
+        public void ACraftStationKeepsItsFuelResourceAndProgressAcrossSaves()
+        {
+            Play();
+            Give("Stone", 2);
+            Craft("Bonfire", true);
+            Give("Stick", 3);
+            Give("Apple", 1);
+            Host.Execute("hold E 0.1");
+            Host.Execute("click Slot 1");
+            Host.Execute("click Slot 2");
+            Host.Execute("wait 1.5");
+            CraftLinesHandler saved = Placed<CraftLinesHandler>("Bonfire");
+            Assert.Equal(2, saved.FuelInventory.GetAmountOf(Assets.Thing("Stick")));
+            (int fuel, int passed) = (saved.currentFuel, saved.CraftLinesInfo[0].TimeCraftPassed);
+
+            Ctx.SaveSystem.SaveAll();
+            Play(false);
+            CraftLinesHandler loaded = Placed<CraftLinesHandler>("Bonfire");
+            Assert.Equal(2, loaded.FuelInventory.GetAmountOf(Assets.Thing("Stick")));
+            Assert.Equal(fuel, loaded.currentFuel);
+            Assert.Equal(1, loaded.ResourceInventory.GetAmountOf(Assets.Thing("Apple")));
+            Assert.Equal(passed, loaded.CraftLinesInfo[0].TimeCraftPassed);
+        }
+
+        [Fact]
+        public void ACraftingTableCraftsThroughThePlayerAndAWorkbenchRunsWithoutFuel()
+        {
+            Play();
+            Give("Stone", 5);
+            Give("Stick", 1);
+            Give("Log", 1);
+            Craft("Crafting table", true);
+            Host.Execute("hold E 0.1");
+            Host.Execute("click Craft button");
+            Assert.Equal(1, Held("Stone brick"));
+            Assert.Contains("Amount text=\"2/2\"", Screen());
+            Host.Execute("press Escape");
+
+            Host.Execute("press W");
+            Craft("Workbench", true);
+            Host.Execute("hold E 0.1");
+            Host.Execute("click Slot 3");
+            Host.Execute("wait 3.5");
+            Host.Execute("click Result slot 2");
+            Assert.Equal(2, Held("Plank"));
         }
 
         [Fact]
