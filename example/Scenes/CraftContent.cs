@@ -37,14 +37,14 @@ namespace Example.Scenes
             Assets.NewRecipe<Recipe>("Stone brick", new { elements = Elements(("Stone", 2)), products = Elements(("Stone brick", 1)) }, true);
             // put straight into the use slot while it is free
             Assets.NewRecipe<Recipe>("Herbal bandage", new { elements = Elements(("Berries", 2)), products = Elements(("Herbal bandage", 1)), putTag = Recipe.PutTags.Use }, true);
-            Recipe knife = Assets.NewRecipe<Recipe>("Stone knife", new { elements = Elements(("Stick", 1), ("Stone", 1)), products = Elements(("Stone knife", 1)), sortTag = Recipe.SortTags.Tool }, false);
+            Recipe knife = Assets.NewRecipe<Recipe>("Stone knife", new { elements = Elements(("Stick", 1), ("Stone", 1)), products = Elements(("Stone knife", 1)) }, false);
             // the craft lines' recipes (only the first element and product count)
             Recipe plank = Assets.NewRecipe<Recipe>("Plank", new { Crafttime = 3, elements = Elements(("Log", 1)), products = Elements(("Plank", 2)) }, false);
             Recipe bakedApple = Assets.NewRecipe<Recipe>("Baked apple", new { Crafttime = 3, elements = Elements(("Apple", 1)), products = Elements(("Baked apple", 1)) }, false);
 
             CreateRightHalves();
 
-            // ---- the buildings and their recipes (the chest's is opened by its blueprint)
+            // ---- the buildings and their recipes
             (GameObject wallUpDown, GameObject wallRightLeft) = Walls();
             BuildingRecipe("Wall", wallUpDown, wallRightLeft, Layout("Wall", "wall horizontal", 1, 0.25f), Layout("Wall vertical", "wall vertical", 0.25f, 1), true, ("Stone", 2));
             (GameObject doorUpDown, GameObject doorRightLeft) = Doors();
@@ -64,8 +64,11 @@ namespace Example.Scenes
             GameObject table = CraftingTable(Assets.Recipes["Stone brick"], knife);
             BuildingRecipe("Crafting table", table, table, Layout("Crafting table", "crafting table", 1, 0.6f), null, false, ("Stick", 1), ("Stone", 1));
 
+            // the chest's recipe is not known from the start: its blueprint, found lying about, opens it
             Assets.StartRecipes.Remove(chestRecipe);
-            Assets.NewThing("Chest blueprint", 1, true, Assets.Property<Blueprint>(new { lockedrecipe = chestRecipe }));
+            Thing blueprint = Assets.NewThing("Chest blueprint", 1, true, Assets.Property<Blueprint>(new { lockedrecipe = chestRecipe }));
+            SceneKit.Append(Assets.Locations[WorldContent.PlainLocation], "itemsData",
+                new { thing = blueprint, spawnChance = 30, objectType = Database.Locations.ItemData.ObjectType.Grounded, minAmount = 1, maxAmount = 1 });
         }
 
         private static List<CraftElement> Elements(params (string thing, int amount)[] elements)
