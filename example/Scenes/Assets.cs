@@ -29,6 +29,7 @@ namespace Example.Scenes
             PlayerContent.Create,
             TradeContent.Create,
             ToolsContent.Create,
+            CraftContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
             NatureContent.Create,

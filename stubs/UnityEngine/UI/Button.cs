@@ -10,7 +10,7 @@ namespace UnityEngine.UI
         {
         }
 
-        // Serialized: a clone keeps the persistent calls (on its own objects), not run-time listeners.
+        // Serialized: a clone keeps the persistent calls (run-time listeners are not copied).
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick
