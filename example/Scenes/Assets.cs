@@ -29,6 +29,7 @@ namespace Example.Scenes
             PlayerContent.Create,
             TradeContent.Create,
             ToolsContent.Create,
+            CraftContent.Create,
             InventoryContent.Create,
             PlayerScene.CreateAssets,
             GuiScene.CreateAssets,
