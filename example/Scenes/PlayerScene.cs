@@ -199,6 +199,7 @@ namespace Example.Scenes
             SceneKit.Set(effectSystem, "effectApplySystem", ctx.Effects);
 
             SceneKit.Set(collect, "playerInventory", ctx.Inventory);
+            SceneKit.Set(collect, "systemsEnvironment", ctx.Systems);
             SceneKit.Set(steps, "stepsAudioSource", stepsAudio);
             SceneKit.Set(steps, "playerAnimator", ctx.Animator);
 

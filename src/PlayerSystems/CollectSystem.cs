@@ -1,4 +1,5 @@
 using PlayerSystems.InventorySystem;
+using ThingEngine;
 using UnityEngine;
 
 namespace PlayerSystems
@@ -7,6 +8,8 @@ namespace PlayerSystems
     {
         [SerializeField] 
         private PlayerInventory playerInventory;
+        [SerializeField]
+        private PlayerSystemsEnvironment systemsEnvironment;
 
         public void OnTriggerEnter2D(Collider2D collision)
         {
@@ -18,7 +21,16 @@ namespace PlayerSystems
                 
                 if (remainingammount > 0)
                 {
-                    remainingammount = playerInventory.useslotesinventory.Add(collectable.GetItem(), remainingammount);
+                    int notadded = playerInventory.useslotesinventory.Add(collectable.GetItem(), remainingammount);
+                    // What lands in the use slot is used from there, so it gets the player's systems.
+                    if (notadded < remainingammount)
+                    {
+                        foreach (var depend in collectable.GetItem().GetPropertiesorNull<SloteMovementDependProperty>())
+                        {
+                            depend.InitSystemEnvironment(systemsEnvironment);
+                        }
+                    }
+                    remainingammount = notadded;
                 }
                 
                 if (remainingammount > 0)

@@ -179,6 +179,10 @@ namespace Game.Tests
             Assert.Equal(10, use.Amount);
             Assert.True(apples != null);
             Assert.Equal(2, apples.Amount);
+
+            // what went straight to the use slot is used from there
+            Host.Execute("press Mouse0");
+            Assert.Equal(9, use.Amount);
         }
     }
 }
