@@ -100,6 +100,7 @@ namespace Example.Scenes
             GuiScene.Build,
             NatureContent.Build,
             DebugContent.Build,
+            InventoryContent.Build,
         };
 
         /// <summary>The parts' links to objects of the other parts, in order.</summary>
