@@ -27,6 +27,7 @@ namespace Game.Tests
         private void Play(bool newGame = true)
         {
             Host.Start(folder);
+            QuietPlain.Apply();
             Host.Execute("click Play");
             if (newGame)
             {

@@ -25,6 +25,7 @@ namespace Game.Tests
         private GameContext Play()
         {
             Host.Start(folder);
+            QuietPlain.Apply();
             Host.Execute("click Play");
             return GameScene.Current;
         }

@@ -27,6 +27,7 @@ namespace Game.Tests
         internal static GameContext Play(string save)
         {
             Host.Start(save);
+            QuietPlain.Apply();
             Host.Execute("click Play");
             Host.Execute("wait 1");
             return GameScene.Current;

@@ -21,6 +21,7 @@ namespace Game.Tests
         private GameContext Play()
         {
             Host.Start(folder);
+            QuietPlain.Apply();
             Host.Execute("click Play");
             return GameScene.Current;
         }

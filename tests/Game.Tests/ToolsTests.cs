@@ -31,6 +31,7 @@ namespace Game.Tests
         private GameContext NewGameWith(params (string thing, int amount)[] things)
         {
             Host.Start(save);
+            QuietPlain.Apply();
             Host.Execute("click Play");
             Host.Execute("wait 0.5");
             GameContext ctx = GameScene.Current;

@@ -18,6 +18,7 @@ namespace Game.Tests
         public TradeTests()
         {
             Host.Start(folder);
+            QuietPlain.Apply();
             Host.Execute("click Play");
             Host.Execute("wait 0.5");
         }
