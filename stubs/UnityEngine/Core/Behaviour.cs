@@ -26,7 +26,5 @@ namespace UnityEngine
                 if (gameObject != null && !destroyed) Lifecycle.Refresh(this);
             }
         }
-
-        public bool isActiveAndEnabled => enabledCalled;
     }
 }

@@ -30,30 +30,9 @@ namespace UnityEngine
             Application.RaiseLog(condition, exception.StackTrace ?? "", LogType.Exception);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
         {
         }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
-        }
-
         private static string Text(object message) => message == null ? "Null" : message.ToString();
 
         private static void Write(LogType type, string prefix, string message)

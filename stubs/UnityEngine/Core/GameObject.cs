@@ -17,10 +17,6 @@ namespace UnityEngine
         // The root of a prefab asset: it and everything under it is outside the scene.
         internal bool isPrefabRoot;
 
-        public GameObject() : this(false, "New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(false, name)
         {
         }
@@ -137,10 +133,8 @@ namespace UnityEngine
 
             foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
-                }
+                Type needed = req.m_Type0;
+                if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
             }
 
             Component c = CreateComponent(componentType);

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) => !current.Contains(key) && previous.Contains(key);
 
-        public static bool GetMouseButton(int button) => GetKey(MouseKey(button));
-
         public static bool GetMouseButtonDown(int button) => GetKeyDown(MouseKey(button));
 
         public static bool GetMouseButtonUp(int button) => GetKeyUp(MouseKey(button));

@@ -31,8 +31,6 @@ namespace UnityEngine
             names[layer] = name;
         }
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-
         /// <summary>The layer with that name, or -1.</summary>
         public static int NameToLayer(string layerName)
         {
@@ -60,10 +58,7 @@ namespace UnityEngine
         {
             Array.Clear(names, 0, names.Length);
             names[0] = "Default";
-            names[1] = "TransparentFX";
             names[2] = "Ignore Raycast";
-            names[4] = "Water";
-            names[5] = "UI";
         }
     }
 }

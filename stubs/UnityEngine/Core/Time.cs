@@ -17,13 +17,9 @@ namespace UnityEngine
         /// <summary>Game seconds of this frame (fixedDeltaTime inside FixedUpdate).</summary>
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
 
-        public static float unscaledDeltaTime => EngineLoop.FixedStep;
-
         public static float fixedDeltaTime => EngineLoop.FixedStep;
 
         public static float time => (float)gameTime;
-
-        public static float unscaledTime => (float)realTime;
 
         public static float realtimeSinceStartup => (float)realTime;
 

@@ -66,11 +66,6 @@ namespace UnityEngine.Events
             listeners.Remove(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         /// <summary>Calls every listener; ones added or removed meanwhile count from the next Invoke.</summary>
         public void Invoke()
         {
@@ -99,11 +94,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call)
         {
             listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
         }
 
         /// <summary>Calls every listener; ones added or removed meanwhile count from the next Invoke.</summary>

@@ -29,15 +29,13 @@ namespace UnityEngine
             return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
         }
 
-        internal override float RayDistance(Vector2 origin, Vector2 direction, out Vector2 normal)
+        internal override float RayDistance(Vector2 origin, Vector2 direction)
         {
-            normal = Vector2.zero;
             GetWorldBounds(out Vector2 min, out Vector2 max);
             if (ContainsPoint(origin)) return 0f;
 
             // Slabs: the ray is inside the box between the largest entry and the smallest exit.
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-            Vector2 enterNormal = Vector2.zero;
             for (int axis = 0; axis < 2; axis++)
             {
                 float o = axis == 0 ? origin.x : origin.y;
@@ -50,21 +48,11 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                float sideSign = -1f;
-                if (t1 > t2)
-                {
-                    (t1, t2) = (t2, t1);
-                    sideSign = 1f;
-                }
-                if (t1 > enter)
-                {
-                    enter = t1;
-                    enterNormal = axis == 0 ? new Vector2(sideSign, 0f) : new Vector2(0f, sideSign);
-                }
+                if (t1 > t2) (t1, t2) = (t2, t1);
+                if (t1 > enter) enter = t1;
                 if (t2 < exit) exit = t2;
             }
             if (enter > exit || exit < 0f || enter < 0f) return -1f;
-            normal = enterNormal;
             return enter;
         }
     }

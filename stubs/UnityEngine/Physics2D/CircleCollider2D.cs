@@ -37,9 +37,8 @@ namespace UnityEngine
             return (point - WorldCenter).sqrMagnitude <= r * r;
         }
 
-        internal override float RayDistance(Vector2 origin, Vector2 direction, out Vector2 normal)
+        internal override float RayDistance(Vector2 origin, Vector2 direction)
         {
-            normal = Vector2.zero;
             if (ContainsPoint(origin)) return 0f;
             Vector2 c = WorldCenter;
             float r = WorldRadius;
@@ -51,7 +50,6 @@ namespace UnityEngine
             if (disc < 0f) return -1f;
             float t = -b - (float)Math.Sqrt(disc);
             if (t < 0f) return -1f;
-            normal = (origin + direction * t - c).normalized;
             return t;
         }
     }

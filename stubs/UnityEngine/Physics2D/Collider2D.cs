@@ -57,7 +57,7 @@ namespace UnityEngine
         /// Where a ray from origin along the unit direction first meets the shape, as a distance
         /// along the ray (0 when the origin is inside), or a negative value when it never does.
         /// </summary>
-        internal abstract float RayDistance(Vector2 origin, Vector2 direction, out Vector2 normal);
+        internal abstract float RayDistance(Vector2 origin, Vector2 direction);
 
         /// <summary>Whether the two shapes share an area (merely touching borders do not overlap).</summary>
         internal static bool Overlap(Collider2D a, Collider2D b)

@@ -7,25 +7,21 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        /// <summary>Every layer but "Ignore Raycast" (2).</summary>
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-
         // Trigger pairs that overlapped at the last step, in the order they began.
         private static readonly List<Pair> contacts = new List<Pair>();
         private static readonly HashSet<Pair> contactSet = new HashSet<Pair>();
 
         /// <summary>The nearest collider on the ray (distance 0 for one holding the origin), or a false hit.</summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance,
+            int layerMask)
         {
             List<RaycastHit2D> hits = Cast(origin, direction, distance, layerMask);
             return hits.Count > 0 ? hits[0] : default;
         }
 
         /// <summary>Every collider on the ray, nearest first.</summary>
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance,
+            int layerMask)
         {
             return Cast(origin, direction, distance, layerMask).ToArray();
         }
@@ -40,20 +36,18 @@ namespace UnityEngine
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float t;
-                Vector2 normal;
                 if (dir == Vector2.zero)
                 {
                     // No direction: only a collider holding the origin is met.
                     if (!c.ContainsPoint(origin)) continue;
                     t = 0f;
-                    normal = Vector2.zero;
                 }
                 else
                 {
-                    t = c.RayDistance(origin, dir, out normal);
+                    t = c.RayDistance(origin, dir);
                     if (t < 0f || t > distance) continue;
                 }
-                hits.Add(new RaycastHit2D(c, origin + dir * t, normal, t));
+                hits.Add(new RaycastHit2D(c, t));
                 order.Add(c.physicsId);
             }
             // Nearest first; equal distances in creation order.

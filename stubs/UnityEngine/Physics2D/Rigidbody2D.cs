@@ -37,12 +37,6 @@ namespace UnityEngine
             }
         }
 
-        public float mass
-        {
-            get => m_Mass;
-            set => m_Mass = value > 0.0001f ? value : 0.0001f;
-        }
-
         public float drag
         {
             get => m_Drag;
@@ -54,15 +48,6 @@ namespace UnityEngine
         {
             get => m_GravityScale;
             set => m_GravityScale = value;
-        }
-
-        public Vector2 velocity
-        {
-            get => velocityValue;
-            set
-            {
-                if (m_BodyType != RigidbodyType2D.Static) velocityValue = value;
-            }
         }
 
         /// <summary>The body's place: its transform's x and y.</summary>
