@@ -12,23 +12,16 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class CraftTests : IDisposable
+    public class CraftTests : GameTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "craft-tests-" + Guid.NewGuid().ToString("N"));
 
-        public void Dispose()
-        {
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
 
         private static GameContext Ctx => GameScene.Current;
 
         /// <summary>The game, with the player at the origin; a new one without what the world generated but the floor.</summary>
         private void Play(bool newGame = true)
         {
-            Host.Start(folder);
-            QuietPlain.Apply();
-            Host.Execute("click Play");
+            StartQuiet();
             if (newGame)
             {
                 foreach (GameObject go in EngineLoop.SceneObjects.ToArray())

@@ -13,22 +13,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class DebugToolsTests : IDisposable
+    public class DebugToolsTests : GameTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "debug_" + Guid.NewGuid().ToString("N"));
 
-        public void Dispose()
-        {
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
 
-        private GameContext Play()
-        {
-            Host.Start(folder);
-            QuietPlain.Apply();
-            Host.Execute("click Play");
-            return GameScene.Current;
-        }
+        private GameContext Play() => StartQuiet();
 
         private static string Line(int n) => Host.FindUi("Message " + n).GetComponent<Text>().text;
 

@@ -12,14 +12,9 @@ using static Game.Tests.InventoryTests;
 
 namespace Game.Tests
 {
-    public class EffectsTests : System.IDisposable
+    public class EffectsTests : GameTest
     {
-        private readonly string save = Path.Combine(Path.GetTempPath(), "effects-" + Path.GetRandomFileName());
 
-        public void Dispose()
-        {
-            if (Directory.Exists(save)) Directory.Delete(save, true);
-        }
 
         private static RadiationPoisoningEffect Radiation(float value, int steps)
         {
@@ -35,7 +30,7 @@ namespace Game.Tests
         [Fact]
         public void StandingInTheRadiationZoneAddsAnEffectThatCountsDownAndHurts()
         {
-            GameContext ctx = Play(save);
+            GameContext ctx = Play(this);
             ctx.PlayerTransform.position = EngineLoop.SceneObjects.Single(o => o.name == "Radiation zone").transform.position;
             Host.Execute("wait 3.5");
             Assert.IsType<RadiationPoisoningEffect>(Assert.Single(ctx.Effects.Effects));
@@ -50,7 +45,7 @@ namespace Game.Tests
         [Fact]
         public void PoisonedFoodHurtsUntilTheAntidote()
         {
-            GameContext ctx = Play(save);
+            GameContext ctx = Play(this);
             EntityStats stats = ctx.Stats;
             Give(ctx, "Rotten meat", 1);
             Give(ctx, "Antidote", 1);
@@ -75,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void DeathShowsYouDiedAndRespawnBringsThePlayerBack()
         {
-            GameContext ctx = Play(save);
+            GameContext ctx = Play(this);
             Give(ctx, "Apple", 3);
             ctx.Effects.AddEffect(Radiation(10, 30));
             ctx.PlayerTransform.position = new Vector3(5, 5, 0);
@@ -87,7 +82,7 @@ namespace Game.Tests
             Assert.Equal(0, ctx.Inventory.inventory.GetAmountOf(Assets.Thing("Apple")));
             Assert.Equal("Cap", ctx.Inventory.headwearinventory.SloteAt(0).item.thing.name);
             Assert.Empty(ctx.Effects.Effects);
-            Assert.NotEmpty(Directory.GetFiles(save, "*", SearchOption.AllDirectories));
+            Assert.NotEmpty(Directory.GetFiles(folder, "*", SearchOption.AllDirectories));
             Host.Execute("hold D 0.5");
             Assert.Equal(new Vector3(5, 5, 0), ctx.PlayerTransform.position);
 
@@ -105,7 +100,7 @@ namespace Game.Tests
         [Fact]
         public void ArmorLowersPhysicalDamageAndTheBloodFades()
         {
-            GameContext ctx = Play(save);
+            GameContext ctx = Play(this);
             ctx.Damage.AddPhysicsDamage(10, ctx.Player);
             ctx.Stats.Armor.Value = 50;
             ctx.Damage.AddPhysicsDamage(10, ctx.Player);
@@ -121,7 +116,7 @@ namespace Game.Tests
         [Fact]
         public void APoisoningHitStacksAndEndsWhenItsTargetIsGone()
         {
-            Play(save);
+            Play(this);
             var mob = new GameObject("Mob");
             EntityStats stats = mob.AddComponent<EntityStats>();
             DamageApplySystem damage = mob.AddComponent<DamageApplySystem>();
@@ -146,11 +141,11 @@ namespace Game.Tests
         [Fact]
         public void EffectsAreSavedAndLoadedWithThePlayer()
         {
-            GameContext ctx = Play(save);
+            GameContext ctx = Play(this);
             ctx.Effects.AddEffect(Radiation(2, 30));
             ctx.SaveSystem.SaveGeneralData();
 
-            ctx = Play(save);
+            ctx = Play(this);
             var radiation = Assert.IsType<RadiationPoisoningEffect>(Assert.Single(ctx.Effects.Effects));
             Assert.Equal(2, radiation.ValuePerStep);
             Assert.InRange(radiation.StepsCount, 28, 30);

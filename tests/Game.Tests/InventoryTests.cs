@@ -15,20 +15,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class InventoryTests : System.IDisposable
+    public class InventoryTests : GameTest
     {
-        private readonly string save = Path.Combine(Path.GetTempPath(), "inventory-" + Path.GetRandomFileName());
 
-        public void Dispose()
-        {
-            if (Directory.Exists(save)) Directory.Delete(save, true);
-        }
 
-        internal static GameContext Play(string save)
+        internal static GameContext Play(GameTest test)
         {
-            Host.Start(save);
-            QuietPlain.Apply();
-            Host.Execute("click Play");
+            test.StartQuiet();
             Host.Execute("wait 1");
             return GameScene.Current;
         }
@@ -43,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void EatWearThrowOutAndGetHungryAndThirsty()
         {
-            GameContext ctx = Play(save);
+            GameContext ctx = Play(this);
             PlayerInventory inventory = ctx.Inventory;
             EntityStats stats = ctx.Stats;
             float hunger = stats.Hungary.Value, thirst = stats.Thirst.Value;
@@ -81,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void APocketAddsSlotsAndStaysOnWhileTheyHoldItems()
         {
-            GameContext ctx = Play(save);
+            GameContext ctx = Play(this);
             Inventory<ThingProperty> main = ctx.Inventory.inventory;
             Give(ctx, "Helmet", 8);
             Give(ctx, "Backpack", 1);
@@ -102,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void AddStacksUpToTheSlotSizeAndTheCountsFollow()
         {
-            Host.Start(save);
+            Host.Start(folder);
             Thing apple = Assets.Thing("Apple"), stone = Assets.Thing("Stone");
             var inventory = new Inventory<ThingProperty>(2);
             Assert.Equal(0, inventory.Add(Item.Create(apple), 4));
@@ -123,7 +116,7 @@ namespace Game.Tests
         [Fact]
         public void SaveDataReadsBackAndDestroyItemKeepsTheRestOfTheStack()
         {
-            Host.Start(save);
+            Host.Start(folder);
             var inventory = new Inventory<ThingProperty>(3);
             Item apple = Item.Create(Assets.Thing("Apple"));
             inventory.Add(apple, 3);
@@ -169,7 +162,7 @@ namespace Game.Tests
             indicator.Value = 9;
             Assert.Equal(new[] { 0f, 9f }, told);
 
-            Play(save);
+            Play(this);
             var rule = new SimpleStatRule(1, -2f);
             indicator.AddStatRule(rule);
             Host.Execute("wait 3.1");

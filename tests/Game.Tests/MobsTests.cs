@@ -16,15 +16,10 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    public class MobsTests : IDisposable
+    public class MobsTests : GameTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "mobs-" + Guid.NewGuid().ToString("N"));
         private GameContext ctx;
 
-        public void Dispose()
-        {
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
 
         /// <summary>
         /// A new game whose only mob is a T from its prefab at (x, y); the sector's random mobs and

@@ -9,22 +9,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class NatureTests : IDisposable
+    public class NatureTests : GameTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "nature_" + Guid.NewGuid().ToString("N"));
 
-        public void Dispose()
-        {
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
 
-        private GameContext Play()
-        {
-            Host.Start(folder);
-            QuietPlain.Apply();
-            Host.Execute("click Play");
-            return GameScene.Current;
-        }
+        private GameContext Play() => StartQuiet();
 
         private static T Named<T>(string name) where T : Component
         {

@@ -13,15 +13,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The player walks, looks, interacts with E and picks things up (issue 7).</summary>
-    public class PlayerTests : IDisposable
+    public class PlayerTests : GameTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "player_" + Guid.NewGuid().ToString("N"));
         private GameContext ctx;
 
-        public void Dispose()
-        {
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
 
         /// <summary>A new game in an empty plain (floor only), the player at the origin facing down.</summary>
         private void NewGame()

@@ -14,14 +14,9 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    public class ToolsTests : IDisposable
+    public class ToolsTests : GameTest
     {
-        private readonly string save = Path.Combine(Path.GetTempPath(), "tools-" + Guid.NewGuid().ToString("N"));
 
-        public void Dispose()
-        {
-            if (Directory.Exists(save)) Directory.Delete(save, true);
-        }
 
         /// <summary>
         /// A new game whose sector is cleared of its random nature and items; the given Things are
@@ -30,9 +25,7 @@ namespace Game.Tests
         /// </summary>
         private GameContext NewGameWith(params (string thing, int amount)[] things)
         {
-            Host.Start(save);
-            QuietPlain.Apply();
-            Host.Execute("click Play");
+            StartQuiet();
             Host.Execute("wait 0.5");
             GameContext ctx = GameScene.Current;
             foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())

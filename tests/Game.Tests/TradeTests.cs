@@ -11,22 +11,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class TradeTests : IDisposable
+    public class TradeTests : GameTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "trade_tests_" + Guid.NewGuid().ToString("N"));
 
         public TradeTests()
         {
-            Host.Start(folder);
-            QuietPlain.Apply();
-            Host.Execute("click Play");
+            StartQuiet();
             Host.Execute("wait 0.5");
         }
 
-        public void Dispose()
-        {
-            Directory.Delete(folder, true);
-        }
 
         /// <summary>
         /// Puts the player on a border of the sector and lets it walk into the next one (it enters

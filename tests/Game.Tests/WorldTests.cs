@@ -15,15 +15,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Generation of a sector, its mobs, save and load, travel between sectors.</summary>
-    public class WorldTests : IDisposable
+    public class WorldTests : GameTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "world-tests-" + Guid.NewGuid().ToString("N"));
         private readonly List<string> warnings = new List<string>();
 
-        public void Dispose()
+        public override void Dispose()
         {
             EngineLoop.Reset();
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            base.Dispose();
         }
 
         /// <summary>Starts the game on the save folder; <paramref name="content"/> edits the assets before Play.</summary>
