@@ -58,7 +58,7 @@ namespace Example.Scenes
             SceneKit.Set(basicAnimator, "XAxisclips", Clips("right", "left", true));
             SceneKit.Set(basicAnimator, "YAxisclips", Clips("up", "down", false));
 
-            // clothes (OutlookSystem); nothing is drawn until something sets their sprites
+            // clothes (OutlookSystem draws what the wear and pocket slots hold)
             SpriteRenderer head = Outfit("Head", t, 0, 0.35f);
             SpriteRenderer bodyWear = Outfit("Body", t, 0, 0);
             SpriteRenderer[] hands = { Outfit("Left hand", t, -0.3f, 0), Outfit("Right hand", t, 0.3f, 0) };

@@ -189,7 +189,8 @@ namespace Example.Scenes
                 Vector2 local = houses[i] - parts[i];
                 GameObject house = SceneKit.NewObject("House", part.transform, local.x, local.y);
                 SceneKit.NewRenderer(house, Assets.Sprite("ruined house", 256, 192), -50);
-                SimpleHouseGenerator furnisher = house.AddComponent<SimpleHouseGenerator>();
+                // on the part's root, beside its SaveableEntity: a loaded part is not furnished again
+                SimpleHouseGenerator furnisher = part.AddComponent<SimpleHouseGenerator>();
                 Assets.SetFields(furnisher, new
                 {
                     TablesPoints = new[] { SceneKit.NewObject("Table point", house.transform, -1.5f, 1).transform },

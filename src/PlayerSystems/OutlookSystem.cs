@@ -3,6 +3,7 @@ using CuriousAttributes;
 using PlayerSystems.InventorySystem;
 using InventoryEngine;
 using GameGUI.Inventory;
+using ThingEngine;
 
 namespace PlayerSystems
 {
@@ -22,9 +23,61 @@ namespace PlayerSystems
         [Tab("Nacked sprites"), SerializeField] private Sprite nackBoot;
 
 
+        private void Start()
+        {
+            playerInventory.headwearinventory.AddListener(OnWearChanged);
+            playerInventory.bodywearinventory.AddListener(OnWearChanged);
+            playerInventory.bootswearinventory.AddListener(OnWearChanged);
+            playerInventory.pocketinventory.AddListener(OnWearChanged);
+            OnWearChanged();
+        }
+
         public void MakeNaked()
         {
+            headOutlook.sprite = nackHead;
+            bodyOutlook.sprite = nackBody;
+            for (int i = 0; i < handsOutlook.Length; i++)
+            {
+                handsOutlook[i].sprite = nackHand;
+            }
+            for (int i = 0; i < bootsOutlook.Length; i++)
+            {
+                bootsOutlook[i].sprite = nackBoot;
+            }
+            pocketOutlook.sprite = null;
+        }
 
+        //на игроке видно то, что лежит в слотах одежды и кармана, пустой слот показывает голое тело
+        private void OnWearChanged()
+        {
+            MakeNaked();
+            InventoryEngine.Slote head = playerInventory.headwearinventory.SloteAt(0);
+            if (!head.IsEmpty)
+            {
+                headOutlook.sprite = head.item.GetPropertyorNull<HeadWear>().InGameImage;
+            }
+            InventoryEngine.Slote body = playerInventory.bodywearinventory.SloteAt(0);
+            if (!body.IsEmpty)
+            {
+                bodyOutlook.sprite = body.item.GetPropertyorNull<BodyWear>().InGameImage;
+                for (int i = 0; i < handsOutlook.Length; i++)
+                {
+                    handsOutlook[i].sprite = body.item.GetPropertyorNull<BodyWear>().HandInGameImage;
+                }
+            }
+            InventoryEngine.Slote boots = playerInventory.bootswearinventory.SloteAt(0);
+            if (!boots.IsEmpty)
+            {
+                for (int i = 0; i < bootsOutlook.Length; i++)
+                {
+                    bootsOutlook[i].sprite = boots.item.GetPropertyorNull<BootsWear>().InGameImage;
+                }
+            }
+            InventoryEngine.Slote pocket = playerInventory.pocketinventory.SloteAt(0);
+            if (!pocket.IsEmpty)
+            {
+                pocketOutlook.sprite = pocket.item.GetPropertyorNull<Pocket>().InGameImage;
+            }
         }
 
 

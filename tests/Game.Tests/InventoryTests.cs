@@ -72,6 +72,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOutlookShowsTheWornThingsAndRespawnMakesThePlayerNaked()
+        {
+            static string Outlook(string part) => EngineLoop.SceneObjects.First(o => o.name == part && o.GetComponent<SpriteRenderer>() != null)
+                .GetComponent<SpriteRenderer>().sprite?.name;
+            GameContext ctx = Play(this);
+            Give(ctx, "Jacket", 1);
+            Give(ctx, "Backpack", 1);
+            Assert.Equal("shirt worn", Outlook("Body"));
+            Host.Execute("press Tab");
+            Host.Execute("click Slot 1");
+            Host.Execute("click Slot 2");
+            Assert.Equal(("jacket worn", "jacket hand", "backpack worn"), (Outlook("Body"), Outlook("Right hand"), Outlook("Pocket")));
+            Host.Execute("click Body slot");
+            Assert.Equal(("naked body", "naked hand", "cap worn"), (Outlook("Body"), Outlook("Left hand"), Outlook("Head")));
+            Host.Execute("press Tab");
+
+            ctx.Damage.AddPhysicsDamage(500, ctx.Player);
+            Host.Execute("wait 0.1");
+            Host.Execute("click Respawn");
+            Assert.Equal(("naked head", "naked body", "naked foot", null), (Outlook("Head"), Outlook("Body"), Outlook("Right boot"), Outlook("Pocket")));
+        }
+
+        [Fact]
         public void APocketAddsSlotsAndStaysOnWhileTheyHoldItems()
         {
             GameContext ctx = Play(this);

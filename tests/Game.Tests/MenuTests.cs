@@ -1,40 +1,28 @@
-using Example.Scenes;
+using System.Linq;
+using Example;
 using MenuEngine;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class MenuTests
+    public class MenuTests : GameTest
     {
         [Fact]
-        public void StartShowsTheStartPageAndSetPageMatchesNamesLoosely()
+        public void TheMenuSceneShowsItsStartPageMatchesPageNamesLooselyAndQuits()
         {
-            EngineLoop.Reset();
-            GameObject main = null, settings = null;
-            MenuController menu = null;
-            SceneManager.RegisterScene("Pages", () =>
-            {
-                main = new GameObject("Main");
-                settings = new GameObject("Settings");
-                menu = new GameObject("Menu").AddComponent<MenuController>();
-                SceneKit.Set(menu, "pages", new[]
-                {
-                    new Page { Name = "Main Menu", PageObject = main },
-                    new Page { Name = "Settings", PageObject = settings },
-                });
-                SceneKit.Set(menu, "StartPageName", "Settings");
-            });
-            SceneManager.LoadScene("Pages");
-            EngineLoop.Frame();
-
-            Assert.False(main.activeSelf);
-            Assert.True(settings.activeSelf);
-
-            menu.SetPage("main menu");
-            Assert.True(main.activeSelf);
+            Host.Start(folder);
+            MenuController menu = EngineLoop.SceneObjects.Select(o => o.GetComponent<MenuController>()).First(m => m != null);
+            Assert.NotNull(Host.FindUi("Main Menu"));
             Assert.Equal("Main Menu", menu.CurrentPage);
+
+            Host.FindUi("Main Menu").SetActive(false);
+            menu.SetPage("mainmenu");
+            Assert.NotNull(Host.FindUi("Play"));
+
+            Assert.False(EngineLoop.QuitRequested);
+            Host.Execute("click Quit");
+            Assert.True(EngineLoop.QuitRequested);
         }
     }
 }

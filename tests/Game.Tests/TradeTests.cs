@@ -143,7 +143,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEmptiedDeadBodyTurnsToASkeletonWithBones()
+        public void AnEmptiedDeadBodyTurnsToASkeletonWithBonesAndTheTownIsNotFurnishedAgain()
         {
             GameContext ctx = Travel(0, -WorldContent.WorldSize / 2 + 0.4f);
             LootObject body = UnityEngine.Object.FindObjectsOfType<LootObject>().Single(l => l.transform.position == new Vector3(-11, 10.5f, 0));
@@ -160,6 +160,20 @@ namespace Game.Tests
             Assert.Equal("skeleton", renderer.sprite.name);
             Assert.InRange(body.Inventory.GetAmountOf(Assets.Thing("Bone")), 2, 4);
             Assert.Equal("Bone", Host.FindUi("Loot slot 1").transform.Find("Item/Icon").GetComponent<Image>().sprite.name);
+            Host.Execute("press Escape");
+
+            for (int visit = 2; visit <= 3; visit++)
+            {
+                Travel(0, WorldContent.WorldSize / 2 - 0.1f);
+                Travel(0, -WorldContent.WorldSize / 2 + 0.4f);
+            }
+            Assert.Equal(2, GameScene.Current.SectorController.YSectorPos);
+            foreach (string furniture in new[] { "Chair(Clone)", "Table(Clone)", "Box(Clone)", "Dead body(Clone)" })
+            {
+                Assert.Equal(4, EngineLoop.SceneObjects.Count(go => go.name == furniture));
+            }
+            body = UnityEngine.Object.FindObjectsOfType<LootObject>().Single(l => l.transform.position == new Vector3(-11, 10.5f, 0));
+            Assert.Equal("skeleton", body.GetComponent<SpriteRenderer>().sprite.name);
         }
     }
 }

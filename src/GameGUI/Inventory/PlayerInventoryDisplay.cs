@@ -176,6 +176,7 @@ namespace GameGUI.Inventory
             }
 
             isopen = false;
+            hoveredSlote = -1;
             OnChanged();
 
             playerAnimator.IsAnimationTransitionBlocked = false; //отключается блок переходов анимаций

@@ -1,10 +1,12 @@
+using System.Collections.Generic;
 using UnityEngine;
 using CuriousAttributes;
+using SaveLoadEngine;
 
 namespace World.Generation.LocalGenerators
 {
     [AddComponentMenu("Structures/Simple house")]
-    public class SimpleHouseGenerator : MonoBehaviour
+    public class SimpleHouseGenerator : MonoBehaviour, ISaveable
     {
         [Tab("Points")]
         [SerializeField]
@@ -49,7 +51,22 @@ namespace World.Generation.LocalGenerators
         [Range(0, 100)]
         private int spawnChance;
 
-        private void Start()
+        public string GetUniqueID()
+        {
+            return "house";
+        }
+
+        public Dictionary<string, object> GetData()
+        {
+            return new Dictionary<string, object>();
+        }
+
+        public void SetupLoadedData(DataContainer dataContainer)
+        {
+        }
+
+        //дом обставляется только при генерации сектора, при загрузке мебель восстанавливается из сохранения
+        public void SetupDefaultData()
         {
             for (int i = 0; i < DoorsPoints.Length; i++)
             {
