@@ -48,8 +48,8 @@ namespace Example
         }
 
         /// <summary>
-        /// Runs one command line (see README): wait S, hold KEY S, press KEY, click NAME [right],
-        /// hover NAME, type NAME TEXT, button OBJECT METHOD, screen, quit. Prints and returns what
+        /// Runs one command line (see README): wait S, hold KEY S, press KEY, mouse X Y,
+        /// click NAME [right], hover NAME, type NAME TEXT, button OBJECT METHOD, screen, quit. Prints and returns what
         /// the command shows ("" for most; the screen for `screen`; a message for a bad command).
         /// </summary>
         public static string Execute(string line)
@@ -66,6 +66,7 @@ namespace Example
                     "wait" => Wait(rest),
                     "hold" => Hold(rest),
                     "press" => Press(rest),
+                    "mouse" => Mouse(rest),
                     "click" => Click(rest),
                     "hover" => Hover(rest),
                     "type" => TypeText(rest),
@@ -109,6 +110,19 @@ namespace Example
             Input.SetKey(key, true);
             EngineLoop.Frame();
             Input.SetKey(key, false);
+            EngineLoop.Frame();
+            return "";
+        }
+
+        /// <summary>Points the mouse at a world point: it stays on that screen point as the camera moves.</summary>
+        private static string Mouse(string rest)
+        {
+            string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 2
+                || !float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                throw new FormatException("mouse X Y takes two numbers (world units)");
+            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
             EngineLoop.Frame();
             return "";
         }

@@ -103,8 +103,8 @@ namespace Game.Tests
         {
             GameContext ctx = NewGameWith(("Bow", 1), ("Arrow", 5));
             EntityStats target = Target(ctx, 4, 0);
-            // the cursor on the target (the camera is on the player; 108 pixels a unit)
-            Input.mousePosition = new Vector3(960 + 4 * 108, 540, 0);
+            Assert.StartsWith("bad command", Host.Execute("mouse four 0"));
+            Host.Execute("mouse " + target.transform.position.x + " " + target.transform.position.y);
             Host.Execute("hold Mouse0 1.2");
             Assert.Equal(4, ctx.Inventory.bulletinventory.SloteAt(0).Amount);
             Host.Execute("wait 1");

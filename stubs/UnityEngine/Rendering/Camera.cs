@@ -55,5 +55,14 @@ namespace UnityEngine
             float wy = camPos.y + (position.y / pixelHeight * 2f - 1f) * halfHeight;
             return new Vector3(wx, wy, camPos.z + position.z);
         }
+
+        /// <summary>The screen point over a world point: the inverse of ScreenToWorldPoint.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 camPos = transform.position;
+            float sx = ((position.x - camPos.x) / (m_OrthographicSize * m_Aspect) + 1f) / 2f * pixelWidth;
+            float sy = ((position.y - camPos.y) / m_OrthographicSize + 1f) / 2f * pixelHeight;
+            return new Vector3(sx, sy, position.z - camPos.z);
+        }
     }
 }
