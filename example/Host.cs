@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using EditorExtension.CuriousInspector;
 using Example.Scenes;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -49,7 +50,7 @@ namespace Example
 
         /// <summary>
         /// Runs one command line (see README): wait S, hold KEY S, press KEY, mouse X Y,
-        /// click NAME [right], hover NAME, type NAME TEXT, button OBJECT METHOD, screen, quit. Prints and returns what
+        /// click NAME [right], hover NAME, type NAME TEXT, inspect OBJECT, button OBJECT LABEL, screen, quit. Prints and returns what
         /// the command shows ("" for most; the screen for `screen`; a message for a bad command).
         /// </summary>
         public static string Execute(string line)
@@ -70,6 +71,7 @@ namespace Example
                     "click" => Click(rest),
                     "hover" => Hover(rest),
                     "type" => TypeText(rest),
+                    "inspect" => Inspect(rest),
                     "button" => InspectorButton(rest),
                     "screen" => Screen(),
                     "quit" => Quit(),
@@ -234,6 +236,77 @@ namespace Example
 
         // ------------------------------------------------------------ the inspector
 
+        /// <summary>
+        /// Draws each component of the object as the inspector does, through InspectorLayout: the
+        /// fields one a line under their tab or group, with the drawn label and the value (hidden
+        /// ones left out, display-only ones and colours marked), then the buttons.
+        /// </summary>
+        private static string Inspect(string name)
+        {
+            GameObject go = FindObject(name);
+            if (go == null) return "no object named '" + name + "'";
+            var sb = new StringBuilder(go.name);
+            foreach (Component component in go.GetComponents<Component>())
+            {
+                sb.Append("\n  ").Append(component.GetType().Name);
+                if (!(component is MonoBehaviour mb)) continue;
+                var layout = new InspectorLayout(mb);
+                var shown = layout.fields.Where(f => f.settings.display && !f.field.IsDefined(typeof(HideInInspector)));
+                foreach (var container in shown.GroupBy(f => (f.tab, f.group)).OrderBy(g => g.Key.tab != null || g.Key.group != null))
+                {
+                    string indent = "    ";
+                    if (container.Key.tab != null || container.Key.group != null)
+                    {
+                        sb.Append("\n    ").Append(container.Key.tab != null ? "tab \"" + container.Key.tab + "\"" : "")
+                          .Append(container.Key.tab != null && container.Key.group != null ? " / " : "")
+                          .Append(container.Key.group != null ? "group \"" + container.Key.group + "\"" : "");
+                        indent = "      ";
+                    }
+                    foreach (InspectorLayout.Field field in container)
+                    {
+                        sb.Append('\n').Append(indent).Append(field.settings.label.text).Append(" = ").Append(Value(field.field.GetValue(mb)));
+                        if (field.settings.displayonly) sb.Append(" (display only)");
+                        if (field.settings.textColor != new Color(0f, 0f, 0f, 1f)) sb.Append(" text").Append(Rgb(field.settings.textColor));
+                        if (field.settings.backgroundColor != Color.white) sb.Append(" background").Append(Rgb(field.settings.backgroundColor));
+                    }
+                }
+                foreach (InspectorLayout.ButtonMethod button in layout.buttons)
+                {
+                    sb.Append("\n    button \"").Append(button.settings.label.text).Append('"');
+                    if (button.settings.backgroundColor != Color.white) sb.Append(" background").Append(Rgb(button.settings.backgroundColor));
+                }
+            }
+            return sb.ToString();
+        }
+
+        private static string Value(object value)
+        {
+            switch (value)
+            {
+                case null:
+                    return "None";
+                case UnityEngine.Object o:
+                    return o == null ? "None" : o.name + " (" + o.GetType().Name + ")";
+                case string text:
+                    return "\"" + text + "\"";
+                case float f:
+                    return F(f);
+                case System.Collections.IEnumerable list:
+                    return "[" + string.Join(", ", list.Cast<object>().Select(Value)) + "]";
+                default:
+                    return Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+        }
+
+        private static string Rgb(Color color) => "=(" + F(color.r) + ", " + F(color.g) + ", " + F(color.b) + ")";
+
+        /// <summary>The object of that name, an active one first.</summary>
+        private static GameObject FindObject(string name)
+        {
+            return EngineLoop.SceneObjects.FirstOrDefault(o => o != null && o.name == name && o.activeInHierarchy)
+                ?? EngineLoop.SceneObjects.FirstOrDefault(o => o != null && o.name == name);
+        }
+
         private static string InspectorButton(string rest)
         {
             // OBJECT may have spaces: try the longest object name first
@@ -241,39 +314,22 @@ namespace Example
             for (int n = words.Length - 1; n >= 1; n--)
             {
                 string objectName = string.Join(" ", words.Take(n));
-                string method = string.Join(" ", words.Skip(n));
-                GameObject go = EngineLoop.SceneObjects.FirstOrDefault(o => o != null && o.name == objectName && o.activeInHierarchy)
-                    ?? EngineLoop.SceneObjects.FirstOrDefault(o => o != null && o.name == objectName);
+                string label = string.Join(" ", words.Skip(n));
+                GameObject go = FindObject(objectName);
                 if (go == null) continue;
                 foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
                 {
-                    MethodInfo m = FindInspectorButton(mb.GetType(), method);
-                    if (m == null) continue;
-                    m.Invoke(mb, null);
+                    // the button the inspector draws with that label (or for that method)
+                    InspectorLayout.ButtonMethod button = new InspectorLayout(mb).buttons.FirstOrDefault(b => b.method.GetParameters().Length == 0
+                        && (string.Equals(b.settings.label.text, label, StringComparison.OrdinalIgnoreCase) || string.Equals(b.method.Name, label, StringComparison.OrdinalIgnoreCase)));
+                    if (button == null) continue;
+                    button.method.Invoke(mb, null);
                     EngineLoop.Frame();
                     return "";
                 }
-                return "'" + objectName + "' has no inspector button '" + method + "'";
+                return "'" + objectName + "' has no inspector button '" + label + "'";
             }
             return "no object in '" + rest + "'";
-        }
-
-        /// <summary>A parameterless method with the project's [Button] attribute, by method name or label.</summary>
-        private static MethodInfo FindInspectorButton(System.Type type, string name)
-        {
-            for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.GetParameters().Length != 0) continue;
-                    Attribute attribute = m.GetCustomAttributes().FirstOrDefault(a => a.GetType().FullName == "CuriousAttributes.Button");
-                    if (attribute == null) continue;
-                    string label = attribute.GetType().GetField("name")?.GetValue(attribute) as string;
-                    if (string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(label, name, StringComparison.OrdinalIgnoreCase))
-                        return m;
-                }
-            }
-            return null;
         }
 
         private static string Quit()

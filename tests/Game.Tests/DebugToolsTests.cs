@@ -1,9 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using EditorExtension.CuriousInspector;
-using EditorExtension.CuriousInspector.AttributeHandlers;
+using CuriousAttributes;
 using Example;
 using Example.Scenes;
 using UnityEngine;
@@ -81,21 +80,34 @@ namespace Game.Tests
             Assert.InRange(EngineLoop.SceneObjects.Count(go => go.name == "Sticks(Clone)"), 4, 6);
         }
 
-        [Fact]
-        public void AttributeHandlersGiveTheTabsNameAndWriteTheLabel()
+        private class Inspected : MonoBehaviour
         {
-            var tab = typeof(PlantWithFruits).GetField("states", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetCustomAttribute<CuriousAttributes.Tab>();
-            IHandler tabHandler = tab.GetHandler();
-            tabHandler.Initialize(tab);
-            Assert.Equal("States", ((ISingleLocalContainerHandler)tabHandler).ContainerName);
+            [SerializeField, Tab("Looks"), Label("Speed"), TextColor(1, 0, 0)] private float speed;
+            [SerializeField, Hide] private int hidden;
+            [SerializeField, Tab("Looks"), ExpandGroup("Parts"), DisplayOnly] private int count;
+            public int visible;
+            private int notSerialized;
+            [NonSerialized] public int skipped;
+            [CuriousAttributes.Button("Go"), BackgroundColor(0, 1, 0)] private void Go() { }
+        }
 
-            var label = new CuriousAttributes.Label("Speed");
-            var settings = new DrawSettings();
-            IHandler labelHandler = label.GetHandler();
-            labelHandler.Initialize(label);
-            labelHandler.SetDrawSettings(settings);
-            Assert.Equal("Speed", settings.label.text);
+        [Fact]
+        public void TheInspectorDrawsEachSerializedFieldAndButtonAsItsAttributesHandlersSay()
+        {
+            Host.Start(folder);
+            var layout = new InspectorLayout(new GameObject("Inspected").AddComponent<Inspected>());
+            Assert.Equal(new[] { "speed", "hidden", "count", "visible" }, layout.fields.Select(f => f.field.Name));
+            InspectorLayout.Field speed = layout.fields[0], hidden = layout.fields[1], count = layout.fields[2];
+            Assert.Equal(("Speed", "Looks", null, new Color(1, 0, 0, 1)), (speed.settings.label.text, speed.tab, speed.group, speed.settings.textColor));
+            Assert.False(hidden.settings.display);
+            Assert.Equal(("Looks", "Parts", true), (count.tab, count.group, count.settings.displayonly));
+            Assert.Equal(("Go", new Color(0, 1, 0, 1)), (layout.buttons.Single().settings.label.text, layout.buttons.Single().settings.backgroundColor));
+
+            Host.Execute("click Play");
+            string drawn = Host.Execute("inspect DamageChecker");
+            Assert.Contains("button \"Radiation damage\"", drawn);
+            Assert.Contains("group \"Player\"", Host.Execute("inspect Player"));
+            Assert.Equal("no object named 'Nobody'", Host.Execute("inspect Nobody"));
         }
     }
 }
