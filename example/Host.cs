@@ -50,8 +50,9 @@ namespace Example
 
         /// <summary>
         /// Runs one command line (see README): wait S, hold KEY S, press KEY, mouse X Y,
-        /// click NAME [right], hover NAME, type NAME TEXT, inspect OBJECT, button OBJECT LABEL, screen, quit. Prints and returns what
-        /// the command shows ("" for most; the screen for `screen`; a message for a bad command).
+        /// click NAME [right], hover NAME, type NAME TEXT, inspect OBJECT, button OBJECT LABEL,
+        /// screen, quit. Prints and returns what the command shows ("" for most; the screen for
+        /// `screen`; a message for a bad command).
         /// </summary>
         public static string Execute(string line)
         {
