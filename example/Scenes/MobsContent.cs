@@ -323,7 +323,8 @@ namespace Example.Scenes
             PoisoningAttacker attacker = particle.AddComponent<PoisoningAttacker>();
             Assets.SetFields(attacker, new
             {
-                standartDamage = 1f, usePhysicsDamage = true, effectPattern = Assets.Effect<PoisoningEffect>("Poisoning"),
+                // AcidParticle names no attacker: the acid only poisons
+                standartDamage = 1f, usePhysicsDamage = false, effectPattern = Assets.Effect<PoisoningEffect>("Poisoning"),
                 damageValuePerStep = 0.5f, stepsCount = 3, deltaTime = 1f,
             });
             AcidParticle acid = particle.AddComponent<AcidParticle>();
