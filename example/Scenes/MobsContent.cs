@@ -447,7 +447,8 @@ namespace Example.Scenes
         /// <summary>
         /// A mob's saveable root: its sprite and solid body (what the player sees and hits, with
         /// the info panel's name and health), a kinematic body, animator, sound, stats with that
-        /// health, the damage it takes, and its vision from a point above its feet.
+        /// health, the effects (poisoning) and the damage it takes, and its vision from a point
+        /// above its feet.
         /// </summary>
         private static Body NewBody(string prefab, int health)
         {
@@ -464,6 +465,7 @@ namespace Example.Scenes
             SceneKit.Set(b.Stats, "defaultHealth", health);
             SceneKit.Set(b.Stats, "maxHealth", health);
             SceneKit.Set(b.Stats, "defaultArmor", 0);
+            SceneKit.Set(b.Root.AddComponent<EffectApplySystem>(), "effectsTypesManager", Assets.EffectsManager);
             b.Damage = b.Root.AddComponent<DamageApplySystem>();
             Assets.SetFields(b.Damage, new { entityStats = b.Stats, entityTransform = b.Root.transform, damageDisplay = Assets.Prefab("DamageDisplay"), colorPallete = Assets.Colors });
 

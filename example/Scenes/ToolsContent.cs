@@ -6,6 +6,7 @@
 using System.Collections.Generic;
 using CustomEngine;
 using Database.Locations;
+using EffectsEngine;
 using Lightning;
 using ThingEngine;
 using ToolEngine;
@@ -201,14 +202,27 @@ namespace Example.Scenes
             return p;
         }
 
-        /// <summary>The smoke of a cylinder: a particle system of smoke puffs.</summary>
+        /// <summary>The smoke of a cylinder: a particle system of smoke puffs that poison what they touch.</summary>
         private static GameObject Smoke()
         {
             GameObject puff = Assets.NewPrefab("Smoke puff");
+            puff.layer = Layers.IgnoreRaycast;
             SceneKit.NewRenderer(puff, Assets.Sprite("smoke"), 8);
+            SceneKit.NewCircle(puff, 0.2f, true);
+            puff.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Particle particle = puff.AddComponent<Particle>();
             SceneKit.Set(particle, "speed", 2f);
             SceneKit.Set(particle, "lifeTime", 1f);
+            // poisoning only: AcidParticle names no attacker
+            PoisoningAttacker attacker = puff.AddComponent<PoisoningAttacker>();
+            Assets.SetFields(attacker, new
+            {
+                usePhysicsDamage = false, effectPattern = Assets.Effect<PoisoningEffect>("Poisoning"),
+                damageValuePerStep = 0.5f, stepsCount = 3, deltaTime = 1f,
+            });
+            AcidParticle acid = puff.AddComponent<AcidParticle>();
+            SceneKit.Set(acid, "particle", particle);
+            SceneKit.Set(acid, "attacker", attacker);
 
             GameObject p = Assets.NewPrefab("Smoke");
             CustomParticleSystem system = p.AddComponent<CustomParticleSystem>();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using EffectsEngine;
 using Example;
 using Example.Scenes;
 using InventoryEngine;
@@ -9,6 +10,7 @@ using UnityEngine;
 using VitalStatsEngine;
 using World;
 using World.DamageEngine;
+using World.Mobs;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -152,6 +154,22 @@ namespace Game.Tests
             Assert.Single(Object.FindObjectsOfType<CustomEngine.CustomParticleSystem>());
             Host.Execute("wait 1.5");
             Assert.Empty(Object.FindObjectsOfType<CustomEngine.Particle>());
+        }
+
+        [Fact]
+        public void TheBlowgunsSmokePoisonsAMobThatIsStunnedButNotThePlayer()
+        {
+            GameContext ctx = NewGameWith(("Blowgun", 1), ("Cylinder", 1));
+            // the wall hides the player from the dog (no bite); the smoke goes through it
+            SceneKit.NewBox(SceneKit.NewObject("Wall", null, 1.5f, 0), 0.4f, 3f);
+            SimpleWalkingMob dog = Object.Instantiate(Assets.Prefab("SimpleWalkingMob"), new Vector3(2.3f, 0, 0), Quaternion.identity).GetComponent<SimpleWalkingMob>();
+            Host.Execute("hold Mouse0 1");
+            Host.Execute("wait 1");
+            Assert.NotNull(dog.GetComponent<EffectApplySystem>().GetEffect<PoisoningEffect>());
+            Assert.True(dog.CurrentHealth < 30);
+            Assert.IsType<World.Mobs.States.Damaged>(dog.CurrentState);
+            Assert.Equal(100f, ctx.Stats.Health.Value);
+            Assert.Null(ctx.Effects.GetEffect<PoisoningEffect>());
         }
 
         [Fact]
