@@ -323,7 +323,8 @@ namespace Example.Scenes
             PoisoningAttacker attacker = particle.AddComponent<PoisoningAttacker>();
             Assets.SetFields(attacker, new
             {
-                standartDamage = 1f, usePhysicsDamage = true, effectPattern = Assets.Effect<PoisoningEffect>("Poisoning"),
+                // AcidParticle names no attacker: the acid only poisons
+                standartDamage = 1f, usePhysicsDamage = false, effectPattern = Assets.Effect<PoisoningEffect>("Poisoning"),
                 damageValuePerStep = 0.5f, stepsCount = 3, deltaTime = 1f,
             });
             AcidParticle acid = particle.AddComponent<AcidParticle>();
@@ -446,7 +447,8 @@ namespace Example.Scenes
         /// <summary>
         /// A mob's saveable root: its sprite and solid body (what the player sees and hits, with
         /// the info panel's name and health), a kinematic body, animator, sound, stats with that
-        /// health, the damage it takes, and its vision from a point above its feet.
+        /// health, the effects (poisoning) and the damage it takes, and its vision from a point
+        /// above its feet.
         /// </summary>
         private static Body NewBody(string prefab, int health)
         {
@@ -463,6 +465,7 @@ namespace Example.Scenes
             SceneKit.Set(b.Stats, "defaultHealth", health);
             SceneKit.Set(b.Stats, "maxHealth", health);
             SceneKit.Set(b.Stats, "defaultArmor", 0);
+            SceneKit.Set(b.Root.AddComponent<EffectApplySystem>(), "effectsTypesManager", Assets.EffectsManager);
             b.Damage = b.Root.AddComponent<DamageApplySystem>();
             Assets.SetFields(b.Damage, new { entityStats = b.Stats, entityTransform = b.Root.transform, damageDisplay = Assets.Prefab("DamageDisplay"), colorPallete = Assets.Colors });
 
