@@ -59,10 +59,11 @@ namespace PlayerSystems
             InventoryEngine.Slote body = playerInventory.bodywearinventory.SloteAt(0);
             if (!body.IsEmpty)
             {
-                bodyOutlook.sprite = body.item.GetPropertyorNull<BodyWear>().InGameImage;
+                BodyWear bodyWear = body.item.GetPropertyorNull<BodyWear>();
+                bodyOutlook.sprite = bodyWear.InGameImage;
                 for (int i = 0; i < handsOutlook.Length; i++)
                 {
-                    handsOutlook[i].sprite = body.item.GetPropertyorNull<BodyWear>().HandInGameImage;
+                    handsOutlook[i].sprite = bodyWear.HandInGameImage;
                 }
             }
             InventoryEngine.Slote boots = playerInventory.bootswearinventory.SloteAt(0);
