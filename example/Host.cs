@@ -83,6 +83,12 @@ namespace Example
             {
                 result = "bad command '" + line + "': " + e.Message;
             }
+            // the pointer has left a UI object that is hidden: a later hover enters it anew
+            if (hovered != null && !hovered.activeInHierarchy)
+            {
+                foreach (IPointerExitHandler h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(new PointerEventData());
+                hovered = null;
+            }
             if (result.Length > 0) Console.WriteLine(result);
             return result;
         }

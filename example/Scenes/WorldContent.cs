@@ -44,7 +44,7 @@ namespace Example.Scenes
         {
             // The player's default clothes (PlayerInventory's Default*Wear).
             Assets.NewThing("Cap", 1, true, Assets.Property<HeadWear>(new { inGameImage = Assets.Sprite("cap worn") }));
-            Assets.NewThing("Shirt", 1, true, Assets.Property<BodyWear>(new { inGameImage = Assets.Sprite("shirt worn") }));
+            Assets.NewThing("Shirt", 1, true, Assets.Property<BodyWear>(new { inGameImage = Assets.Sprite("shirt worn"), handInGameImage = Assets.Sprite("shirt hand") }));
             Assets.NewThing("Pants", 1, true, Assets.Property<LegsWear>(new { inGameImage = Assets.Sprite("pants worn") }));
             Assets.NewThing("Boots", 1, true, Assets.Property<BootsWear>(new { inGameImage = Assets.Sprite("boots worn") }));
 

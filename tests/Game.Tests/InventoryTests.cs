@@ -69,6 +69,14 @@ namespace Game.Tests
             Assert.True(inventory.inventory.SloteAt(0).IsEmpty);
             WorldItem thrown = Object.FindObjectsOfType<WorldItem>().Single(w => w.GetItem()?.thing.name == "Jacket");
             Assert.Equal(new Vector3(0, -2, 0), thrown.transform.position);
+
+            // the inventory closed and opened again: the same slot hovered anew throws out again
+            Give(ctx, "Jacket", 1);
+            Host.Execute("press Tab");
+            Host.Execute("press Tab");
+            Host.Execute("hover Slot 1");
+            Host.Execute("press X");
+            Assert.Equal(2, Object.FindObjectsOfType<WorldItem>().Count(w => w.GetItem()?.thing.name == "Jacket"));
         }
 
         [Fact]
