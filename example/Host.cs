@@ -84,11 +84,7 @@ namespace Example
                 result = "bad command '" + line + "': " + e.Message;
             }
             // the pointer has left a UI object that is hidden: a later hover enters it anew
-            if (hovered != null && !hovered.activeInHierarchy)
-            {
-                foreach (IPointerExitHandler h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(new PointerEventData());
-                hovered = null;
-            }
+            if (hovered != null && !hovered.activeInHierarchy) LeaveHovered();
             if (result.Length > 0) Console.WriteLine(result);
             return result;
         }
@@ -197,18 +193,20 @@ namespace Example
         {
             GameObject target = FindUi(rest);
             if (target == null) return "no active UI object named '" + rest + "'";
-            var data = new PointerEventData();
-            if (hovered != null && hovered != target)
-            {
-                foreach (IPointerExitHandler h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
-            }
+            if (hovered != null && hovered != target) LeaveHovered();
             if (hovered != target)
             {
-                foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
+                foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(new PointerEventData());
             }
             hovered = target;
             EngineLoop.Frame();
             return "";
+        }
+
+        private static void LeaveHovered()
+        {
+            foreach (IPointerExitHandler h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(new PointerEventData());
+            hovered = null;
         }
 
         private static string TypeText(string rest)
