@@ -33,8 +33,8 @@ namespace AnimationEngine
         private Dictionary<int, AnimationClip> YclipsData = new Dictionary<int, AnimationClip>();
         private AnimationClip currentClip = null;
         /// <summary>
-        /// Starts true so Update starts nothing before Start clears it; it stays true while a clip
-        /// runs and after a non-looping clip ends.
+        /// Starts true, and OnEnable and Start clear it; it stays true while a clip runs and after
+        /// a non-looping clip ends, until the object is enabled again.
         /// </summary>
         private bool wasAnim = true;
 
@@ -50,6 +50,9 @@ namespace AnimationEngine
             {
                 YclipsData[YAxisclips[a].ID] = YAxisclips[a];
             }
+            // Disabling stopped the running coroutine, so the next Update starts the current clip
+            // again.
+            wasAnim = false;
         }
 
         private void Start()

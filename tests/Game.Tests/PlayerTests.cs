@@ -83,6 +83,19 @@ namespace Game.Tests
             Assert.Equal(PlayerAnimator.Animation_Direction.Left, ctx.Animator.AnimationDirection);
             Assert.InRange(ctx.PlayerTransform.position.y - up, 0.5f * up, 0.8f * up);
 
+            // the sprite, hidden and shown again while the walk goes on, walks on
+            GameObject sprite = ctx.Player.transform.Find("Player sprite").gameObject;
+            Input.SetKey(KeyCode.D, true);
+            EngineLoop.Run(0.2f);
+            sprite.SetActive(false);
+            EngineLoop.Frame();
+            sprite.SetActive(true);
+            var shown = new System.Collections.Generic.HashSet<string>();
+            for (int frame = 0; frame < 20; frame++, EngineLoop.Frame()) shown.Add(PlayerSprite);
+            Input.SetKey(KeyCode.D, false);
+            Host.Execute("wait 0.2");
+            Assert.Equal(2, shown.Count);
+
             ctx.PCInput.FreezeInput = true;
             Vector3 before = ctx.PlayerTransform.position;
             Host.Execute("hold S 0.5");
