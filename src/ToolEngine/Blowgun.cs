@@ -101,8 +101,13 @@ namespace ToolEngine
             if (inventory.SloteAt(0).IsEmpty)
             {
                 cylinderProp = null;
-                smokeSystem.StopWork();
-                Destroy(smokeSystem.gameObject);
+                // The listener may have destroyed the smoke object already, when the slot was
+                // emptied during the wait.
+                if (smokeSystem != null)
+                {
+                    smokeSystem.StopWork();
+                    Destroy(smokeSystem.gameObject);
+                }
                 audioSource.Stop();
             }
             isUsingCylinder = false;
