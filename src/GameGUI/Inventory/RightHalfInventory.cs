@@ -286,7 +286,7 @@ namespace GameGUI.Inventory
 
             public void UnsubscribeFromInventory()
             {
-                inventory = null;
+                Inventory = null;
             }
 
             public void Close()
