@@ -143,7 +143,7 @@ namespace GameGUI.Inventory
 		{
             if(slider != null)
             {
-                UpdateStrength();
+                UpdateView();
             }
 		}
 
