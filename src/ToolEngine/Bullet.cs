@@ -28,6 +28,11 @@ namespace ToolEngine
         [SerializeField] private Thing thingBullet;
         private float strength;
         /// <summary>
+        /// The attacker's damage before the distance scaling, kept at the first contact, so that a
+        /// later contact scales it and not the damage that an earlier one scaled.
+        /// </summary>
+        private float fullDamage = -1f;
+        /// <summary>
         /// Remaining distance in world units; it counts down each physics step, and movement stops
         /// when it reaches zero.
         /// </summary>
@@ -107,7 +112,11 @@ namespace ToolEngine
                 {
                     // Scales damage by the share of range left: the argument is remaining range
                     // over initial range, 1 just after firing and 0 at the end.
-                    attacker.PhysicsDamage = Mathf.Clamp01(DistanceDamageFunction(flyDistance / (maxFlyDistance * strength))) * attacker.PhysicsDamage;
+                    if (fullDamage < 0f)
+                    {
+                        fullDamage = attacker.PhysicsDamage;
+                    }
+                    attacker.PhysicsDamage = Mathf.Clamp01(DistanceDamageFunction(flyDistance / (maxFlyDistance * strength))) * fullDamage;
                 }
                 IDamagable damagableObject = collision.gameObject.GetComponent<IDamagable>();
                 if (damagableObject != null)
