@@ -19,13 +19,13 @@ namespace ToolEngine
             {
                 // eulerAngles.z runs from 0 to 360; with angleFlip 90, angles from 90 up to but
                 // not including 270 flip and the rest do not. Above 180 the upper bound passes
-                // 360, so the flipped range ends at 360.
-                toolRenderer.flipY = (toolTransform.rotation.eulerAngles.z >= angleFlip) && (toolTransform.rotation.eulerAngles.z < angleFlip + 180f);
+                // 360, so the flipped range goes on from 0 up to angleFlip - 180.
+                toolRenderer.flipY = ((toolTransform.rotation.eulerAngles.z >= angleFlip) && (toolTransform.rotation.eulerAngles.z < angleFlip + 180f)) || (toolTransform.rotation.eulerAngles.z < angleFlip - 180f);
             }
             else
             {
                 // The exact negation of the rule above, so the opposite half turn is flipped.
-                toolRenderer.flipY = !(toolTransform.rotation.eulerAngles.z >= angleFlip) || !(toolTransform.rotation.eulerAngles.z < angleFlip + 180f);
+                toolRenderer.flipY = (!(toolTransform.rotation.eulerAngles.z >= angleFlip) || !(toolTransform.rotation.eulerAngles.z < angleFlip + 180f)) && !(toolTransform.rotation.eulerAngles.z < angleFlip - 180f);
             }
         }
 
@@ -34,11 +34,11 @@ namespace ToolEngine
         {
             if (!inversedFlipping)
             {
-                toolRenderer.flipY = (toolTransform.rotation.eulerAngles.z >= angleFlip) && (toolTransform.rotation.eulerAngles.z < angleFlip + 180f);
+                toolRenderer.flipY = ((toolTransform.rotation.eulerAngles.z >= angleFlip) && (toolTransform.rotation.eulerAngles.z < angleFlip + 180f)) || (toolTransform.rotation.eulerAngles.z < angleFlip - 180f);
             }
             else
             {
-                toolRenderer.flipY = !(toolTransform.rotation.eulerAngles.z >= angleFlip) || !(toolTransform.rotation.eulerAngles.z < angleFlip + 180f);
+                toolRenderer.flipY = (!(toolTransform.rotation.eulerAngles.z >= angleFlip) || !(toolTransform.rotation.eulerAngles.z < angleFlip + 180f)) && !(toolTransform.rotation.eulerAngles.z < angleFlip - 180f);
             }
         }
     }
