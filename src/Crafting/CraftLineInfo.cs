@@ -85,7 +85,7 @@ namespace Crafting
             if (CurrentRecipe != null)
             {
                 // An empty result slot gets a new item; a slot already holding the same product
-                // grows by the product amount.
+                // grows by the product amount; a slot holding another item keeps the resource.
                 if (resultSlote.IsEmpty)
                 {
                     resultSlote.SetItem(Item.Create(CurrentRecipe.Products[0].thing), CurrentRecipe.Products[0].Amount);
@@ -94,6 +94,7 @@ namespace Crafting
                 {
                     resultSlote.Amount += CurrentRecipe.Products[0].Amount;
                 }
+                else return;
                 resourceSlote.Amount -= CurrentRecipe.Elements[0].Amount;
                 timeCraftPassed = 0;
             }

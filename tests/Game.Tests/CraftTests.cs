@@ -145,6 +145,13 @@ namespace Game.Tests
             Assert.Equal(0, bonfire.GetComponent<Animator>().GetInteger("state"));
             Assert.Equal(0, bonfire.GetComponent<CraftLinesHandler>().ResultInventory.SloteAt(0).Amount);
             Assert.Equal(1, bonfire.GetComponent<CraftLinesHandler>().ResourceInventory.SloteAt(0).Amount);
+
+            // a result slot holding another thing keeps the resource
+            CraftLinesHandler handler = bonfire.GetComponent<CraftLinesHandler>();
+            handler.ResultInventory.SloteAt(0).SetItem(Item.Create(Assets.Thing("Stone")), 1);
+            handler.FuelInventory.Add(Item.Create(Assets.Thing("Stick")), 1);
+            Host.Execute("wait 3.5");
+            Assert.Equal(1, handler.ResourceInventory.SloteAt(0).Amount);
         }
 
         [Fact]
