@@ -129,16 +129,16 @@ namespace Crafting
             Dictionary<string, object> data = new Dictionary<string, object>();
 
             data.Add("timecraftpassed", timeCraftPassed);
-            data.Add("gametime", Time.realtimeSinceStartup);
+            data.Add("gametime", System.DateTime.UtcNow.Ticks);
 
             return data;
         }
         public void SetSerializedData(DataContainer data)
         {
             timeCraftPassed = (int)data.GetData("timecraftpassed", 0);
-            float time;
+            long time;
             time = 0;
-            time = (float)data.GetData("gametime", 0);
+            time = (long)data.GetData("gametime", 0L);
         }
 
 

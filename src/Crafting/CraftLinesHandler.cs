@@ -220,7 +220,7 @@ namespace Crafting
             data.Add("fuelinv", fuelInventory.GetSerializedData());
             data.Add("currfuel", currentFuelValue);
             data.Add("maxfuel", maxFuelValue);
-            data.Add("gametime", Time.realtimeSinceStartup);
+            data.Add("gametime", System.DateTime.UtcNow.Ticks);
             for (int i = 0; i < craftLinesInfo.Length; i++)
             {
                 // Each line's data is stored under its index as a string key, "0", "1" and so on,
@@ -247,12 +247,12 @@ namespace Crafting
                 craftLinesInfo[i].SetSerializedData(new DataContainer((Dictionary<string, object>)dataContainer.GetData($"{i}", new Dictionary<string, object>())));
 
             }
-            float time;
+            long time;
             time = 0;
-            time = (float)dataContainer.GetData("gametime", 0);
-            // Whole seconds between the saved and the current realtime; for example 100.7 saved
-            // and 104.2 now give 3 seconds to replay.
-            int passedTime = (int)(Time.realtimeSinceStartup - time);
+            time = (long)dataContainer.GetData("gametime", 0L);
+            // Whole seconds between the saved and the current wall clock, also across sessions; for
+            // example 100.7 s saved and 104.2 s now give 3 seconds to replay.
+            int passedTime = (int)((System.DateTime.UtcNow.Ticks - time) / System.TimeSpan.TicksPerSecond);
             for (int t = 0; t < passedTime; t++)
             {
                 if (HasFuel())

@@ -177,6 +177,15 @@ namespace Game.Tests
             Assert.Equal(fuel, loaded.currentFuel);
             Assert.Equal(1, loaded.ResourceInventory.GetAmountOf(Assets.Thing("Apple")));
             Assert.Equal(passed, loaded.CraftLinesInfo[0].TimeCraftPassed);
+
+            // a later session, with a line more than was saved, replays the seconds since the save
+            Host.Execute("wait 1");
+            Ctx.SaveSystem.SaveAll();
+            System.Threading.Thread.Sleep(1100);
+            Host.Start(folder);
+            SceneKit.Set(Assets.Prefab("Bonfire").GetComponent<CraftLinesHandler>(), "linesCount", 2);
+            Host.Execute("click Play");
+            Assert.Equal(1, Placed<CraftLinesHandler>("Bonfire").ResultInventory.GetAmountOf(Assets.Thing("Baked apple")));
         }
 
         [Fact]
