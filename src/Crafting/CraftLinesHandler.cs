@@ -23,10 +23,9 @@ namespace Crafting
     {
 
         /// <summary>
-        /// Realtime waits ignore Time.timeScale; each instance is shared by every coroutine that
-        /// yields it.
+        /// Realtime waits ignore Time.timeScale; a wait keeps its end time, so this one serves only
+        /// the single fuel coroutine and each line's coroutine yields a wait of its own.
         /// </summary>
-        WaitForSecondsRealtime secondEnum = new WaitForSecondsRealtime(1f);
         WaitForSecondsRealtime fuelSecondEnum = new WaitForSecondsRealtime(1f);
 
         [SerializeField, Min(1)] int linesCount;
@@ -154,7 +153,7 @@ namespace Crafting
 
         IEnumerator Second(int id)
         {
-            yield return secondEnum;
+            yield return new WaitForSecondsRealtime(1f);
             // Fuel is checked again after the wait, so a line whose fuel ran out during the second
             // does not advance.
             if (HasFuel())
