@@ -76,6 +76,7 @@ namespace Crafting
 
         void SelectCurrentRecipe()
         {
+            currentRecipe = null;
             for (int i = 0; i < recipes.Length; i++)
             {
                 if (recipes[i].Elements[0].thing.Name == resourceinventory.SloteAt(0).item.thing.Name)
@@ -90,7 +91,7 @@ namespace Crafting
         {
             if (currentRecipe != null)
             {
-                if (timeCraftPassed >= currentRecipe.CraftTime)
+                if (timeCraftPassed >= currentRecipe.CraftTime && currentRecipe.Elements[0].Amount <= resourceInventory.SloteAt(0).Amount)
                 {
                     if (resultinventory.SloteAt(0).IsEmpty)
                     {
@@ -100,8 +101,9 @@ namespace Crafting
                     {
                         resultinventory.Add(Item.Create(currentRecipe.Products[0].thing), currentRecipe.Products[0].Amount);
                     }
+                    else return;
 
-                    resourceInventory.SloteAt(0).Amount--;
+                    resourceInventory.SloteAt(0).Amount -= currentRecipe.Elements[0].Amount;
                     timeCraftPassed = 0;
                 }
             }

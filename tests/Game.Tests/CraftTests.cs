@@ -212,6 +212,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASimpleCraftLineCraftsItsRecipesProductFromTheRecipesAmount()
+        {
+            Play();
+            SimpleCraftLine line = new GameObject("Line").AddComponent<SimpleCraftLine>();
+            SceneKit.Set(line, "recipes", new[] { Assets.Recipes["Stone brick"], Assets.Recipes["Plank"] });
+            line.resourceinventory = new Inventory<ThingEngine.ThingProperty>(1);
+            line.resultinventory = new Inventory<ThingEngine.ThingProperty>(1);
+            line.resourceinventory.Add(Item.Create(Assets.Thing("Stone")), 3);
+            Host.Execute("wait 1.5");
+            Assert.Equal(1, line.resourceinventory.GetAmountOf(Assets.Thing("Stone")));
+            Assert.Equal(1, line.resultinventory.GetAmountOf(Assets.Thing("Stone brick")));
+
+            // a resource of no recipe crafts nothing; a result slot holding another thing keeps the resource
+            line.resourceinventory.SloteAt(0).SetItem(Item.Create(Assets.Thing("Stick")), 2);
+            Host.Execute("wait 1.5");
+            Assert.Equal(2, line.resourceinventory.GetAmountOf(Assets.Thing("Stick")));
+            line.resourceinventory.SloteAt(0).SetItem(Item.Create(Assets.Thing("Log")), 1);
+            Host.Execute("wait 3.5");
+            Assert.Equal(1, line.resourceinventory.GetAmountOf(Assets.Thing("Log")));
+        }
+
+        [Fact]
         public void ASignKeepsTheTextTypedIntoItAcrossSaves()
         {
             Play();
