@@ -28,11 +28,11 @@ namespace GameGUI.Crafting
 		public SelectableRecipeRightHalf SelectableRecipeRightHalf {
 			get { return selectableRecipeRightHalf; }
 			set { 
-				// Only the first panel assigned is kept.
-				if (selectableRecipeRightHalf == null)
+				// Only the first panel assigned is kept, and its inventory is listened to once.
+				if (selectableRecipeRightHalf == null) {
 					selectableRecipeRightHalf = value;
-				
-				selectableRecipeRightHalf.PlayerInventory.inventory.AddListener(OnInventoryChanged);
+					selectableRecipeRightHalf.PlayerInventory.inventory.AddListener(OnInventoryChanged);
+				}
 			}
 		}
 
