@@ -85,7 +85,7 @@ namespace Crafting
             if (CurrentRecipe != null)
             {
                 // An empty result slot gets a new item; a slot already holding the same product
-                // grows by the product amount.
+                // grows by the product amount; a slot holding another item keeps the resource.
                 if (resultSlote.IsEmpty)
                 {
                     resultSlote.SetItem(Item.Create(CurrentRecipe.Products[0].thing), CurrentRecipe.Products[0].Amount);
@@ -94,6 +94,7 @@ namespace Crafting
                 {
                     resultSlote.Amount += CurrentRecipe.Products[0].Amount;
                 }
+                else return;
                 resourceSlote.Amount -= CurrentRecipe.Elements[0].Amount;
                 timeCraftPassed = 0;
             }
@@ -128,16 +129,16 @@ namespace Crafting
             Dictionary<string, object> data = new Dictionary<string, object>();
 
             data.Add("timecraftpassed", timeCraftPassed);
-            data.Add("gametime", Time.realtimeSinceStartup);
+            data.Add("gametime", System.DateTime.UtcNow.Ticks);
 
             return data;
         }
         public void SetSerializedData(DataContainer data)
         {
             timeCraftPassed = (int)data.GetData("timecraftpassed", 0);
-            float time;
+            long time;
             time = 0;
-            time = (float)data.GetData("gametime", 0);
+            time = (long)data.GetData("gametime", 0L);
         }
 
 

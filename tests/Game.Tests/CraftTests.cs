@@ -145,6 +145,13 @@ namespace Game.Tests
             Assert.Equal(0, bonfire.GetComponent<Animator>().GetInteger("state"));
             Assert.Equal(0, bonfire.GetComponent<CraftLinesHandler>().ResultInventory.SloteAt(0).Amount);
             Assert.Equal(1, bonfire.GetComponent<CraftLinesHandler>().ResourceInventory.SloteAt(0).Amount);
+
+            // a result slot holding another thing keeps the resource
+            CraftLinesHandler handler = bonfire.GetComponent<CraftLinesHandler>();
+            handler.ResultInventory.SloteAt(0).SetItem(Item.Create(Assets.Thing("Stone")), 1);
+            handler.FuelInventory.Add(Item.Create(Assets.Thing("Stick")), 1);
+            Host.Execute("wait 3.5");
+            Assert.Equal(1, handler.ResourceInventory.SloteAt(0).Amount);
         }
 
         [Fact]
@@ -170,6 +177,15 @@ namespace Game.Tests
             Assert.Equal(fuel, loaded.currentFuel);
             Assert.Equal(1, loaded.ResourceInventory.GetAmountOf(Assets.Thing("Apple")));
             Assert.Equal(passed, loaded.CraftLinesInfo[0].TimeCraftPassed);
+
+            // a later session, with a line more than was saved, replays the seconds since the save
+            Host.Execute("wait 1");
+            Ctx.SaveSystem.SaveAll();
+            System.Threading.Thread.Sleep(1100);
+            Host.Start(folder);
+            SceneKit.Set(Assets.Prefab("Bonfire").GetComponent<CraftLinesHandler>(), "linesCount", 2);
+            Host.Execute("click Play");
+            Assert.Equal(1, Placed<CraftLinesHandler>("Bonfire").ResultInventory.GetAmountOf(Assets.Thing("Baked apple")));
         }
 
         [Fact]
@@ -193,6 +209,28 @@ namespace Game.Tests
             Host.Execute("wait 3.5");
             Host.Execute("click Result slot 2");
             Assert.Equal(2, Held("Plank"));
+        }
+
+        [Fact]
+        public void ASimpleCraftLineCraftsItsRecipesProductFromTheRecipesAmount()
+        {
+            Play();
+            SimpleCraftLine line = new GameObject("Line").AddComponent<SimpleCraftLine>();
+            SceneKit.Set(line, "recipes", new[] { Assets.Recipes["Stone brick"], Assets.Recipes["Plank"] });
+            line.resourceinventory = new Inventory<ThingEngine.ThingProperty>(1);
+            line.resultinventory = new Inventory<ThingEngine.ThingProperty>(1);
+            line.resourceinventory.Add(Item.Create(Assets.Thing("Stone")), 3);
+            Host.Execute("wait 1.5");
+            Assert.Equal(1, line.resourceinventory.GetAmountOf(Assets.Thing("Stone")));
+            Assert.Equal(1, line.resultinventory.GetAmountOf(Assets.Thing("Stone brick")));
+
+            // a resource of no recipe crafts nothing; a result slot holding another thing keeps the resource
+            line.resourceinventory.SloteAt(0).SetItem(Item.Create(Assets.Thing("Stick")), 2);
+            Host.Execute("wait 1.5");
+            Assert.Equal(2, line.resourceinventory.GetAmountOf(Assets.Thing("Stick")));
+            line.resourceinventory.SloteAt(0).SetItem(Item.Create(Assets.Thing("Log")), 1);
+            Host.Execute("wait 3.5");
+            Assert.Equal(1, line.resourceinventory.GetAmountOf(Assets.Thing("Log")));
         }
 
         [Fact]
