@@ -2,8 +2,10 @@
 /// It conatins methods for loading world and general data of a project.
 namespace SaveLoadEngine
 {
+	using System;
 	using System.IO;
 	using System.Collections.Generic;
+	using System.Runtime.Serialization;
 	using System.Runtime.Serialization.Formatters.Binary;
 	using UnityEngine;
 	using Database.Saving;
@@ -13,6 +15,32 @@ namespace SaveLoadEngine
 	using SpawningEngine;
 	public class LoadSystem : MonoBehaviour
 	{
+		/// <summary>
+		/// Lets the save files be read into the types that saves hold and no other:
+		/// data containers, item and inventory data and mob data
+		/// </summary>
+		private class SavedTypesBinder : SerializationBinder
+		{
+			private static readonly Type[] savedTypes =
+			{
+				typeof(Dictionary<string, object>),
+				typeof(KeyValuePair<string, object>),
+				Type.GetType("System.Collections.Generic.GenericEqualityComparer`1[System.String]"),
+				typeof(InventoryEngine.InventoryData),
+				Type.GetType("InventoryEngine.Item+ItemData"),
+				typeof(LoadedMobData)
+			};
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if (type == null || Array.IndexOf(savedTypes, type) < 0)
+				{
+					throw new SerializationException("Save files hold no data of type " + typeName);
+				}
+				return type;
+			}
+		}
 		/// <summary>
 		/// Represents current instance of a class
 		/// </summary>
@@ -92,9 +120,9 @@ namespace SaveLoadEngine
 			Debug.Log("<color=yellow> Loading world data... </color>");
 			if (File.Exists(datapath))
 			{
-				FileStream filestream = File.Open(datapath,FileMode.Open);
+				using FileStream filestream = File.Open(datapath,FileMode.Open);
 				
-                object[] entitiesData =new BinaryFormatter().Deserialize(filestream) as object[];
+                object[] entitiesData =new BinaryFormatter { Binder = new SavedTypesBinder() }.Deserialize(filestream) as object[];
 
 				Dictionary<string,object> worldDataDict =(Dictionary<string,object>)entitiesData[0];
 
@@ -128,8 +156,8 @@ namespace SaveLoadEngine
 			Debug.Log("<color=yellow> Loading general data... </color>");
 			if (File.Exists(datapath))
 			{
-				FileStream filestream = File.Open(datapath,FileMode.Open);
-                object[] entitiesData = new BinaryFormatter().Deserialize(filestream) as object[];
+				using FileStream filestream = File.Open(datapath,FileMode.Open);
+                object[] entitiesData = new BinaryFormatter { Binder = new SavedTypesBinder() }.Deserialize(filestream) as object[];
 
 				for(int i = 0; i < generalEntities.Length ; i++)
 				{

@@ -119,7 +119,7 @@ namespace SaveLoadEngine
 					i--;
 				}
 			}
-			FileStream filestream = File.Create(datapath);
+			using FileStream filestream = File.Create(datapath);
 			new BinaryFormatter().Serialize(filestream, dataentities.ToArray());
 			filestream.Close();
 			Debug.Log("<color=green>Saving completed</color>");
@@ -144,7 +144,7 @@ namespace SaveLoadEngine
 					i--;
 				}
 			}
-			FileStream filestream = File.Create(datapath);
+			using FileStream filestream = File.Create(datapath);
 			new BinaryFormatter().Serialize(filestream, saveEntityData.ToArray());
 			filestream.Close();
 			Debug.Log("<color=green>Saving completed</color>");
