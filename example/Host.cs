@@ -1,6 +1,6 @@
 // The host's part of the game that Unity's editor and player would play: it makes the assets,
-// registers the scenes "Menu" and "Game", points Application.dataPath at the save folder, loads
-// the menu and runs frames; Execute plays one command of the keyboard, the mouse or the screen.
+// registers the scenes "Menu" and "Game", points Application.persistentDataPath at the save folder,
+// loads the menu and runs frames; Execute plays one command of the keyboard, the mouse or the screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,7 +36,7 @@ namespace Example
 
             SaveFolder = Path.GetFullPath(string.IsNullOrEmpty(saveFolder) ? "./save" : saveFolder);
             Directory.CreateDirectory(SaveFolder);
-            Application.dataPath = SaveFolder;
+            Application.persistentDataPath = SaveFolder;
 
             Layers.Register();
             Assets.Create();

@@ -1,6 +1,6 @@
 /*
- * Builds save file paths inside Application.dataPath: one file per world, named after it, and one
- * shared general data file.
+ * Builds save file paths inside Application.persistentDataPath: one file per world, named after it,
+ * and one shared general data file.
  */
 using System.IO;
 using UnityEngine;
@@ -16,12 +16,12 @@ namespace Database.Saving
         public string GetWorldPath(string worldName)
         {
             // For the world name north the path ends in north.wd.
-            return Path.Combine(Application.dataPath, worldName + "." + WORLD_FILE_TYPE);
+            return Path.Combine(Application.persistentDataPath, worldName + "." + WORLD_FILE_TYPE);
         }
 
         public string GetGeneralDataPath()
         {
-            return Path.Combine(Application.dataPath, GENERAL_DATA_FILE_NAME + "." + GENERAL_DATA_FILE_TYPE);
+            return Path.Combine(Application.persistentDataPath, GENERAL_DATA_FILE_NAME + "." + GENERAL_DATA_FILE_TYPE);
         }
     }
 }

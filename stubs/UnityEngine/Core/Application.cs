@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the running application. dataPath is a folder the host sets (the
-// saves go there); Quit asks the host's loop to stop; logMessageReceived hears every log.
+// Stand-in for the Unity engine: the running application. persistentDataPath is a folder the host
+// sets (the saves go there); Quit asks the host's loop to stop; logMessageReceived hears every log.
 using System;
 
 namespace UnityEngine
@@ -12,7 +12,7 @@ namespace UnityEngine
 
         private static int raising;
 
-        public static string dataPath { get; set; } = Environment.CurrentDirectory;
+        public static string persistentDataPath { get; set; } = Environment.CurrentDirectory;
 
         public static bool isPlaying => true;
 
