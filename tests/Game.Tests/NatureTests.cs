@@ -56,11 +56,15 @@ namespace Game.Tests
             GameContext ctx = Play();
             GameObject tree = UnityEngine.Object.Instantiate(Assets.Prefab("Tree"), new Vector3(3, 3, 0), Quaternion.identity);
             ResourcePoint point = tree.GetComponent<ResourcePoint>();
+            GameObject felled = UnityEngine.Object.Instantiate(Assets.Prefab("Tree"), new Vector3(6, 3, 0), Quaternion.identity);
+            Host.Execute("wait 0.1");
+            UnityEngine.Object.Destroy(felled); // a target gone before the quake is not shaken any more
             Host.Execute("wait 0.1");
 
             Restart(ctx.Earthquake, "isQuake", "timeLeft", 1);
             Host.Execute("wait 3");
             Assert.True(point.Strength < 100f);
+            Assert.Equal(100f, felled.GetComponent<ResourcePoint>().Strength);
             Assert.True(Named<AudioSource>("Earthquake sound").isPlaying);
             float shakes = 0;
             for (int i = 0; i < 8; i++)

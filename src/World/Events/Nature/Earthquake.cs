@@ -52,6 +52,11 @@ namespace World.Events.Nature
             earthquakeTargets.Add(target);
         }
 
+        public void RemoveEarthquakeTarget(EarthquakeTarget target)
+        {
+            earthquakeTargets.Remove(target);
+        }
+
         private IEnumerator Countdown()
         {
             int time = timeLeft;

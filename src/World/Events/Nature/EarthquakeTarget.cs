@@ -17,6 +17,11 @@ namespace World.Events.Nature
             Earthquake.Instance.AddEarthquakeTarget(this);
         }
 
+        private void OnDestroy()
+        {
+            Earthquake.Instance.RemoveEarthquakeTarget(this);
+        }
+
         public void AddEartquakeDamage(float damage)
         {
             eartquakeDamagable.AddEartquakeDamage(procentOfEarthquakeDamage * damage);
