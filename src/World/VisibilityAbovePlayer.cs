@@ -49,7 +49,6 @@ namespace World
             if (!isPlayerDetected && collision.gameObject.tag == "Player")
             {
                 isPlayerDetected = true;
-                defaultVisibility = spriteRenderer.color.a;
                 StopAllCoroutines();
                 StartCoroutine(MakingInvisible());
             }

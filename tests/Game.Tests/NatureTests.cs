@@ -103,6 +103,23 @@ namespace Game.Tests
             Assert.Equal("tree 2", loaded.sprite.name);
         }
         [Fact]
+        public void ATreeCrownFadesWhileThePlayerIsBehindItAndComesBackWhole()
+        {
+            GameContext ctx = Play();
+            SpriteRenderer tree = UnityEngine.Object.Instantiate(Assets.Prefab("Tree"), new Vector3(3, 3, 0), Quaternion.identity).GetComponent<SpriteRenderer>();
+            ctx.PlayerTransform.position = new Vector3(3, 3.8f);
+            Host.Execute("wait 1");
+            Assert.Equal(0.3f, tree.color.a, 3);
+            ctx.PlayerTransform.position = new Vector3(0, 0);
+            Host.Execute("wait 0.3");
+            ctx.PlayerTransform.position = new Vector3(3, 3.8f); // back behind it while it fades in
+            Host.Execute("wait 1");
+            ctx.PlayerTransform.position = new Vector3(0, 0);
+            Host.Execute("wait 1.5");
+            Assert.Equal(1f, tree.color.a, 3);
+        }
+
+        [Fact]
         public void AFlyableTellsEachLandingAndTakeOffOnceAndAnEliminatorRemovesItsObjectInTime()
         {
             Play();
