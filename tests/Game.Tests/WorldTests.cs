@@ -175,6 +175,7 @@ namespace Game.Tests
             ctx.PlayerTransform.position = stick.transform.position;
             Host.Execute("wait 0.1");
             Assert.Equal(1, ctx.Inventory.inventory.GetAmountOf(Assets.Thing("Stick")));
+            Named("WorldItem").First().GetComponent<WorldItem>().Amount = 3;
             ctx.PlayerTransform.position = new Vector3(29.6f, 0.5f);
             Host.Execute("wait 0.1");
             List<string> first = Sector();
@@ -194,6 +195,7 @@ namespace Game.Tests
             Assert.InRange(ctx.PlayerTransform.position.x, 28.5f, 29.9f);
             Assert.Equal(1, ctx.Inventory.inventory.GetAmountOf(Assets.Thing("Stick")));
             Assert.Equal(first, Sector());
+            Assert.Equal(3, Named("WorldItem").Max(i => i.GetComponent<WorldItem>().Amount));
             Assert.Equal(mobs, Assert.Single(ctx.WorldData.LoadedLocationData.LoadedMobsData).Amount);
             Lake lake = Assert.Single(Named("Lake")).GetComponent<Lake>();
             Vector2Int tile = ctx.WorldGenerator.CalculateLakesMapPosition(lake.transform.position);
