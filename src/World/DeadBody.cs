@@ -66,7 +66,7 @@ namespace World
                 {
                     state = "skeleton";
                     myrenderer.sprite = skeletonSprite;
-                    lootObject.Inventory.Add(Item.Create(bone), UnityEngine.Random.Range(minBoneAmount, maxBoneAmount));
+                    lootObject.Inventory.Add(Item.Create(bone), UnityEngine.Random.Range(minBoneAmount, maxBoneAmount + 1));
                 }
                 else if (state == "skeleton")
                 {
