@@ -55,6 +55,12 @@ namespace World
             }
         }
 
+        private void OnDisable()
+        {
+            StopAllCoroutines();
+            isCountdown = false;
+        }
+
         private IEnumerator Cooldown()
         {
             yield return new WaitForSecondsRealtime(cooldownEffectApply);
