@@ -120,7 +120,7 @@ namespace World
                     $"Controller will set the nearest Y = {locationsMap.LocationRows.Length - 1} position");
                 YSectorPos = locationsMap.LocationRows.Length - 1;
             }
-            else if (!isCorrectPos(YSectorPos, XSectorPos))
+            if (!isCorrectPos(YSectorPos, XSectorPos))
             {
                 Debug.LogWarning($"Sector with loaded X = {XSectorPos} position does not exist in the locations map data." +
                     $"Controller will set the nearest X = {locationsMap.LocationRows[YSectorPos].Locations.Length - 1} position");
