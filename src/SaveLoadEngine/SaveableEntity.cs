@@ -130,9 +130,9 @@ namespace SaveLoadEngine
 				{
 					newdatacontainer.Add("_sca", new object[]
 					{
-						SaveableTransform.lossyScale.x,
-						SaveableTransform.lossyScale.y,
-						SaveableTransform.lossyScale.z
+						SaveableTransform.localScale.x,
+						SaveableTransform.localScale.y,
+						SaveableTransform.localScale.z
 					});
 				}
 			}
