@@ -92,7 +92,6 @@ namespace World.Generation
                     int spawnAmount = Random.Range(locationData.LakesData[i].MinAmount, locationData.LakesData[i].MaxAmount + 1) * locationData.ObjectsAmountMultiplier;
                     for(int j = 0; j < spawnAmount; j++)
                     {
-                        lakesExist = true;
                         int ind = Random.Range(0, lakesSpawnPositions.Count);
 
                         var lakeMapPos = CalculateLakesMapPosition(lakesSpawnPositions[ind]);
@@ -102,7 +101,11 @@ namespace World.Generation
                         lakesMap.SetElement(lakeXPos,
                                             lakeYPos,
                                             SpawnObject(locationData.LakesData[i], lakesSpawnPositions[ind]).GetComponent<Lake>());
-                        lakes.Add(lakesMap.GetElement(lakeXPos, lakeYPos));
+                        if (lakesMap.GetElement(lakeXPos, lakeYPos) != null)
+                        {
+                            lakesExist = true;
+                            lakes.Add(lakesMap.GetElement(lakeXPos, lakeYPos));
+                        }
 
                         lakesSpawnPositions.RemoveAt(ind);
                     }
