@@ -56,11 +56,15 @@ namespace Game.Tests
             GameContext ctx = Play();
             GameObject tree = UnityEngine.Object.Instantiate(Assets.Prefab("Tree"), new Vector3(3, 3, 0), Quaternion.identity);
             ResourcePoint point = tree.GetComponent<ResourcePoint>();
+            GameObject felled = UnityEngine.Object.Instantiate(Assets.Prefab("Tree"), new Vector3(6, 3, 0), Quaternion.identity);
+            Host.Execute("wait 0.1");
+            UnityEngine.Object.Destroy(felled); // a target gone before the quake is not shaken any more
             Host.Execute("wait 0.1");
 
             Restart(ctx.Earthquake, "isQuake", "timeLeft", 1);
             Host.Execute("wait 3");
             Assert.True(point.Strength < 100f);
+            Assert.Equal(100f, felled.GetComponent<ResourcePoint>().Strength);
             Assert.True(Named<AudioSource>("Earthquake sound").isPlaying);
             float shakes = 0;
             for (int i = 0; i < 8; i++)
@@ -98,6 +102,23 @@ namespace Game.Tests
                 .GetComponent<SpriteRenderer>();
             Assert.Equal("tree 2", loaded.sprite.name);
         }
+        [Fact]
+        public void ATreeCrownFadesWhileThePlayerIsBehindItAndComesBackWhole()
+        {
+            GameContext ctx = Play();
+            SpriteRenderer tree = UnityEngine.Object.Instantiate(Assets.Prefab("Tree"), new Vector3(3, 3, 0), Quaternion.identity).GetComponent<SpriteRenderer>();
+            ctx.PlayerTransform.position = new Vector3(3, 3.8f);
+            Host.Execute("wait 1");
+            Assert.Equal(0.3f, tree.color.a, 3);
+            ctx.PlayerTransform.position = new Vector3(0, 0);
+            Host.Execute("wait 0.3");
+            ctx.PlayerTransform.position = new Vector3(3, 3.8f); // back behind it while it fades in
+            Host.Execute("wait 1");
+            ctx.PlayerTransform.position = new Vector3(0, 0);
+            Host.Execute("wait 1.5");
+            Assert.Equal(1f, tree.color.a, 3);
+        }
+
         [Fact]
         public void AFlyableTellsEachLandingAndTakeOffOnceAndAnEliminatorRemovesItsObjectInTime()
         {
