@@ -116,6 +116,12 @@ namespace Game.Tests
             Assert.Single(Named("Test mob"));
             Host.Execute("wait 1");
             Assert.Equal(2, Named("Test mob").Count);
+
+            // a mob that another component adds counts toward the maximum
+            string id = prefab.GetComponent<SaveableEntity>().ID;
+            ctx.MobSpawner.DeleteMob(id);
+            Assert.True(ctx.MobSpawner.AddMob(id));
+            Assert.False(ctx.MobSpawner.AddMob(id));
         }
 
         [Fact]

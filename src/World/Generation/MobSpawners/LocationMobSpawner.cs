@@ -115,6 +115,7 @@ namespace World.Generation.MobSpawners
         {
             if (worldData.LoadedLocationData.LoadedMobsData[mobsDataIDs[mobID]].Amount < mobsData[mobID].MaxAmount)
             {
+                worldData.LoadedLocationData.LoadedMobsData[mobsDataIDs[mobID]].Amount++;
                 OnAmountofMobsChanged(worldData.LoadedLocationData.LoadedMobsData[mobsDataIDs[mobID]]);
                 return true;
             }
