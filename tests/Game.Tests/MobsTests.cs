@@ -9,6 +9,7 @@ using World;
 using World.DamageEngine;
 using World.Generation.MobSpawners;
 using World.Mobs;
+using World.Mobs.DetectionEngine;
 using World.Mobs.MovingEngine;
 using World.Mobs.States;
 using Xunit;
@@ -71,6 +72,12 @@ namespace Game.Tests
 
             Object.Destroy(wall);
             EngineLoop.Run(0.5f);
+            Assert.IsType<Chase>(dog.CurrentState);
+
+            // a detector without vision keeps what is in its range
+            SceneKit.Set(SceneKit.Set(dog.GetComponentInChildren<EnemyDetector>(), "useVision", false), "vision", null);
+            EngineLoop.Run(1f);
+            Assert.Null(Host.FindUi("Error"));
             Assert.IsType<Chase>(dog.CurrentState);
         }
 

@@ -60,7 +60,7 @@ namespace World.Mobs.DetectionEngine
                     {
                         if (potentialEnemies[i].Flyable == null || (potentialEnemies[i].Flyable.IsNearGround || !detectLandedEnemiesOnly))
                         {
-                            bool isVisible = vision.IsVisible(potentialEnemies[i].Detection.DetectionTransform);
+                            bool isVisible = !useVision || vision.IsVisible(potentialEnemies[i].Detection.DetectionTransform);
                             if (isVisible)
                             {
                                 enemies.Add(potentialEnemies[i]);
@@ -81,7 +81,7 @@ namespace World.Mobs.DetectionEngine
                 {
                     if (enemies[i].Flyable == null || (enemies[i].Flyable.IsNearGround || !detectLandedEnemiesOnly))
                     {
-                        bool isVisible = vision.IsVisible(enemies[i].Detection.DetectionTransform);
+                        bool isVisible = !useVision || vision.IsVisible(enemies[i].Detection.DetectionTransform);
                         if (isVisible == false)
                         {
                             potentialEnemies.Add(enemies[i]);
@@ -280,7 +280,7 @@ namespace World.Mobs.DetectionEngine
                 {
                     if (potentialEnemies[i].Flyable == flyable)
                     {
-                        bool isVisible = vision.IsVisible(potentialEnemies[i].Detection.DetectionTransform);
+                        bool isVisible = !useVision || vision.IsVisible(potentialEnemies[i].Detection.DetectionTransform);
                         if (isVisible)
                         {
                             enemies.Add(potentialEnemies[i]);
