@@ -184,7 +184,8 @@ namespace World.Mobs.DetectionEngine
                     if (flyable.IsNearGround == false)
                     {
                         EnemyData newEnemy = new EnemyData(enemy, detectableEnemy, flyable, type);
-                        potentialEnemies.Add(newEnemy);
+                        if (!(type == EnemyType.Friend && addFriendEnemiesToList == false))
+                            potentialEnemies.Add(newEnemy);
                         return;
                     }
                 }
