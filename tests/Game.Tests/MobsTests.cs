@@ -157,12 +157,17 @@ namespace Game.Tests
         public void TheWormSpitsPoisoningAcid()
         {
             // away from the origin, where the spit's particle system is made at the first spit
-            NewGameWith<Worm>(7, 20);
+            Worm worm = NewGameWith<Worm>(7, 20);
             ctx.PlayerTransform.position = new Vector3(10, 20, 0);
 
             EngineLoop.Run(3f);
             Assert.NotNull(ctx.Effects.GetEffect<PoisoningEffect>());
             Assert.True(ctx.Stats.Health.Value < 100);
+
+            // its prey gone out of range, it searches again
+            ctx.PlayerTransform.position = new Vector3(20, 20, 0);
+            EngineLoop.Run(0.5f);
+            Assert.IsType<Walk>(worm.CurrentState);
         }
 
         [Fact]

@@ -185,6 +185,7 @@ namespace World.Mobs
 
         private void SelectNewEnemy()
         {
+            target = null;
             for (int i = 0; i < enemyDetector.Enemies.Length; i++)
             {
                 if (enemyDetector.Enemies[i].EnemyTransform != null)
