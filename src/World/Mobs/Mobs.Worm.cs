@@ -144,7 +144,7 @@ namespace World.Mobs
             {
                 if (attackState == mouthAttack)
                 {
-                    if (Vector2.Distance(mobTransform.position, target.position) > mouthAttack.AttackDistance)
+                    if (target == null || Vector2.Distance(mobTransform.position, target.position) > mouthAttack.AttackDistance)
                     {
                         state = WormState.Chase;
                         SetBehaviourState(hiding, 1.2f, OnStateFinished);
@@ -152,7 +152,7 @@ namespace World.Mobs
                 }
                 else
                 {
-                    if (Vector2.Distance(mobTransform.position, target.position) > acidAttack.AttackDistance)
+                    if (target == null || Vector2.Distance(mobTransform.position, target.position) > acidAttack.AttackDistance)
                     {
                         state = WormState.Chase;
                         SetBehaviourState(hiding, 1.2f, OnStateFinished);
