@@ -148,9 +148,12 @@ namespace Game.Tests
             Assert.False(time.IsDay);
             Assert.IsType<Idle>(bat.CurrentState);
 
+            // a rake beside it is its friend, not its prey
+            rake.transform.position = bat.transform.position + new Vector3(0.5f, 0, 0);
             EngineLoop.Run(4f);
             Assert.True(flyable.FlyingHeight >= 3);
             Assert.IsNotType<Idle>(bat.CurrentState);
+            Assert.NotEqual(rake.transform, SceneKit.Get(bat, "target"));
         }
 
         [Fact]

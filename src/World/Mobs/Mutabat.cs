@@ -236,7 +236,8 @@ namespace World.Mobs
         {
             for (int i = 0; i < enemyDetector.Enemies.Length; i++)
             {
-                if (enemyDetector.Enemies[i].EnemyTransform != null)
+                if (enemyDetector.Enemies[i].EnemyTransform != null && enemyDetector.Enemies[i].EnemyType != EnemyDetector.EnemyType.Threat
+                    && enemyDetector.Enemies[i].EnemyTransform.gameObject.GetComponent<RakeCyclope>() == null)
                 {
                     target = enemyDetector.Enemies[i].EnemyTransform;
                     SetBehaviourState(flying);
