@@ -154,6 +154,14 @@ namespace Game.Tests
             Assert.True(flyable.FlyingHeight >= 3);
             Assert.IsNotType<Idle>(bat.CurrentState);
             Assert.NotEqual(rake.transform, SceneKit.Get(bat, "target"));
+
+            // at night the rake chases the player, and walks again once the player is out of range
+            rake.transform.position = ctx.PlayerTransform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(0.5f);
+            Assert.IsType<Chase>(rake.CurrentState);
+            ctx.PlayerTransform.position = rake.transform.position - new Vector3(15, 0, 0);
+            EngineLoop.Run(0.5f);
+            Assert.IsType<Walk>(rake.CurrentState);
         }
 
         [Fact]

@@ -154,6 +154,7 @@ namespace World.Mobs
 
         private void SelectEnemy()
         {
+            target = null;
             if (detector.HasEnemies)
             {
                 target = detector.Enemies[0].EnemyTransform;
