@@ -162,6 +162,14 @@ namespace Game.Tests
             ctx.PlayerTransform.position = rake.transform.position - new Vector3(15, 0, 0);
             EngineLoop.Run(0.5f);
             Assert.IsType<Walk>(rake.CurrentState);
+
+            // dead, it cries out at no chemical damage, and is removed
+            AudioSource sounds = (AudioSource)SceneKit.Get(rake, "rakeSoundsSource");
+            rake.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            rake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            Assert.NotEqual("rake hurts", sounds.clip.name);
+            EngineLoop.Run(3.1f);
+            Assert.True(rake == null);
         }
 
         [Fact]

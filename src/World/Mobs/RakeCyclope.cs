@@ -144,6 +144,8 @@ namespace World.Mobs
 
         private void OnNightStarted()
         {
+            if (state == RakeState.Death)
+                return;
             SelectEnemy();
             if (target == null)
             {
@@ -167,7 +169,7 @@ namespace World.Mobs
 
         private void OnEnemyDetected(DetectionEngine.EnemyDetector.EnemyData enemyData)
         {
-            if (state != RakeState.OutOfLocation && state != RakeState.EscapeLocation)
+            if (state != RakeState.OutOfLocation && state != RakeState.EscapeLocation && state != RakeState.Death)
             {
                 if (target == null)
                 {
@@ -186,7 +188,7 @@ namespace World.Mobs
 
         private void OnEnemyDisappeared(DetectionEngine.EnemyDetector.EnemyData enemyData)
         {
-            if (state != RakeState.OutOfLocation && state != RakeState.EscapeLocation)
+            if (state != RakeState.OutOfLocation && state != RakeState.EscapeLocation && state != RakeState.Death)
             {
                 if (target == enemyData.EnemyTransform)
                 {
@@ -278,6 +280,7 @@ namespace World.Mobs
         protected override void Death()
         {
             moving.StopMoving();
+            state = RakeState.Death;
             SetBehaviourState(death, 3, OnStateFinished);
             StopStateMachine();
         }
