@@ -57,6 +57,16 @@ namespace Game.Tests
             EngineLoop.Run(2f);
             Assert.True(Vector2.Distance(dog.transform.position, ctx.PlayerTransform.position) < 1f);
             Assert.True(ctx.Stats.Health.Value < 100);
+
+            // damaged as a bite begins, it chases again afterwards
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(0.1f);
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(0.5f, 0, 0);
+            EngineLoop.Frame();
+            dog.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(2.5f);
+            Assert.True(Vector2.Distance(dog.transform.position, ctx.PlayerTransform.position) < 1f);
         }
 
         [Fact]

@@ -111,6 +111,7 @@ namespace World.Mobs.States
         protected override void StopWorking()
         {
             state = ChaseState.Start;
+            isAttacking = false;
             StopAllCoroutines();
             mob.StopSound();
         }
