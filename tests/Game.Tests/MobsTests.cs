@@ -109,6 +109,16 @@ namespace Game.Tests
             Assert.True(dog == null);
             Assert.Equal(0, count.Amount);
 
+            // plants killed as the player comes within their reach are removed all the same
+            PlantShooter shooter = Spawn<PlantShooter>(7, -1);
+            PlantPredator predator = Spawn<PlantPredator>(3, 1);
+            EngineLoop.Run(0.5f);
+            shooter.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            predator.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            ctx.PlayerTransform.position = new Vector3(3, 0, 0);
+            EngineLoop.Run(1.6f);
+            Assert.True(shooter == null && predator == null);
+
             // respawned (also by the day's start) up to its MobData's maxAmount
             EngineLoop.Run(61f);
             Assert.InRange(count.Amount, 1, 2);

@@ -99,6 +99,7 @@ namespace World.Mobs
         protected override void Death()
         {
             SetBehaviourState(deathState, 1.5f, OnStateFinished);
+            StopStateMachine();
         }
     }
 }
