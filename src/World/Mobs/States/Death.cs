@@ -71,7 +71,7 @@ namespace World.Mobs.States
         {
             for(int i = 0; i < items.Length; i++)
             {
-                if(Random.Range(0, 101) <= items[i].DropChance)
+                if(Random.Range(0, 100) < items[i].DropChance)
                 {
                     GameObject instObj = Instantiate(worldItem);
                     instObj.transform.position = transform.position;
