@@ -68,6 +68,7 @@ namespace World.Mobs.States
                         {
                             Vector2 destination = (mob.MobTransform.position - threat.position).normalized;
                             moving.TargetPoint = (Vector2)mob.MobTransform.position + destination * escapeDistance;
+                            mob.PlayAnimation(moveAnimState);
                             mob.PlaySound(moveSound, true);
                         }
                     }
