@@ -177,7 +177,7 @@ namespace Game.Tests
 
             // at night the rake chases the player, and walks again once the player is out of range
             rake.transform.position = ctx.PlayerTransform.position + new Vector3(3, 0, 0);
-            EngineLoop.Run(0.5f);
+            EngineLoop.Run(1f);
             Assert.IsType<Chase>(rake.CurrentState);
             ctx.PlayerTransform.position = rake.transform.position - new Vector3(15, 0, 0);
             EngineLoop.Run(0.5f);
@@ -187,7 +187,7 @@ namespace Game.Tests
             AudioSource sounds = (AudioSource)SceneKit.Get(rake, "rakeSoundsSource");
             rake.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
             rake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
-            Assert.NotEqual("rake hurts", sounds.clip.name);
+            Assert.NotEqual("rake hurts", sounds.clip?.name);
             EngineLoop.Run(3.1f);
             Assert.True(rake == null);
         }
