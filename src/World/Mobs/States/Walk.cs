@@ -104,9 +104,9 @@ namespace World.Mobs.States
                 moving.StartMoving();
                 mob.PlayAnimation(walkStateValue);
                 mob.PlaySound(walkSound, loop: true);
+                StartCoroutine(Timer());
+                isPause = false;
             }
-            StartCoroutine(Timer());
-            isPause = false;
         }
 
         protected override void StopWorking()
