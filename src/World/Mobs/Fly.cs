@@ -100,12 +100,12 @@ namespace World.Mobs
         private void Update()
         {
             deltaMove = (Vector2)mytransform.position - previousPosition;
-            int newDir = 0;
-            if (deltaMove.x > deltaMove.y)
+            int newDir = dir;
+            if (Mathf.Abs(deltaMove.x) > Mathf.Abs(deltaMove.y))
             {
                 newDir = (((int)(deltaMove.x / Mathf.Abs(deltaMove.x))) + 1) / 2 + 2;
             }
-            else
+            else if (deltaMove.y != 0)
             {
                 newDir = (((int)(deltaMove.y / Mathf.Abs(deltaMove.y))) + 1) / 2;
             }
