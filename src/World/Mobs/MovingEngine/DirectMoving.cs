@@ -100,7 +100,7 @@ namespace World.Mobs.MovingEngine
             }
             else
             {
-                delta = newDirection;
+                delta = newDirection / (this.speed * Multiplier * Time.deltaTime);
             }
         }
 
