@@ -15,6 +15,7 @@ namespace World.Mobs.States
         public bool IsWorking { get { return isWorking; } }
 
         private bool isWorking;
+        private int stopsCount;
 
         public void StartWork()
         {
@@ -26,13 +27,13 @@ namespace World.Mobs.States
         {
             isWorking = true;
             StartWorking();
-            StartCoroutine(WorkTimer(time, callback));
+            StartCoroutine(WorkTimer(time, callback, stopsCount));
         }
 
-        private IEnumerator WorkTimer(float time, OnStateWorkFinished callback)
+        private IEnumerator WorkTimer(float time, OnStateWorkFinished callback, int stops)
         {
             yield return new WaitForSecondsRealtime(time);
-            if (isWorking)
+            if (isWorking && stops == stopsCount)
             {
                 StopWork();
                 callback(this);
@@ -42,6 +43,7 @@ namespace World.Mobs.States
         public void StopWork()
         {
             isWorking = false;
+            stopsCount++;
             StopWorking();
         }
 
