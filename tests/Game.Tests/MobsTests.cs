@@ -183,11 +183,20 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             Assert.IsType<Walk>(rake.CurrentState);
 
+            // hurt by chemicals, it flees, then walks again
+            Vector3 hurtAt = rake.transform.position;
+            rake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            EngineLoop.Run(2f);
+            Assert.IsType<EscapeThreat>(rake.CurrentState);
+            Assert.True(Vector2.Distance(hurtAt, rake.transform.position) > 1);
+            EngineLoop.Run(2.5f);
+            Assert.IsType<Walk>(rake.CurrentState);
+
             // dead, it cries out at no chemical damage, and is removed
             AudioSource sounds = (AudioSource)SceneKit.Get(rake, "rakeSoundsSource");
             rake.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
             rake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
-            Assert.NotEqual("rake hurts", sounds.clip?.name);
+            Assert.False(sounds.isPlaying);
             EngineLoop.Run(3.1f);
             Assert.True(rake == null);
         }

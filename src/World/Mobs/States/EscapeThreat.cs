@@ -45,6 +45,7 @@ namespace World.Mobs.States
                 float y = Mathf.Sin(alpha)*escapeDistance;
                 moving.TargetPoint = (Vector2)mob.MobTransform.position + new Vector2(x, y);
             }
+            moving.StartMoving();
             mob.PlaySound(moveSound, true);
             mob.PlayAnimation(moveAnimState);
         }
