@@ -67,6 +67,14 @@ namespace Game.Tests
             ctx.PlayerTransform.position = dog.transform.position + new Vector3(3, 0, 0);
             EngineLoop.Run(2.5f);
             Assert.True(Vector2.Distance(dog.transform.position, ctx.PlayerTransform.position) < 1f);
+
+            // killed as it chases, it stays where it falls
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(0.6f);
+            Vector3 fell = dog.transform.position;
+            dog.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            EngineLoop.Run(1f);
+            Assert.Equal(fell, dog.transform.position);
         }
 
         [Fact]

@@ -112,6 +112,7 @@ namespace World.Mobs.States
         {
             state = ChaseState.Start;
             isAttacking = false;
+            moving.StopMoving();
             StopAllCoroutines();
             mob.StopSound();
         }
