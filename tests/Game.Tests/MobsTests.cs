@@ -9,6 +9,7 @@ using World;
 using World.DamageEngine;
 using World.Generation.MobSpawners;
 using World.Mobs;
+using World.Mobs.DetectionEngine;
 using World.Mobs.MovingEngine;
 using World.Mobs.States;
 using Xunit;
@@ -56,6 +57,24 @@ namespace Game.Tests
             EngineLoop.Run(2f);
             Assert.True(Vector2.Distance(dog.transform.position, ctx.PlayerTransform.position) < 1f);
             Assert.True(ctx.Stats.Health.Value < 100);
+
+            // damaged as a bite begins, it chases again afterwards
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(0.1f);
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(0.5f, 0, 0);
+            EngineLoop.Frame();
+            dog.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(2.5f);
+            Assert.True(Vector2.Distance(dog.transform.position, ctx.PlayerTransform.position) < 1f);
+
+            // killed as it chases, it stays where it falls
+            ctx.PlayerTransform.position = dog.transform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(0.6f);
+            Vector3 fell = dog.transform.position;
+            dog.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            EngineLoop.Run(1f);
+            Assert.Equal(fell, dog.transform.position);
         }
 
         [Fact]
@@ -71,6 +90,12 @@ namespace Game.Tests
 
             Object.Destroy(wall);
             EngineLoop.Run(0.5f);
+            Assert.IsType<Chase>(dog.CurrentState);
+
+            // a detector without vision keeps what is in its range
+            SceneKit.Set(SceneKit.Set(dog.GetComponentInChildren<EnemyDetector>(), "useVision", false), "vision", null);
+            EngineLoop.Run(1f);
+            Assert.Null(Host.FindUi("Error"));
             Assert.IsType<Chase>(dog.CurrentState);
         }
 
@@ -91,6 +116,16 @@ namespace Game.Tests
             EngineLoop.Run(2.1f);
             Assert.True(dog == null);
             Assert.Equal(0, count.Amount);
+
+            // plants killed as the player comes within their reach are removed all the same
+            PlantShooter shooter = Spawn<PlantShooter>(7, -1);
+            PlantPredator predator = Spawn<PlantPredator>(3, 1);
+            EngineLoop.Run(0.5f);
+            shooter.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            predator.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            ctx.PlayerTransform.position = new Vector3(3, 0, 0);
+            EngineLoop.Run(1.6f);
+            Assert.True(shooter == null && predator == null);
 
             // respawned (also by the day's start) up to its MobData's maxAmount
             EngineLoop.Run(61f);
@@ -141,21 +176,54 @@ namespace Game.Tests
             Assert.False(time.IsDay);
             Assert.IsType<Idle>(bat.CurrentState);
 
+            // a rake beside it is its friend, not its prey
+            rake.transform.position = bat.transform.position + new Vector3(0.5f, 0, 0);
             EngineLoop.Run(4f);
             Assert.True(flyable.FlyingHeight >= 3);
             Assert.IsNotType<Idle>(bat.CurrentState);
+            Assert.NotEqual(rake.transform, SceneKit.Get(bat, "target"));
+
+            // at night the rake chases the player, and walks again once the player is out of range
+            rake.transform.position = ctx.PlayerTransform.position + new Vector3(3, 0, 0);
+            EngineLoop.Run(1f);
+            Assert.IsType<Chase>(rake.CurrentState);
+            ctx.PlayerTransform.position = rake.transform.position - new Vector3(15, 0, 0);
+            EngineLoop.Run(0.5f);
+            Assert.IsType<Walk>(rake.CurrentState);
+
+            // hurt by chemicals, it flees, then walks again
+            Vector3 hurtAt = rake.transform.position;
+            rake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            EngineLoop.Run(2f);
+            Assert.IsType<EscapeThreat>(rake.CurrentState);
+            Assert.True(Vector2.Distance(hurtAt, rake.transform.position) > 1);
+            EngineLoop.Run(2.5f);
+            Assert.IsType<Walk>(rake.CurrentState);
+
+            // dead, it cries out at no chemical damage, and is removed
+            AudioSource sounds = (AudioSource)SceneKit.Get(rake, "rakeSoundsSource");
+            rake.GetComponent<DamageApplySystem>().AddPhysicsDamage(100, ctx.Player);
+            rake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            Assert.False(sounds.isPlaying);
+            EngineLoop.Run(3.1f);
+            Assert.True(rake == null);
         }
 
         [Fact]
         public void TheWormSpitsPoisoningAcid()
         {
             // away from the origin, where the spit's particle system is made at the first spit
-            NewGameWith<Worm>(7, 20);
+            Worm worm = NewGameWith<Worm>(7, 20);
             ctx.PlayerTransform.position = new Vector3(10, 20, 0);
 
             EngineLoop.Run(3f);
             Assert.NotNull(ctx.Effects.GetEffect<PoisoningEffect>());
             Assert.True(ctx.Stats.Health.Value < 100);
+
+            // its prey gone out of range, it searches again
+            ctx.PlayerTransform.position = new Vector3(20, 20, 0);
+            EngineLoop.Run(0.5f);
+            Assert.IsType<Walk>(worm.CurrentState);
         }
 
         [Fact]

@@ -111,6 +111,8 @@ namespace World.Mobs.States
         protected override void StopWorking()
         {
             state = ChaseState.Start;
+            isAttacking = false;
+            moving.StopMoving();
             StopAllCoroutines();
             mob.StopSound();
         }

@@ -45,6 +45,7 @@ namespace World.Mobs.States
                 float y = Mathf.Sin(alpha)*escapeDistance;
                 moving.TargetPoint = (Vector2)mob.MobTransform.position + new Vector2(x, y);
             }
+            moving.StartMoving();
             mob.PlaySound(moveSound, true);
             mob.PlayAnimation(moveAnimState);
         }
@@ -68,6 +69,7 @@ namespace World.Mobs.States
                         {
                             Vector2 destination = (mob.MobTransform.position - threat.position).normalized;
                             moving.TargetPoint = (Vector2)mob.MobTransform.position + destination * escapeDistance;
+                            mob.PlayAnimation(moveAnimState);
                             mob.PlaySound(moveSound, true);
                         }
                     }
