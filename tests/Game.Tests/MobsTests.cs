@@ -142,13 +142,13 @@ namespace Game.Tests
 
             snake.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
             dog.GetComponent<DamageApplySystem>().AddChemicalDamage(5);
+            Vector3 from = snake.transform.position;
             EngineLoop.Frame();
             Assert.Equal("EscapingThreat", SceneKit.Get(snake, "state").ToString());
             Vector2 goal = ((GoToPoint)snake.CurrentState).targetPoint;
-            Assert.True(Mathf.Abs(goal.x - snake.transform.position.x) >= 10 && Mathf.Abs(goal.y - snake.transform.position.y) >= 10);
+            Assert.True(Mathf.Abs(goal.x - from.x) >= 10 && Mathf.Abs(goal.y - from.y) >= 10);
             Assert.IsType<Damaged>(dog.CurrentState);
 
-            Vector3 from = snake.transform.position;
             EngineLoop.Run(2f);
             Assert.True(Vector2.Distance(from, snake.transform.position) > 3);
             Assert.True(Vector2.Distance(goal, snake.transform.position) < Vector2.Distance(goal, from));
