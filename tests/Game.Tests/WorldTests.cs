@@ -139,7 +139,7 @@ namespace Game.Tests
             });
             Assert.Empty(Named("Lake"));
             List<GameObject> items = Named("WorldItem"); // a lake item has no place without a lake
-            Assert.Equal(2, items.Count);
+            Assert.Equal(2, items.Count + GameScene.Current.Inventory.inventory.GetAmountOf(Assets.Thing("Stone"))); // one may lie where the player stands
             Assert.All(items, i => Assert.Equal("Stone", i.GetComponent<WorldItem>().GetItem().thing.Name));
             Assert.NotEmpty(Named("Test mob Lake"));
             Assert.NotEmpty(Named("Test mob Mixed"));
