@@ -178,6 +178,10 @@ namespace Game.Tests
         {
             GameContext ctx = Play(() => AddTestMob(MobData.MobType.Grounded, 2, 2));
             GameObject stick = Named("WorldItem").First(i => i.GetComponent<WorldItem>().GetItem().thing.Name == "Stick");
+            foreach (GameObject near in Named("WorldItem").Where(i => i != stick && Vector2.Distance(i.transform.position, new Vector2(29.6f, 0.5f)) < 2.5f))
+            {
+                UnityEngine.Object.Destroy(near); // nothing to pick up on the way back
+            }
             ctx.PlayerTransform.position = stick.transform.position;
             Host.Execute("wait 0.1");
             int sticks = ctx.Inventory.inventory.GetAmountOf(Assets.Thing("Stick")); // another stick may lie beside it
