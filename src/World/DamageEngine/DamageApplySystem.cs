@@ -48,9 +48,9 @@ namespace World.DamageEngine
                 entityStats.Health.Value -= calculatedDamage;
                 if (entityTransform != null)
                 {
-                    GameObject obj = Instantiate(damageDisplay);
-                    obj.transform.position = entityTransform.position;
-                    obj.GetComponent<DamageDisplay>().SetContent(calculatedDamage, colorPallete.Physical, DamageDisplay.DisplayType.Minus);
+                    GameObject display = Instantiate(damageDisplay);
+                    display.transform.position = entityTransform.position;
+                    display.GetComponent<DamageDisplay>().SetContent(calculatedDamage, colorPallete.Physical, DamageDisplay.DisplayType.Minus);
 
                     OnPhysicsDamageApplied?.Invoke(calculatedDamage, attacker);
                 }
@@ -70,9 +70,9 @@ namespace World.DamageEngine
                 entityStats.Health.Value -= calculatedDamage;
                 if (entityTransform != null)
                 {
-                    GameObject obj = Instantiate(damageDisplay);
-                    obj.transform.position = entityTransform.position;
-                    obj.GetComponent<DamageDisplay>().SetContent(calculatedDamage, colorPallete.Chemical, DamageDisplay.DisplayType.Minus);
+                    GameObject display = Instantiate(damageDisplay);
+                    display.transform.position = entityTransform.position;
+                    display.GetComponent<DamageDisplay>().SetContent(calculatedDamage, colorPallete.Chemical, DamageDisplay.DisplayType.Minus);
 
                     OnChemicalDamageApplied?.Invoke(calculatedDamage);
                 }
@@ -92,9 +92,9 @@ namespace World.DamageEngine
                 entityStats.Health.Value -= calculatedDamage;
                 if (entityTransform != null)
                 {
-                    GameObject obj = Instantiate(damageDisplay);
-                    obj.transform.position = entityTransform.position;
-                    obj.GetComponent<DamageDisplay>().SetContent(calculatedDamage, colorPallete.Radiation, DamageDisplay.DisplayType.Minus);
+                    GameObject display = Instantiate(damageDisplay);
+                    display.transform.position = entityTransform.position;
+                    display.GetComponent<DamageDisplay>().SetContent(calculatedDamage, colorPallete.Radiation, DamageDisplay.DisplayType.Minus);
 
                     OnRadiationDamageApplied?.Invoke(calculatedDamage);
                 }
@@ -110,9 +110,9 @@ namespace World.DamageEngine
 
                 if (entityTransform != null)
                 {
-                    GameObject obj = Instantiate(damageDisplay);
-                    obj.transform.position = entityTransform.position;
-                    obj.GetComponent<DamageDisplay>().SetContent(healing, colorPallete.Apply, DamageDisplay.DisplayType.Plus);
+                    GameObject display = Instantiate(damageDisplay);
+                    display.transform.position = entityTransform.position;
+                    display.GetComponent<DamageDisplay>().SetContent(healing, colorPallete.Apply, DamageDisplay.DisplayType.Plus);
                 }
             }
         }
