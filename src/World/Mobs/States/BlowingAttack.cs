@@ -60,8 +60,7 @@ namespace World.Mobs.States
             {
                 Vector2 diff = (Vector2)target.position - (Vector2)blowingTransform.position;
                 float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-                Quaternion rotation = Quaternion.Euler(new Vector3(0, 0, angle + 180f));
-                blowingTransform.rotation = rotation;
+                blowingTransform.rotation = Quaternion.Euler(new Vector3(0, 0, angle + 180f));
             }
             mob.PlaySound(blowingSound, false);
             blowing.StartWork();

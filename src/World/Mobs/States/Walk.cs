@@ -154,7 +154,7 @@ namespace World.Mobs.States
                     // углу между позицией цели и позицией объекта
                     float angle = Mathf.Atan2(moving.Delta.y, moving.Delta.x) * Mathf.Rad2Deg + 180;
                     // Вычисляем случайный угол
-                    float newAngle = Random.Range(angle - 60, angle + 60); ;
+                    float newAngle = Random.Range(angle - 60, angle + 60);
                     SetPoint(newAngle * Mathf.Deg2Rad);
                     StartCoroutine(Timer());
                 }
