@@ -182,7 +182,7 @@ namespace World.Generation.MobSpawners
                 (mobData.DayPart == MobData.SpawnDayPart.Night && !dayNightSwitcher.IsDay) || 
                 mobData.DayPart == MobData.SpawnDayPart.DayAndNight)
             {
-                for (int i = mobData.StartAmount, c = 0; c < i; c++)
+                for (int startAmount = mobData.StartAmount, c = 0; c < startAmount; c++)
                 {
                     if (SpawnMob(mobData.Prefab, mobData))
                         loadedMobData.Amount++;
