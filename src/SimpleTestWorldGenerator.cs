@@ -61,46 +61,46 @@ using System;
                 {
                     case 1:
                         {
-                            GameObject o1 = Instantiate(Rock1);
+                            GameObject rockObject = Instantiate(Rock1);
                             // Random whole-degree spin about Z from 0 to 360 inclusive, since the
                             // int maximum 361 is excluded.
-                            o1.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
+                            rockObject.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
                             // Float Random.Range includes both ends, so with WorldSize (100, 100)
                             // positions fall between -50 and 50 on each axis.
-                            o1.transform.position =
+                            rockObject.transform.position =
                                 new Vector2(
-                                    UnityEngine.Random.Range((float)-WorldSize.x / 2, (float)WorldSize.x / 2),
-                                    UnityEngine.Random.Range((float)-WorldSize.y / 2, (float)WorldSize.y / 2));
+                                    UnityEngine.Random.Range(-WorldSize.x / 2, WorldSize.x / 2),
+                                    UnityEngine.Random.Range(-WorldSize.y / 2, WorldSize.y / 2));
                             break;
                         }
                     case 2:
                         {
-                            GameObject o2 = Instantiate(Rock2);
-                            o2.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
-                            o2.transform.position =
+                            GameObject rockObject = Instantiate(Rock2);
+                            rockObject.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
+                            rockObject.transform.position =
                                 new Vector2(
-                                    UnityEngine.Random.Range((float)-WorldSize.x / 2, (float)WorldSize.x / 2),
-                                    UnityEngine.Random.Range((float)-WorldSize.y / 2, (float)WorldSize.y / 2));
+                                    UnityEngine.Random.Range(-WorldSize.x / 2, WorldSize.x / 2),
+                                    UnityEngine.Random.Range(-WorldSize.y / 2, WorldSize.y / 2));
                             break;
                         }
                     case 3:
                         {
-                            GameObject o3 = Instantiate(Rock3);
-                            o3.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
-                            o3.transform.position =
+                            GameObject rockObject = Instantiate(Rock3);
+                            rockObject.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
+                            rockObject.transform.position =
                                 new Vector2(
-                                    UnityEngine.Random.Range((float)-WorldSize.x / 2, (float)WorldSize.x / 2),
-                                    UnityEngine.Random.Range((float)-WorldSize.y / 2, (float)WorldSize.y / 2));
+                                    UnityEngine.Random.Range(-WorldSize.x / 2, WorldSize.x / 2),
+                                    UnityEngine.Random.Range(-WorldSize.y / 2, WorldSize.y / 2));
                             break;
                         }
                     case 4:
                         {
-                            GameObject o4 = Instantiate(Rock4);
-                            o4.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
-                            o4.transform.position =
+                            GameObject rockObject = Instantiate(Rock4);
+                            rockObject.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
+                            rockObject.transform.position =
                                 new Vector2(
-                                    UnityEngine.Random.Range((float)-WorldSize.x / 2, (float)WorldSize.x / 2),
-                                    UnityEngine.Random.Range((float)-WorldSize.y / 2, (float)WorldSize.y / 2));
+                                    UnityEngine.Random.Range(-WorldSize.x / 2, WorldSize.x / 2),
+                                    UnityEngine.Random.Range(-WorldSize.y / 2, WorldSize.y / 2));
                             break;
                         }
                 }
@@ -114,8 +114,8 @@ using System;
                 mutabeansbush.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
                 mutabeansbush.transform.position =
                     new Vector2(
-                        UnityEngine.Random.Range((float)-WorldSize.x / 2, (float)WorldSize.x / 2),
-                        UnityEngine.Random.Range((float)-WorldSize.y / 2, (float)WorldSize.y / 2));
+                        UnityEngine.Random.Range(-WorldSize.x / 2, WorldSize.x / 2),
+                        UnityEngine.Random.Range(-WorldSize.y / 2, WorldSize.y / 2));
             }
 
             // Trees follow the same count, spin and placement rules.
@@ -126,8 +126,8 @@ using System;
                 tree.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 360 + 1));
                 tree.transform.position =
                     new Vector2(
-                        UnityEngine.Random.Range((float)-WorldSize.x / 2, (float)WorldSize.x / 2),
-                        UnityEngine.Random.Range((float)-WorldSize.y / 2, (float)WorldSize.y / 2));
+                        UnityEngine.Random.Range(-WorldSize.x / 2, WorldSize.x / 2),
+                        UnityEngine.Random.Range(-WorldSize.y / 2, WorldSize.y / 2));
             }
 
             // Sticks use the same count and placement rules but keep the prefab's rotation.
@@ -138,8 +138,8 @@ using System;
                 // The position's Z becomes 0, since a Vector2 is assigned to the Vector3 position.
                 item.transform.position =
                     new Vector2(
-                        UnityEngine.Random.Range((float)-WorldSize.x / 2, (float)WorldSize.x / 2),
-                        UnityEngine.Random.Range((float)-WorldSize.y / 2, (float)WorldSize.y / 2));
+                        UnityEngine.Random.Range(-WorldSize.x / 2, WorldSize.x / 2),
+                        UnityEngine.Random.Range(-WorldSize.y / 2, WorldSize.y / 2));
             }
         }
     }
