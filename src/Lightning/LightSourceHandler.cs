@@ -44,7 +44,7 @@ namespace Lightning
                 {
                     // Equals intensity * (1 - SunIntesity). With intensity 2 and SunIntesity 0.75
                     // the light gets 0.5, and at SunIntesity 1 it goes dark.
-                    source.intensity = intensity - intensity / 1 * DayNightSwitcher.Instance.SunIntesity;
+                    source.intensity = intensity - intensity / DayNightSwitcher.MAX_INTESITY * DayNightSwitcher.Instance.SunIntesity;
                 }
                 else
                 {

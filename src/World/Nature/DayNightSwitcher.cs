@@ -202,7 +202,7 @@ namespace World.Nature
         {
             passedTime = 0;
             isDay = true;
-            SunLight.intensity = 1f;
+            SunLight.intensity = MAX_INTESITY;
         }
         #endregion
     }
