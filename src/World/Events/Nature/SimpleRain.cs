@@ -100,7 +100,7 @@ namespace World.Events.Nature
 
             int dayTime = DayNightSwitcher.Instance.DayDuration;
             timeLeft = UnityEngine.Random.Range((int)(minDaysPause * dayTime), (int)(maxDaysPause * dayTime) + 1);
-            rainTimeLeft = UnityEngine.Random.Range(minRainTime, 120);
+            rainTimeLeft = UnityEngine.Random.Range(minRainTime, maxRainTime);
 
             isRain = false;
         }
