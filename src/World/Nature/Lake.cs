@@ -27,7 +27,7 @@ namespace World.Nature
 
         private void Start()
         {
-            var lakeMapPos = Generation.WorldGenerator.Instance.CalculateLakesMapPosition((Vector2)mytransform.position);
+            var lakeMapPos = Generation.WorldGenerator.Instance.CalculateLakesMapPosition(mytransform.position);
             LoadedWorldData.Instance.LoadedLocationData.LakesMap.SetElement(lakeMapPos.x, lakeMapPos.y, this);
         }
 

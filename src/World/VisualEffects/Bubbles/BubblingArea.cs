@@ -62,7 +62,7 @@ namespace World.VisualEffects.Bubbles
         private void SpawnBubble(Zone zone)
         {
             Vector3 randomPoint = zone.GetRandomPoint();
-            GameObject bubbleInstance = Instantiate(bubblesPrefabs[Random.Range(0, bubblesPrefabs.Length)], mytransform.position + randomPoint, Quaternion.identity);
+            Instantiate(bubblesPrefabs[Random.Range(0, bubblesPrefabs.Length)], mytransform.position + randomPoint, Quaternion.identity);
         }
     }
 }
