@@ -74,10 +74,10 @@ namespace World
         /// <param name="data"></param>
         public void SetupLoadedData(Dictionary<string, object> data)
         {
-            LocationData _locationMap = locationMap.GetLocationData(sectorController.XSectorPos, sectorController.YSectorPos);
+            LocationData location = locationMap.GetLocationData(sectorController.XSectorPos, sectorController.YSectorPos);
             LoadedMobData[] mobs = (LoadedMobData[])data["mobs"];
-            FixedTable<Lake> table = new FixedTable<Lake>((int)(worldSizeData.Size / _locationMap.FloorObjectSize), (int)(worldSizeData.Size / _locationMap.FloorObjectSize));
-            locationData = new LoadedLocationData(_locationMap, table);
+            FixedTable<Lake> table = new FixedTable<Lake>((int)(worldSizeData.Size / location.FloorObjectSize), (int)(worldSizeData.Size / location.FloorObjectSize));
+            locationData = new LoadedLocationData(location, table);
             locationData.LoadedMobsData.AddRange(mobs);
         }
     }

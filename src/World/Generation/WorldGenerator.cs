@@ -39,14 +39,14 @@ namespace World.Generation
             var location = locationsMap.LocationRows[sectorController.YSectorPos].Locations[sectorController.XSectorPos];
             Debug.Log("Sector is reserved by location: " + location.name);
 
-            var corner1 = WorldSize.LeftDownCorner;
-            var corner2 = WorldSize.RightUpCorner;
+            var leftDownCorner = WorldSize.LeftDownCorner;
+            var rightUpCorner = WorldSize.RightUpCorner;
             FixedTable<Lake> lakesMap = FixedTable<Lake>.CreateEmpty();
             if(location.OverrideLocationGeneration)
             {
                 if (location.LocationGenerator != null)
                 {
-                    location.LocationGenerator.GenerateLocation(corner1, corner2, location);
+                    location.LocationGenerator.GenerateLocation(leftDownCorner, rightUpCorner, location);
                     lakesMap = location.LocationGenerator.GetLakesMap();
                 }
                 else
@@ -56,7 +56,7 @@ namespace World.Generation
             }
             else
             {
-                lakesMap = GenerateLocation(location ,corner1, corner2);
+                lakesMap = GenerateLocation(location ,leftDownCorner, rightUpCorner);
             }
 
             var locationData = new LoadedLocationData(location, lakesMap);
