@@ -66,7 +66,7 @@ namespace BuildingsEngine
 
         protected override void OnInventoryHalfInit(RightHalfInventory rightHalf)
         {
-            ((SimpleInventoryHalf)(object)rightHalf).Inventory = inventory;
+            ((SimpleInventoryHalf)rightHalf).Inventory = inventory;
         }
     }
 }
