@@ -136,9 +136,7 @@ namespace Crafting
         public void SetSerializedData(DataContainer data)
         {
             timeCraftPassed = (int)data.GetData("timecraftpassed", 0);
-            long time;
-            time = 0;
-            time = (long)data.GetData("gametime", 0L);
+            long time = (long)data.GetData("gametime", 0L);
         }
 
 

@@ -246,9 +246,7 @@ namespace Crafting
                 craftLinesInfo[i].SetSerializedData(new DataContainer((Dictionary<string, object>)dataContainer.GetData($"{i}", new Dictionary<string, object>())));
 
             }
-            long time;
-            time = 0;
-            time = (long)dataContainer.GetData("gametime", 0L);
+            long time = (long)dataContainer.GetData("gametime", 0L);
             // Whole seconds between the saved and the current wall clock, also across sessions; for
             // example 100.7 s saved and 104.2 s now give 3 seconds to replay.
             int passedTime = (int)((System.DateTime.UtcNow.Ticks - time) / System.TimeSpan.TicksPerSecond);
