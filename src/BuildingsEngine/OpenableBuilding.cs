@@ -51,11 +51,11 @@ namespace BuildingsEngine
         {
             if (!playerinventoryDisplay.IsOpened)
             {
-                GameObject gameObject = GameObject.Instantiate(RightHalfPrefab);
+                GameObject rightHalf = GameObject.Instantiate(RightHalfPrefab);
 
-                OnInventoryHalfInit(gameObject.GetComponent<RightHalfInventory>());
+                OnInventoryHalfInit(rightHalf.GetComponent<RightHalfInventory>());
 
-                playerinventoryDisplay.OpenInventory(gameObject);
+                playerinventoryDisplay.OpenInventory(rightHalf);
             }
         }
 

@@ -42,10 +42,10 @@ namespace Crafting
         {
             if (!inventoryDisplay.IsOpened)
             {
-                GameObject gameObject = GameObject.Instantiate(craftHandlerRightHalfPrefab);
+                GameObject rightHalf = GameObject.Instantiate(craftHandlerRightHalfPrefab);
 
-                gameObject.GetComponent<CraftLineHandlerRightHalf>().CraftLinesHandler = craftLinesHandler;
-                inventoryDisplay.OpenInventory(gameObject);
+                rightHalf.GetComponent<CraftLineHandlerRightHalf>().CraftLinesHandler = craftLinesHandler;
+                inventoryDisplay.OpenInventory(rightHalf);
             }
         }
 

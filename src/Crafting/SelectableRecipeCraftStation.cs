@@ -61,12 +61,12 @@ namespace Crafting
         {
             if (!inventoryDisplay.IsOpened)
             {
-                GameObject gameObject = GameObject.Instantiate(SelectableRecipeRightHalf);
+                GameObject rightHalf = GameObject.Instantiate(SelectableRecipeRightHalf);
 
-                SelectableRecipeRightHalf selectableRecipeRightHalf = gameObject.GetComponent<SelectableRecipeRightHalf>();
+                SelectableRecipeRightHalf selectableRecipeRightHalf = rightHalf.GetComponent<SelectableRecipeRightHalf>();
                 selectableRecipeRightHalf.Recipes = recipes;
                 selectableRecipeRightHalf.CraftStation = this;
-                inventoryDisplay.OpenInventory(gameObject);
+                inventoryDisplay.OpenInventory(rightHalf);
             }
         }
 
