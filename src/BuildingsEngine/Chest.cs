@@ -43,11 +43,11 @@ namespace BuildingsEngine
 
         public Dictionary<string, object> GetData()
         {
-            Dictionary<string, object> d = new Dictionary<string, object>();
+            Dictionary<string, object> data = new Dictionary<string, object>();
 
-            d.Add("health", Health);
-            d.Add("inv", inventory.GetSerializedData());
-            return d;
+            data.Add("health", Health);
+            data.Add("inv", inventory.GetSerializedData());
+            return data;
         }
 
         public void SetupLoadedData(DataContainer dataContainer)

@@ -72,11 +72,11 @@ namespace BuildingsEngine
 
         public Dictionary<string, object> GetData()
         {
-            Dictionary<string, object> d = new Dictionary<string, object>();
+            Dictionary<string, object> data = new Dictionary<string, object>();
 
-            d.Add("content", content);
+            data.Add("content", content);
 
-            return d;
+            return data;
         }
 
         public void SetupLoadedData(DataContainer dataContainer)

@@ -24,10 +24,10 @@ namespace BuildingsEngine
 
         public Dictionary<string, object> GetData()
         {
-            Dictionary<string, object> d = new Dictionary<string, object>();
+            Dictionary<string, object> data = new Dictionary<string, object>();
 
-            d.Add("armor", Health);
-            return d;
+            data.Add("armor", Health);
+            return data;
         }
 
         public void SetupLoadedData(DataContainer dataContainer)
