@@ -18,12 +18,12 @@ namespace ThingEngine
 			if (things == null)
 			{
 				things = new Dictionary<string, Thing>();
-				var array = Resources.LoadAll<Thing>("Things");
-				for (int i = 0; i < array.Length; i++)
+				var loadedThings = Resources.LoadAll<Thing>("Things");
+				for (int i = 0; i < loadedThings.Length; i++)
 				{
 					// Keys are lowercase with spaces removed, so "Iron Axe" and "ironaxe" share
 					// one key. Two assets whose names normalize alike make Add throw.
-					things.Add(array[i].name.ToLowerInvariant().Replace(" ",""),array[i]);
+					things.Add(loadedThings[i].name.ToLowerInvariant().Replace(" ",""),loadedThings[i]);
 				}
 			}
 
