@@ -39,8 +39,7 @@ namespace PlayerSystems.Crafting
 
         public bool CanCraft(int recipeindex)
         {
-            Recipe recipe = openedrecipes[recipeindex];
-            return CanCraft(recipe);
+            return CanCraft(openedrecipes[recipeindex]);
         }
         public bool CanCraft(Recipe recipe)
         {
@@ -53,8 +52,7 @@ namespace PlayerSystems.Crafting
         }
         public void StartCrafting(int recipeindex)
         {
-            Recipe recipe = openedrecipes[recipeindex];
-            StartCrafting(recipe);
+            StartCrafting(openedrecipes[recipeindex]);
         }
         public void StartCrafting(Recipe recipe)
         {
