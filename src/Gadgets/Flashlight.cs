@@ -118,7 +118,7 @@ namespace Gadgets
 			}
 
 			// Runs every frame once DestroyGadget has been called. Destroying goes on working
-			// through Source.intensity while this component is disabled.
+			// through Source.intensity while the light's handler is disabled.
 			if (isDestroying)
 			{
 				flashlightLight.enabled = false;
