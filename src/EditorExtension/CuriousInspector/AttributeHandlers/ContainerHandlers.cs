@@ -16,8 +16,7 @@ namespace EditorExtension.CuriousInspector.AttributeHandlers
 		{
 			// Throws InvalidCastException for any attribute other than ExpandGroup; ContainerName
 			// stays null until this runs.
-			var castedAttribute = (ExpandGroup)attribute;
-			groupName = castedAttribute.groupname;
+			groupName = ((ExpandGroup)attribute).groupname;
 		}
 
 		public void SetDrawSettings(DrawSettings settings)
@@ -35,8 +34,7 @@ namespace EditorExtension.CuriousInspector.AttributeHandlers
 
 		public void Initialize(IAttribute attribute)
 		{
-			var castedAttribute = (Tab)attribute;
-			tabName = castedAttribute.groupname;
+			tabName = ((Tab)attribute).groupname;
 		}
 		
 		public void SetDrawSettings(DrawSettings settings)

@@ -15,8 +15,7 @@ namespace EditorExtension.CuriousInspector.AttributeHandlers
 		
 		public void Initialize(IAttribute attribute)
 		{
-			var castedAttribute = (Button)attribute;
-			this.button = castedAttribute;
+			this.button = (Button)attribute;
 		}
 		/// <summary>
 		/// Initialize must run first, because the stored attribute is read here.
@@ -33,8 +32,7 @@ namespace EditorExtension.CuriousInspector.AttributeHandlers
 		
 		public void Initialize(IAttribute attribute)
 		{
-			var castedAttribute = (BackgroundColor)attribute;
-			this.backgroundColor = castedAttribute;
+			this.backgroundColor = (BackgroundColor)attribute;
 		}
 		
 		public void SetDrawSettings(DrawSettings settings)
