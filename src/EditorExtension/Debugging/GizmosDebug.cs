@@ -36,11 +36,11 @@ namespace EditorExtension.Debugging
 			// sin unchanged, and ±π/8 turns the head's sides 22.5 degrees either way.
 			float angle = Mathf.Atan2 ((start - end).y, (start - end).x);
 
-			float buffer = angle - Mathf.PI * 2 + (float)System.Math.PI * 0.125f;
+			float buffer = angle - Mathf.PI * 2 + Mathf.PI * 0.125f;
 			Vector2 corner1 = end + new Vector2(Mathf.Cos(buffer), Mathf.Sin(buffer)) * 0.5f;
 			Debug.DrawLine (end, corner1, color, 120);
 
-			buffer = angle - Mathf.PI * 2 - (float)System.Math.PI * 0.125f;
+			buffer = angle - Mathf.PI * 2 - Mathf.PI * 0.125f;
 			Vector2 corner2 = end + new Vector2(Mathf.Cos(buffer), Mathf.Sin(buffer)) * 0.5f;
 			Debug.DrawLine (end, corner2, color, 120);
 
