@@ -73,15 +73,15 @@ namespace GameGUI.Effects
             if (effect != null)
             {
                 string displayedText;
-                int remainingTime = (int)(effect.TimeLeft / 60);
-                int remainingSeconds = (int)(effect.TimeLeft - remainingTime * 60);
+                int remainingMinutes = (int)(effect.TimeLeft / 60);
+                int remainingSeconds = (int)(effect.TimeLeft - remainingMinutes * 60);
                 if(remainingSeconds >= 10)
                 {
-                    displayedText = string.Format("{0}:{1}", remainingTime, remainingSeconds);
+                    displayedText = string.Format("{0}:{1}", remainingMinutes, remainingSeconds);
                 }
                 else
                 {
-                    displayedText = string.Format("{0}:0{1}", remainingTime, remainingSeconds);
+                    displayedText = string.Format("{0}:0{1}", remainingMinutes, remainingSeconds);
                 }
                 timeT.text = displayedText;
             }
