@@ -260,8 +260,8 @@ namespace GameGUI.Inventory
                             }
                             else
                             {
-                                var j = inventory.SloteAt(sloteid).Amount - inventory.SloteAt(sloteid).Amount / 2;
-                                amount = playerInventory.inventory.Add(inventory.SloteAt(sloteid).item, inventory.SloteAt(sloteid).Amount / 2) + j;
+                                var keptamount = inventory.SloteAt(sloteid).Amount - inventory.SloteAt(sloteid).Amount / 2;
+                                amount = playerInventory.inventory.Add(inventory.SloteAt(sloteid).item, inventory.SloteAt(sloteid).Amount / 2) + keptamount;
                             }
                         }
                         else
