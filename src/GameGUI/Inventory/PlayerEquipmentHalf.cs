@@ -97,8 +97,7 @@ namespace GameGUI.Inventory
 
         protected override void _OnOpened()
         {
-            EntityStats entityStats = systemsEnvironment.GetSystem<PlayerStats>().EntityStats;
-            VitalStats playerstats = entityStats.stats;
+            VitalStats playerstats = systemsEnvironment.GetSystem<PlayerStats>().EntityStats.stats;
             PhysicsArmorIndicator = playerstats.GetIndicator("armor");
             PhysicsArmorIndicator.OnValueChangedEvent += OnArmorStatChanged;
             OnArmorStatChanged(PhysicsArmorIndicator, PhysicsArmorIndicator.Value);
